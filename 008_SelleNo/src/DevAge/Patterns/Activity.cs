@@ -1,0 +1,11 @@
+namespace DevAge.Patterns
+{
+	public class Activity : ActivityBase
+	{
+		/// <summary>
+		/// Empty body: running this activity performs no work of its own.
+		/// </summary>
+		protected override void OnWork()
+		{}
+	}
+}
