@@ -248,7 +248,7 @@ using System.Runtime.InteropServices;
           {
             ZoomAction(i);
             ListZoomTranslation.Push(new Vector(0, 0));
-            return;
+            continue;
           }
 
           //Save the translation of the image center (origin) due to panning
@@ -300,7 +300,7 @@ using System.Runtime.InteropServices;
 
             //No pan
             Point Origin_In_Border_Coord = border1.TranslatePoint(new Point(border1.RenderSize.Width / 2.0, border1.RenderSize.Height / 2.0), border2);
-            Point ScreenCenter = new Point(border2.RenderSize.Width / 2.0, border1.RenderSize.Height / 2.0);
+            Point ScreenCenter = new Point(border2.RenderSize.Width / 2.0, border2.RenderSize.Height / 2.0);
             Vector Current = ScreenCenter - Origin_In_Border_Coord;
 
             Matrix oldmatrix = border1.RenderTransform.Value;
@@ -369,7 +369,7 @@ using System.Runtime.InteropServices;
         return;
       }
       nCurrentPage += 1;
-      BitmapSource BmpSource = TiffDecoder.Frames[nCurrentPage];
+      BmpSource = TiffDecoder.Frames[nCurrentPage];
       textBox1.Text = (nCurrentPage + 1).ToString() + " / " + TiffDecoder.Frames.Count().ToString();
       image1.Source = BmpSource;
     }
@@ -382,7 +382,7 @@ using System.Runtime.InteropServices;
       }
 
       nCurrentPage -= 1;
-      BitmapSource BmpSource = TiffDecoder.Frames[nCurrentPage];
+      BmpSource = TiffDecoder.Frames[nCurrentPage];
       textBox1.Text = (nCurrentPage + 1).ToString() + " / " + TiffDecoder.Frames.Count().ToString();
       image1.Source = BmpSource;
     }
