@@ -11,13 +11,13 @@ namespace SolroFen.Model.Metadata
 	public partial class EntityDescriptor
 	{
         /// <summary>
-        /// Bit values for Flags. Entity properties sit in the low bits and privileges in bits 8 to
+        /// Bit values for Flags. Entity properties sit in bits 0 and 1 and privileges in bits 8 to
         /// 10. A new value needs a bit that does not collide with these.
         /// </summary>
         public enum FLAGVALUE
         {
             Instanceable     = 1 << 0,
-            MandantSpecific  = 1 << 0,
+            MandantSpecific  = 1 << 1,
 
             HasReadPrivilege    = 1 << 8,
             HasWritePrivilege   = 1 << 9,
