@@ -29,7 +29,7 @@ namespace DMSAdapter
     /// <summary>
     /// Code template for the DMS adapter interface
     /// </summary>
-    internal class Navigator
+    public class Navigator
     {
         /// <summary>
         /// Only values strictly between eMin and eMax are accepted by LoadAdapter; a new DMS needs
@@ -672,9 +672,7 @@ namespace DMSAdapter
             {
                 int count = g_dmsList.Count;
                 t_AdapterID v = g_dmsList.ElementAt(count - 1);
-                // Passed to the plugin in a different order than received: the first and third
-                // flags are swapped relative to the interface parameter order.
-                v.m_adapter.SetDmsFlags(bCreateFolderIfNotExist, bCreateVersion, bUpdateMetaData,
+                v.m_adapter.SetDmsFlags(bUpdateMetaData, bCreateVersion, bCreateFolderIfNotExist,
                     bShowCheckedOutDocuments, bOverwriteCheckin, ref sErrorMessage);
             }
             catch (Exception ex)
