@@ -94,6 +94,38 @@ namespace SolroFen.Web.Service
             }
         }
 
+        /// <summary>
+        /// Creates the ServiceHost on the base addresses, adds the endpoints in code unless
+        /// DisableCodeBinding (then they come from the configuration file), logs the messages to
+        /// sLogFilePath if one is given, and opens it. No replication certificate is used.
+        /// </summary>
+        public void Start(bool bPublishServiceMetadata, string sLogFilePath)
+        {
+            m_serviceHost = new ServiceHost(m_serviceInstanceType, GetUriArray());
+            m_serviceHost.Opening += OnOpening;
+            m_serviceHost.Opened += OnOpened;
+            if (!string.IsNullOrEmpty(sLogFilePath))
+            {
+                m_serviceHost.Description.Behaviors.Add(new Extensions.ServiceLogBehavior(sLogFilePath));
+            }
+            if (!DisableCodeBinding)
+            {
+                if (bPublishServiceMetadata)
+                {
+                    // WSDL per GET on the http or https base address
+                    ServiceMetadataBehavior metadataBehavior = new ServiceMetadataBehavior();
+                    foreach (Uri baseAddress in m_serviceHost.BaseAddresses)
+                    {
+                        metadataBehavior.HttpGetEnabled |= baseAddress.Scheme == Uri.UriSchemeHttp;
+                        metadataBehavior.HttpsGetEnabled |= baseAddress.Scheme == Uri.UriSchemeHttps;
+                    }
+                    m_serviceHost.Description.Behaviors.Add(metadataBehavior);
+                }
+                CreateServiceEndpoint(bPublishServiceMetadata, false);
+            }
+            m_serviceHost.Open();
+        }
+
         public string Hostname
         {
             get { return m_sHostName; }
@@ -282,9 +314,9 @@ namespace SolroFen.Web.Service
         {
             Uri[] baseAddr;
 
-            if (EnableSSL)
+            if (EnableSSL && !EnableDuplexBinding)
             {
-                // Wenn verschlüsselt, dann immer auf https
+                // Wenn verschlüsselt, dann immer auf https; Duplex bleibt auf net.tcp (unten)
                 if (WsdlPort == Port)
                 {
                     // Kein Mex
@@ -470,7 +502,7 @@ namespace SolroFen.Web.Service
             // HTTP address.
             if (bPublishServiceMetadata)
             {
-                if (EnableSSL && Port == WsdlPort)
+                if (EnableSSL && !EnableDuplexBinding && Port == WsdlPort)
                 {
                     binding = MetadataExchangeBindings.CreateMexHttpsBinding();
                 }

@@ -1,0 +1,153 @@
+using System;
+using System.Collections.Specialized;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.ServiceModel;
+using SolroFen.Model;
+using SolroFen.Web.Service;
+using Xunit;
+
+namespace WebServiceTests
+{
+    /// <summary>
+    /// Starts the web service as its program does (Program.Start with the program's settings),
+    /// hosting the ModelService stand-in, on free ports of 127.0.0.1.
+    /// </summary>
+    public class WebServiceTests
+    {
+        static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int nPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return nPort;
+        }
+
+        static NameValueCollection Settings(int nPort, int nWsdlPort, bool bSSL, bool bDuplex, string sLogFile)
+        {
+            NameValueCollection settings = new NameValueCollection();
+            settings["ServiceType"] = "ModelService.ModelService, ModelService";
+            settings["Hostname"] = "127.0.0.1";
+            settings["Address"] = "Model";
+            settings["Port"] = nPort.ToString();
+            settings["WsdlPort"] = nWsdlPort.ToString();
+            settings["PublishServiceMetadata"] = "true";
+            settings["EnableSSL"] = bSSL.ToString();
+            settings["EnableWebScript"] = "false";
+            settings["EnableDuplexBinding"] = bDuplex.ToString();
+            settings["EnableMaxReceivedMessageSize"] = "true";
+            settings["EnableUnsafeAuthenticationPerDomainAccount"] = "false";
+            settings["LogFile"] = sLogFile;
+            return settings;
+        }
+
+        static IModel Client(int nPort)
+        {
+            return ChannelFactory<IModel>.CreateChannel(new BasicHttpBinding(), new EndpointAddress(string.Format("http://127.0.0.1:{0}/Model", nPort)));
+        }
+
+        [Fact]
+        public void WS1_HostOpensPublishesWsdlRunsSinksAndStops()
+        {
+            int nPort = FreePort();
+            TextWriter console = Console.Out;
+            StringWriter output = new StringWriter();
+            Console.SetOut(output);
+            Host host;
+            try
+            {
+                host = Program.Start(Settings(nPort, nPort, false, false, ""));
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+
+            Assert.True(host.Opened);
+            Assert.Contains("Mandanten geladen", output.ToString());
+            Assert.Contains("bereit (Opened)", output.ToString());
+            Assert.Contains(string.Format("Contract 'IModel' listen on 'http://127.0.0.1:{0}/Model' with 'BasicHttpBinding'", nPort), host.AddressInfoCollection[0]);
+            string sWsdl = new WebClient().DownloadString(string.Format("http://127.0.0.1:{0}/Model?wsdl", nPort));
+            Assert.Contains("portType name=\"IModel\"", sWsdl);
+
+            host.Stop();
+            Assert.False(host.Opened);
+            Assert.Throws<WebException>(() => new WebClient().DownloadString(string.Format("http://127.0.0.1:{0}/Model?wsdl", nPort)));
+        }
+
+        [Fact]
+        public void WS2_DuplexAnswersOverNetTcp_SslAddresses()
+        {
+            int nPort = FreePort(), nWsdlPort = FreePort();
+            using (Host host = Program.Start(Settings(nPort, nWsdlPort, false, true, "")))
+            {
+                Assert.Equal(string.Format("Contract 'IModel' listen on 'net.tcp://127.0.0.1:{0}/Model' with 'NetTcpBinding'", nPort), host.AddressInfoCollection[0]);
+                IModel model = ChannelFactory<IModel>.CreateChannel(new NetTcpBinding(SecurityMode.None), new EndpointAddress(string.Format("net.tcp://127.0.0.1:{0}/Model", nPort)));
+                Session session = model.OpenSession(new Logon { Username = "anna" });
+                Assert.Equal(session.ID, model.GetSession(session.ID).ID);
+                ((ICommunicationObject)model).Close();
+                host.Stop();
+            }
+
+            // SSL: the service on https, the metadata on http at the WSDL port.
+            using (Host host = Program.Start(Settings(nPort, nWsdlPort, true, false, "")))
+            {
+                Assert.Contains(string.Format("'https://127.0.0.1:{0}/Model'", nPort), host.AddressInfoCollection[0]);
+                Assert.Contains(string.Format("'http://127.0.0.1:{0}/Model/mex'", nWsdlPort), host.AddressInfoCollection[1]);
+                host.Stop();
+            }
+
+            // SSL with duplex stays on net.tcp.
+            using (Host host = Program.Start(Settings(nPort, nWsdlPort, true, true, "")))
+            {
+                Assert.Contains(string.Format("'net.tcp://127.0.0.1:{0}/Model'", nPort), host.AddressInfoCollection[0]);
+                Assert.Contains(string.Format("'http://127.0.0.1:{0}/mex'", nWsdlPort), host.AddressInfoCollection[1]);
+                host.Stop();
+            }
+        }
+
+        [Fact]
+        public void WS3_CallLeavesRequestAndReplyInLogFile()
+        {
+            int nPort = FreePort();
+            string sLogFile = Path.Combine(Path.GetTempPath(), "WebServiceTests_" + nPort + ".log");
+            using (Host host = Program.Start(Settings(nPort, nPort, false, false, sLogFile)))
+            {
+                IModel model = Client(nPort);
+                model.GetInterfaceVersion();
+                ((ICommunicationObject)model).Close();
+                host.Stop();
+            }
+
+            string sLog;
+            using (StreamReader reader = new StreamReader(new FileStream(sLogFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+            {
+                sLog = reader.ReadToEnd();
+            }
+            int nRequest = sLog.IndexOf("Webservice request");
+            int nReply = sLog.IndexOf("Webservice reply");
+            Assert.True(nRequest >= 0 && nReply > nRequest, sLog);
+            Assert.Contains("GetInterfaceVersion", sLog.Substring(nRequest, nReply - nRequest));
+            Assert.Contains("GetInterfaceVersionResponse", sLog.Substring(nReply));
+        }
+
+        [Fact]
+        public void WS4_ClientOpensReadsAndClosesSession_UnknownIdFaults()
+        {
+            int nPort = FreePort();
+            using (Host host = Program.Start(Settings(nPort, nPort, false, false, "")))
+            {
+                IModel model = Client(nPort);
+                Session session = model.OpenSession(new Logon { Username = "anna" });
+                Assert.False(string.IsNullOrEmpty(session.ID));
+                Assert.Equal(session.ID, model.GetSession(session.ID).ID);
+                model.CloseSession(session.ID);
+                Assert.Throws<FaultException<GetSessionFault>>(() => model.GetSession(session.ID));
+                ((ICommunicationObject)model).Abort();
+                host.Stop();
+            }
+        }
+    }
+}
