@@ -875,14 +875,14 @@ namespace ScheduleActiveXCtrl
                     }
                 }
             }
-            int nTimeDistance = scaleInfo.m_nTimeDistance;
+            int nTimeDistance = Math.Max(1, scaleInfo.m_nTimeDistance);
             int nWidthInPixel = GetScheduleWidthInPixel();
-            // tempDate starts inside the range, so the loop runs at least once. It stops at the
-            // first distance whose visible end passes lastVisible. Example: 600 px over
-            // 08:00–12:00 starting at 180 px/h: 180 gives 11:20, 150 gives exactly 12:00 (still
-            // not past), and 149 gives about 12:01, so 149 is kept.
+            // tempDate starts inside the range, so the loop runs unless the distance is already 1.
+            // It stops at the first distance whose visible end passes lastVisible, or at 1.
+            // Example: 600 px over 08:00–12:00 starting at 180 px/h: 180 gives 11:20, 150 gives
+            // exactly 12:00 (still not past), and 149 gives about 12:01, so 149 is kept.
             DateTime tempDate = (DateTime)lastVisible.AddHours(-1.0);
-            while (tempDate <= lastVisible)
+            while ((tempDate <= lastVisible) && (nTimeDistance > 1))
             {
                 tempDate = firstVisible + PixelToTimeSpan(nWidthInPixel, nTimeDistance, bHourUnits);
                 if (tempDate <= lastVisible)
@@ -1095,7 +1095,7 @@ namespace ScheduleActiveXCtrl
             {
                 if (iOldValue != IntPtr.Zero)
                 {
-                    m_TimebarMap.Remove(iNewValue);
+                    m_TimebarMap.Remove(iOldValue);
                 }
                 SetBarKey(TimeBar, iNewValue);
                 m_TimebarMap.Add(iNewValue, TimeBar);
