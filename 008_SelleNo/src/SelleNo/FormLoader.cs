@@ -94,6 +94,8 @@ namespace SelleNo
 			// load xml file
 			if (File.Exists(absPath) && LoadConfiguration(File.ReadAllText(absPath, System.Text.Encoding.Default), true))
 			{
+                // LoadConfiguration stores the XML text; the path is needed again for writing back.
+                _xmlDescription = absPath;
 				// pass GridManager
 				_ConfigurationForm.SetConfiguration(_gridDescription);
 
@@ -236,8 +238,8 @@ namespace SelleNo
 		}
 
         /// <summary>
-        /// Overwrites the stored file path with the XML text itself, so a later write on closing
-        /// the configuration form uses this text as the target path.
+        /// Overwrites the stored file path with the XML text itself; LoadConfigurationForm puts the
+        /// path back afterwards, so closing the configuration form writes to the file.
         /// </summary>
         public bool LoadConfiguration(string xml, bool designMode = false)
 		{

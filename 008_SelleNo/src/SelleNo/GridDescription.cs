@@ -371,6 +371,7 @@ namespace SelleNo
         derivateColDescr.DefaultDataItemView.BackColor = _DataColumnDescriptionList[idx].DefaultDataItemView.BackColor;
         derivateColDescr.DefaultDataItemView.ForeColor = _DataColumnDescriptionList[idx].DefaultDataItemView.ForeColor;
         derivateColDescr.SetGroupHeaderEditable = _DataColumnDescriptionList[idx].SetGroupHeaderEditable;
+        derivateColDescr.InitialColumnWidth = _DataColumnDescriptionList[idx].InitialColumnWidth;
         _DataColumnDescriptionList.RemoveAt(idx);
         if (idx > -1)
         {
@@ -404,8 +405,9 @@ namespace SelleNo
             var columnView = new PitItemView();
             columnView.ForeColor = derivateColDescr.ColumnDescriptionView.ForeColor;
             columnView.BackColor = derivateColDescr.ColumnDescriptionView.BackColor;
-            newColDescr.ColumnDescriptionView = dataItemView;
-            newColDescr.DefaultDataItemView = columnView;
+            newColDescr.ColumnDescriptionView = columnView;
+            newColDescr.DefaultDataItemView = dataItemView;
+            newColDescr.InitialColumnWidth = derivateColDescr.InitialColumnWidth;
             newColDescr.SetGroupHeaderEditable = derivateColDescr.SetGroupHeaderEditable;
             _DataColumnDescriptionList.Insert(idx, newColDescr);
           } // next i

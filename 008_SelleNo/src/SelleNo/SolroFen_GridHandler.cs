@@ -320,6 +320,14 @@ namespace SelleNo
                 {
                     b = true;
                 }
+                if (b == true)
+                {
+                    item.GridCell.Value.Value = value;
+                    if (EvtMultiEditSolroFen != null)
+                    {
+                        EvtMultiEditSolroFen(item.GridCell.Value, item.GridCell.PidGridRow.RowGroup, item.Column.Index);
+                    }
+                }
                 return;
             }
             else if (item.GetType() == typeof(SolroFen_GridDisplayGroupCalandarItemCell))
@@ -727,8 +735,8 @@ namespace SelleNo
                     // above.
                     if (Convert.ToInt32(c.ItemID) >= _GridDescription.ObjectColumnDescriptionList.Count) continue;
 
-                    // the first one sort
-                    if (j == 0)
+                    // the first one sort (the first column not skipped above)
+                    if (orderSubGroup == null)
                     {
                         if (c.SortAsk)
                         {

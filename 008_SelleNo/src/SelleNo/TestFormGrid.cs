@@ -342,6 +342,9 @@ namespace SelleNo
         private void mainToolBarClicked(object sender, ToolBarButtonClickEventArgs e)
         {
             int index = this.mainToolBar.Buttons.IndexOf(e.Button);
+            // Without the sort and group buttons, Excel, print and load defaults sit three places
+            // earlier (6, 7, 9); they are moved back to the positions of the full layout.
+            if (!_showSortGroupButton && index > 5) index += 3;
             switch (index)
             {
                 case 0:
@@ -383,9 +386,12 @@ namespace SelleNo
         // activate/deactivate tool button by - INTEGER VALUE:
         public void EnableToolButton(ToolBarButtons bttn, bool enable)
         {
-            // The enum value is used directly as the button's position in the toolbar. A value
-            // outside the current button count is ignored, so there is no effect and no error.
+            // The enum value is the button's position in the toolbar with sort and group shown. A
+            // value outside the current button count is ignored, so there is no effect and no error.
             int toolbarButtonCount = (int)bttn;
+            // Without the sort and group buttons, ORDER and GROUP do not exist and the later
+            // buttons sit three places earlier.
+            if (!_showSortGroupButton && toolbarButtonCount > 5) toolbarButtonCount = toolbarButtonCount < 9 ? -1 : toolbarButtonCount - 3;
             if (toolbarButtonCount >= 0 && toolbarButtonCount < mainToolBar.Buttons.Count)
             {
                 mainToolBar.Buttons[toolbarButtonCount].Enabled = enable;

@@ -1,0 +1,14 @@
+namespace DataGridProvider
+{
+    public enum ShowOption
+    {
+        ShowAsWeek,
+        ShowAsmonth
+    }
+
+    public enum ItemType
+    {
+        TextItem,
+        CheckboxItem
+    }
+}

@@ -1,0 +1,57 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Threading;
+using System.Xml;
+using SelleNo;
+using Xunit;
+
+namespace PlanningBoardTests
+{
+    /// <summary>PB10: natural sort, calendar weeks, the PitData11 XML reader.</summary>
+    public class PublicPiecesTests
+    {
+        [Fact]
+        public void AlphanumComparator_SortsNumbersInsideTextByValue()
+        {
+            string[] items = { "Halle 10", "Halle 2", "Halle 1b", "Abc" };
+            Array.Sort(items, new AlphanumComparatorFast());
+            Assert.Equal(new[] { "Abc", "Halle 1b", "Halle 2", "Halle 10" }, items);
+        }
+
+        [Fact]
+        public void CalendarWeek_FollowsTheGermanRuleAcrossTheYearEnd()
+        {
+            CultureInfo old = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                CalendarWeek w = CalendarWeek.GetCalendarWeek1(new DateTime(2021, 1, 3));
+                Assert.Equal(53, w.Week);
+                Assert.Equal(2020, w.Year);
+                CalendarWeek w2 = CalendarWeek.GetCalendarWeek1(new DateTime(2019, 12, 30));
+                Assert.Equal(1, w2.Week);
+                Assert.Equal(2020, w2.Year);
+                Assert.Equal(2, new FormLoader().GetCalendarWeek(new DateTime(2030, 1, 7)));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = old;
+            }
+        }
+
+        [Fact]
+        public void GridRowGroup_ReadsColumnDescriptionsAndRowsFromPitDataXml()
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.Load(System.IO.Path.Combine(BoardDriver.DataDir, "PitData11.xml"));
+
+            DataGridProvider.GridRowGroup group = new DataGridProvider.GridRowGroup();
+            group.XmlData = doc.SelectSingleNode("//rowgroup");
+
+            Assert.Equal(2, group.ColDescriptions.Count);
+            Assert.Equal(2, group.GridRows.Count);
+            Assert.Equal("Meier", group.GridRows[0].Bezeichnung);
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using SelleNo;
+using SourceGrid;
+using Xunit;
+
+namespace PlanningBoardTests
+{
+    /// <summary>PB7: view state saved on close and restored on open; load defaults.</summary>
+    public class UserSettingsTests
+    {
+        [Fact]
+        public void Close_WritesUserFile_AndNextOpenRestoresWidthsAndSorting()
+        {
+            string dir = BoardDriver.NewTempDir();
+            string layout = BoardDriver.CopyLayout(dir);
+            FormLoader first = BoardDriver.Open(layout, dir);
+            first.GridDescription.SortColumns = new[] { new SortGroupItem() { ItemID = "3", SortAsk = false } };
+
+            BoardDriver.ShowAndClose(first, 300, form =>
+            {
+                form.GetGridControl()[0, 2].Column.Width = 150;
+                form.WindowState = FormWindowState.Normal;
+            });
+
+            string userFile = dir + "\\PLANNINGBOARD_board.xml";
+            Assert.True(File.Exists(userFile));
+
+            FormLoader second = BoardDriver.Open(layout, dir);
+            Grid grid = second.GridHandler.MainForm.GetGridControl();
+            Assert.Equal(1, second.GridUserDescription_.Version);
+            Assert.Equal(150, second.GridUserDescription_.ColumnWidths[2]);
+            Assert.Equal(150, grid[0, 2].Column.Width);
+            Assert.Equal("3", second.GridDescription.SortColumns[0].ItemID);
+            Assert.False(second.GridUserDescription_.IsMainFormFullscreen);
+        }
+
+        [Fact]
+        public void LoadDefaults_ResetsWidthsToTheLayout()
+        {
+            string dir = BoardDriver.NewTempDir();
+            FormLoader loader = BoardDriver.Open(BoardDriver.Layout, dir);
+            loader.GridUserDescription_.ColumnWidths[2] = 150;
+
+            SortGroupTests.OnDialog<Form>(box => box.DialogResult = DialogResult.Yes);
+            loader.GridHandler.GetType().GetMethod("LoadDefaultConfiguration", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(loader.GridHandler, null);
+
+            Assert.Equal(90, loader.GridUserDescription_.ColumnWidths[2]);
+            Assert.Equal(90, loader.GridHandler.MainForm.GetGridControl()[0, 2].Column.Width);
+        }
+    }
+}
