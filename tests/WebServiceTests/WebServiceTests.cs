@@ -25,7 +25,7 @@ namespace WebServiceTests
             return nPort;
         }
 
-        static NameValueCollection Settings(int nPort, int nWsdlPort, bool bSSL, bool bDuplex, string sLogFile)
+        static NameValueCollection Settings(int nPort, int nWsdlPort, bool bSSL, bool bDuplex, string sLogFile, bool bWebScript = false)
         {
             NameValueCollection settings = new NameValueCollection();
             settings["ServiceType"] = "ModelService.ModelService, ModelService";
@@ -35,9 +35,10 @@ namespace WebServiceTests
             settings["WsdlPort"] = nWsdlPort.ToString();
             settings["PublishServiceMetadata"] = "true";
             settings["EnableSSL"] = bSSL.ToString();
-            settings["EnableWebScript"] = "false";
+            settings["EnableWebScript"] = bWebScript.ToString();
             settings["EnableDuplexBinding"] = bDuplex.ToString();
-            settings["EnableMaxReceivedMessageSize"] = "true";
+            // On Mono the raised quotas break the web-script endpoint (see the README).
+            settings["EnableMaxReceivedMessageSize"] = (!bWebScript).ToString();
             settings["EnableUnsafeAuthenticationPerDomainAccount"] = "false";
             settings["LogFile"] = sLogFile;
             return settings;
@@ -78,7 +79,7 @@ namespace WebServiceTests
         }
 
         [Fact]
-        public void WS2_DuplexAnswersOverNetTcp_SslAddresses()
+        public void WS2_DuplexAnswersOverNetTcp_WebScriptOverJson_SslAddresses()
         {
             int nPort = FreePort(), nWsdlPort = FreePort();
             using (Host host = Program.Start(Settings(nPort, nWsdlPort, false, true, "")))
@@ -88,6 +89,14 @@ namespace WebServiceTests
                 Session session = model.OpenSession(new Logon { Username = "anna" });
                 Assert.Equal(session.ID, model.GetSession(session.ID).ID);
                 ((ICommunicationObject)model).Close();
+                host.Stop();
+            }
+
+            using (Host host = Program.Start(Settings(nPort, nPort, false, false, "", true)))
+            {
+                WebClient client = new WebClient();
+                client.Headers[HttpRequestHeader.ContentType] = "application/json";
+                Assert.Contains("\"ID\":", client.UploadString(string.Format("http://127.0.0.1:{0}/Model/OpenSession", nPort), "{\"d\":{\"Username\":\"anna\"}}"));
                 host.Stop();
             }
 
