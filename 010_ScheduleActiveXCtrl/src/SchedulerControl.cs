@@ -877,10 +877,10 @@ namespace ScheduleActiveXCtrl
             }
             int nTimeDistance = Math.Max(1, scaleInfo.m_nTimeDistance);
             int nWidthInPixel = GetScheduleWidthInPixel();
-            // tempDate starts inside the range, so the loop runs unless the distance is already 1.
-            // It stops at the first distance whose visible end passes lastVisible, or at 1.
-            // Example: 600 px over 08:00–12:00 starting at 180 px/h: 180 gives 11:20, 150 gives
-            // exactly 12:00 (still not past), and 149 gives about 12:01, so 149 is kept.
+            // tempDate starts inside the range. The loop stops at a distance of 1 or at the
+            // first distance whose visible end passes lastVisible. Example: 600 px over
+            // 08:00–12:00 starting at 180 px/h: 180 gives 11:20, 150 gives exactly 12:00 (still
+            // not past), and 149 gives about 12:01, so 149 is kept.
             DateTime tempDate = (DateTime)lastVisible.AddHours(-1.0);
             while ((tempDate <= lastVisible) && (nTimeDistance > 1))
             {
