@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using SelleNo;
+using SolroFen_Framework.Basic;
 
 namespace PlanningBoardTests
 {

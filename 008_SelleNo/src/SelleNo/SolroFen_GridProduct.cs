@@ -116,7 +116,7 @@ namespace SourceGrid
                 return;
 
             if (EvtDebugTester != null)
-                EvtDebugTester("Termin verschoben: " + from.Cell.Value);
+                EvtDebugTester("Termin verschoben: " + ((SolroFen_GridDisplayItem)from.Cell).Value);
             if (EvtMoveItem != null)
                 EvtMoveItem((SolroFen_GridDisplayItem)from.Cell, target);
         }
