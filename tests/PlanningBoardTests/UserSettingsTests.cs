@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using SelleNo;
 using SourceGrid;
@@ -37,14 +39,20 @@ namespace PlanningBoardTests
         }
 
         [Fact]
-        public void LoadDefaults_ResetsWidthsToTheLayout()
+        public void LoadDefaultsButton_ResetsWidthsToTheLayout()
         {
             string dir = BoardDriver.NewTempDir();
             FormLoader loader = BoardDriver.Open(BoardDriver.Layout, dir);
             loader.GridUserDescription_.ColumnWidths[2] = 150;
+            // without sort and group buttons: 0-4 row commands, 5 separator, 6 Excel, 7 print, 8 separator, 9 load defaults
+            ToolBar toolBar = loader.GridHandler.MainForm.Controls.OfType<ToolBar>().Single();
+            Assert.Equal(10, toolBar.Buttons.Count);
+            Assert.True(toolBar.Buttons[9].Enabled);
+            Assert.True(toolBar.Buttons[6].Enabled);
 
             SortGroupTests.OnDialog<Form>(box => box.DialogResult = DialogResult.Yes);
-            loader.GridHandler.GetType().GetMethod("LoadDefaultConfiguration", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(loader.GridHandler, null);
+            typeof(ToolBar).GetMethod("OnButtonClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(toolBar, new object[] { new ToolBarButtonClickEventArgs(toolBar.Buttons[9]) });
 
             Assert.Equal(90, loader.GridUserDescription_.ColumnWidths[2]);
             Assert.Equal(90, loader.GridHandler.MainForm.GetGridControl()[0, 2].Column.Width);
