@@ -104,6 +104,24 @@ namespace PlanningBoardTests
         }
 
         [Fact]
+        public void GroupCheckboxEdit_AnsweredYes_EditsTheWholeGroup()
+        {
+            PitAttributeValueHolder got = new PitAttributeValueHolder();
+            SolroFen_GridRowGroup group = null;
+            _loader.GridHandler.EvtMultiEditSolroFen += (value, rowGroup, col) => { got.Text = value.Value.ToString(); got.Col = col; group = rowGroup; };
+            Point p = Centre(3, 5);
+
+            SortGroupTests.OnDialog<Form>(box => box.DialogResult = DialogResult.Yes);
+            Mouse("OnMouseDown", p);
+            Mouse("OnMouseUp", p);
+            Mouse("OnDoubleClick", p);
+
+            Assert.Equal("True", got.Text);
+            Assert.Equal(5, got.Col);
+            Assert.Equal("Montage", group.GroupName);
+        }
+
+        [Fact]
         public void ClickOnGroupCell_FoldsAndUnfoldsTheGroup()
         {
             Click(Centre(3, 0));
