@@ -212,6 +212,22 @@ namespace SelleNo
             return loadConfig;
         } 
 
+        /// <summary>
+        /// The MainForm window for the PitDataRow API: its grid is drawn by the PitCellLoader that
+        /// AddDataRow, UpdateCell, DeleteDataRow and ReloadCells use. Call after LoadForm.
+        /// </summary>
+        public MainForm LoadMainForm(bool showSortGroupBttn = false)
+        {
+            MainForm mainForm = new MainForm(this, showSortGroupBttn);
+            _grid = mainForm.GetGrid();
+            _cellLoader = new PitCellLoader(_grid) { PitData = _SolroFenEntityData, GridDescription = _gridDescription, GridHandler = _gridHandler };
+            _cellLoader.EvtUpdateAttribute += new DelegateNativeWrapperUpdateAttribute(_cellLoader_EvtUpdateAttribute);
+            _cellLoader.EvtShowEntityDialog += new DelegateNativeWrapperShowEntityDialog(_cellLoader_EvtShowEntityDialog);
+            _cellLoader.EvtSelectEntityDialog += new DelegateNativeWrapperSelectEntityDialog(_cellLoader_EvtSelectEntityDialog);
+            _cellLoader.Load();
+            return mainForm;
+        }
+
         public void ShowForm()
         {
             // Scroll position and window state are restored only when the saved settings match the
