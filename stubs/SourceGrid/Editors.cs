@@ -109,6 +109,8 @@ namespace SourceGrid.Cells.Editors
 
         internal override void SetEditValue(object value)
         {
+            // A multiline box takes Enter as a new line; Ctrl+Enter or leaving it commits.
+            _control.AcceptsReturn = _control.Multiline;
             _control.Value = value;
             _control.SelectAll();
         }

@@ -80,12 +80,16 @@ namespace SourceGrid.Exporter
                         writer.Write(" colspan=\"" + cell.ColumnSpan + "\"");
                     if (cell.RowSpan > 1)
                         writer.Write(" rowspan=\"" + cell.RowSpan + "\"");
-                    writer.Write(" style=\"width:" + grid.Columns[c].Width + "px");
+                    writer.Write(" style=\"width:" + grid.RangeSize(cell.Range).Width + "px");
                     Cells.Views.IView view = cell.View;
                     if (view != null)
                     {
                         Font font = view.Font != null ? view.Font : grid.Font;
-                        writer.Write(";background-color:" + ColorTranslator.ToHtml(view.BackColor) + ";color:" + ColorTranslator.ToHtml(view.ForeColor));
+                        // A header element paints the background in its own colour.
+                        Cells.Views.Cell cellView = view as Cells.Views.Cell;
+                        DevAge.Drawing.VisualElements.HeaderBase header = cellView == null ? null : cellView.Background as DevAge.Drawing.VisualElements.HeaderBase;
+                        Color back = header != null ? header.BackColor : view.BackColor;
+                        writer.Write(";background-color:" + HtmlColor(back) + ";color:" + HtmlColor(view.ForeColor));
                         writer.Write(";font-family:" + font.FontFamily.Name + ";font-size:" + font.SizeInPoints.ToString(System.Globalization.CultureInfo.InvariantCulture) + "pt");
                         if (font.Bold)
                             writer.Write(";font-weight:bold");
@@ -103,6 +107,11 @@ namespace SourceGrid.Exporter
             if (_mode == ExportHTMLMode.HTMLAndBody)
                 writer.WriteLine("</body></html>");
             writer.Flush();
+        }
+
+        private static string HtmlColor(Color color)
+        {
+            return ColorTranslator.ToHtml(Color.FromArgb(color.ToArgb()));
         }
     }
 }
