@@ -36,6 +36,7 @@ namespace PlanningBoardTests
                 Assert.Equal("Montage", text("B4"));
                 Assert.Equal("Meier", text("C6"));
                 Assert.Equal("U", text("J6"));
+                Assert.Equal("Schulz", text("C10"));
                 Assert.Contains(sheet.Descendants<X.MergeCell>(), m => m.Reference == "A1:A3");
                 Assert.Equal(1, sheet.Descendants<X.Row>().First(r => r.RowIndex == 6).OutlineLevel.Value);
                 Assert.True(wb.WorkbookStylesPart.Stylesheet.CellFormats.Count > 1);

@@ -73,8 +73,8 @@ namespace SelleNo
                 }
             }
             int startRow = 0;
-            // The last grid row is left out of the export.
-            for (int rowCount = startRow; rowCount < _Grid.RowsCount - 1; rowCount++)
+            // Every grid row is exported, the last one included.
+            for (int rowCount = startRow; rowCount < _Grid.RowsCount; rowCount++)
             {
                 SolroFen_ExcelRow solrofenRow = new SolroFen_ExcelRow();
                 // This is an exact type test, so subclasses of the collapsed group cell do not
