@@ -76,11 +76,4 @@ namespace SelleNo
             Height = 700;
         }
     }
-
-    /// <summary>
-    /// Grid des Test-Hauptformulars.
-    /// </summary>
-    public class MyGrid : SourceGrid.Grid
-    {
-    }
 }
