@@ -754,8 +754,25 @@ namespace SourceGrid
         /// </summary>
         public Size RangeSize(Range range)
         {
+            if (!ClipRange(ref range))
+                return Size.Empty;
             return new Size(ColumnLeftAbs(range.End.Column + 1) - ColumnLeftAbs(range.Start.Column),
                 RowTopAbs(range.End.Row + 1) - RowTopAbs(range.Start.Row));
+        }
+
+        /// <summary>
+        /// Narrows a range to its part inside the grid; false when no part is.
+        /// </summary>
+        private bool ClipRange(ref Range range)
+        {
+            int startRow = Math.Max(0, range.Start.Row);
+            int startCol = Math.Max(0, range.Start.Column);
+            int endRow = Math.Min(range.End.Row, RowsCount - 1);
+            int endCol = Math.Min(range.End.Column, ColumnsCount - 1);
+            if (endRow < startRow || endCol < startCol)
+                return false;
+            range = new Range(startRow, startCol, endRow, endCol);
+            return true;
         }
 
         /// <summary>
@@ -764,11 +781,13 @@ namespace SourceGrid
         /// </summary>
         public void PaintRange(Graphics graphics, Range range, Point location)
         {
-            int lastRow = Math.Min(range.End.Row, RowsCount - 1);
-            int lastCol = Math.Min(range.End.Column, ColumnsCount - 1);
+            Size size = RangeSize(range);
+            if (!ClipRange(ref range))
+                return;
+            int lastRow = range.End.Row;
+            int lastCol = range.End.Column;
             int originX = location.X - ColumnLeftAbs(range.Start.Column);
             int originY = location.Y - RowTopAbs(range.Start.Row);
-            Size size = RangeSize(new Range(range.Start.Row, range.Start.Column, lastRow, lastCol));
             System.Drawing.Drawing2D.GraphicsState state = graphics.Save();
             using (GraphicsCache cache = new GraphicsCache(graphics))
             {
@@ -973,10 +992,11 @@ namespace SourceGrid
             }
             _dragClaimed = false;
             _dragStarted = false;
-            if (over == null)
+            // The release goes to the cell the button went down on, unless a reload dropped it.
+            if (_downCell == null || _downCell._grid != this)
                 return;
-            CellContext context = ContextOf(over);
-            foreach (IController controller in over.GetControllers())
+            CellContext context = ContextOf(_downCell);
+            foreach (IController controller in _downCell.GetControllers())
                 controller.OnMouseUp(context, e);
         }
 
