@@ -122,11 +122,13 @@ namespace PlanningBoardTests
         }
 
         [Fact]
-        public void ClickOnGroupCell_FoldsAndUnfoldsTheGroup()
+        public void ClickOnGroupCell_FoldsAndUnfoldsTheGroup_KeepingColumnWidths()
         {
+            Grid.Columns[2].Width = 150;
             Click(Centre(3, 0));
             Assert.Equal(7, Grid.RowsCount);
             Assert.Equal("Vertrieb", Grid[4, 1].Value);
+            Assert.Equal(150, Grid.Columns[2].Width);
 
             Click(Centre(3, 0));
             Assert.Equal(10, Grid.RowsCount);

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using SourceGrid;
 
@@ -13,6 +15,7 @@ namespace SelleNo
         private SolroFen_GridHandler _GridHandler;
         private Grid _Grid;
         private int _HeaderRows = 1;
+        private List<int> _AppliedWidths = null;
 
         public SolroFen_GridHandler GridHandler
         {
@@ -33,6 +36,16 @@ namespace SelleNo
             GridDescription gd = _GridHandler.GridDescription;
             int columns = gd.ObjectColumnDescriptionList.Count + gd.DataColumnDescriptionList.Count;
 
+            // Breiten vor dem Neuladen, damit ein Neuladen (Sortieren, Aufklappen) die vom Benutzer
+            // gezogenen Breiten behält
+            int[] currentWidths = null;
+            if (_AppliedWidths != null && _Grid.ColumnsCount == columns)
+            {
+                currentWidths = new int[columns];
+                for (int j = 0; j < columns; j++)
+                    currentWidths[j] = _Grid.Columns[j].Width;
+            }
+
             // Kopfzeilen (1, 2 oder 3 je nach Zeitskala), fixierte Zeilen/Spalten und Spaltenbreiten
             PitCellLoader headerLoader = new PitCellLoader(_Grid);
             headerLoader.GridDescription = gd;
@@ -40,15 +53,23 @@ namespace SelleNo
             headerLoader.Load();
             _HeaderRows = _Grid.RowsCount;
 
-            // Spaltenbreiten aus den Benutzereinstellungen
-            if (_GridHandler.GridUserDescription != null)
+            // Spaltenbreiten aus den Benutzereinstellungen, wenn sie neu sind (Öffnen, Standardeinstellungen),
+            // sonst die bisherigen Breiten
+            List<int> userWidths = _GridHandler.GridUserDescription != null ? _GridHandler.GridUserDescription.ColumnWidths : new List<int>();
+            if (currentWidths == null || !userWidths.SequenceEqual(_AppliedWidths))
             {
-                for (int j = 0; j < _GridHandler.GridUserDescription.ColumnWidths.Count && j < columns; j++)
+                for (int j = 0; j < userWidths.Count && j < columns; j++)
                 {
-                    if (_GridHandler.GridUserDescription.ColumnWidths[j] > 0)
-                        _Grid[0, j].Column.Width = _GridHandler.GridUserDescription.ColumnWidths[j];
+                    if (userWidths[j] > 0)
+                        _Grid.Columns[j].Width = userWidths[j];
                 }
             }
+            else
+            {
+                for (int j = 0; j < columns; j++)
+                    _Grid.Columns[j].Width = currentWidths[j];
+            }
+            _AppliedWidths = new List<int>(userWidths);
 
             // Nur sichtbare Zeilen zählen: zugeklappte Gruppen zeigen nur ihre Gruppenzeile
             int rowcount = _HeaderRows;
