@@ -13,6 +13,7 @@ namespace SourceGrid
     public partial class Grid
     {
         public event DelegateSelectedRowsChanged EvtSelectedRowsChanged;
+        // Testausgabe in den Fenstertitel; das Plancontrol selbst meldet nichts
         public event DebugTester EvtDebugTester;
         public event DelegateDoubleclickOnSolroFenCell EvtDelegateControlDoubleclickOnSolroFenCell;
         public event DelegateDoubleclickOnSolroFenCell EvtDelegateDoubleclickOnSolroFenCell;
@@ -115,8 +116,6 @@ namespace SourceGrid
             if (target == null || target == from.Cell)
                 return;
 
-            if (EvtDebugTester != null)
-                EvtDebugTester("Termin verschoben: " + ((SolroFen_GridDisplayItem)from.Cell).Value);
             if (EvtMoveItem != null)
                 EvtMoveItem((SolroFen_GridDisplayItem)from.Cell, target);
         }
