@@ -47,6 +47,8 @@ public partial class CSolroFen_PlanControlLoader
         m_pGridHandler.EvtMultiEditSolroFen += new DelegateNativeWrapperMultiEditSolroFen(EvtHandlerMultiUpdate);
         m_pGridHandler.EvtMultiRowEditSolroFen += new DelegateNativeWrapperMultiRowEditSolroFen(EvtHandlerMultiRowUpdate);
         m_pGridHandler.EvtMoveAppointment += new DelegateNativeWrapperMoveAppointment(EvtHandlerMoveItem);
+        m_pGridHandler.EvtSelectEntityDialogSolroFen += new DelegateNativeWrapperSelectEntityDialogSolroFen(EvtHandlerSelectEntityDialog);
+        m_pGridHandler.EvtShowEntitySolroFen += new DelegateNativeWrapperShowEntitySolroFen(EvtHandlerShowEntity);
 
         ReloadRessourceList();
         m_pLoader.LoadCells();
@@ -158,6 +160,42 @@ public partial class CSolroFen_PlanControlLoader
             m_pLoader.DataModified(true);
 
             m_pLoader.GridHandler.ReloadGrid();
+        }
+    }
+
+    /// <summary>
+    /// The core's select dialog over the reference column's class; the chosen entity is written
+    /// into the row's reference attribute.
+    /// </summary>
+    unsafe void EvtHandlerSelectEntityDialog(SolroFen_GridCell cell)
+    {
+        CSolroFen_PlanControlRessource pRessource = (CSolroFen_PlanControlRessource)cell.PidGridRow.SolroFenWrapperRessource;
+        SelectEntityInfo info = m_description.GetColumnDescription(cell.Cell.Column.Index).ReferenceSelectEntityInfo;
+
+        if (pRessource != null)
+        {
+            CSolroFen_Entity* pRefEntity = PlusLoader_Dialogs.SelectEntity(PlusLoader_BasisModule.FindEntityDescriptor(info.ClassName), info.Title);
+
+            if (pRefEntity != null)
+            {
+                pRessource.UpdateRessource(pRefEntity, cell.Cell.Column.Index, cell.Value);
+                pRessource.ReloadRessource();
+
+                UpdateGrid(cell.PidGridRow, cell.Cell.Column.Index);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The core's entity dialog for the row's resource.
+    /// </summary>
+    unsafe void EvtHandlerShowEntity(SolroFen_GridCell cell)
+    {
+        CSolroFen_PlanControlRessource pRessource = (CSolroFen_PlanControlRessource)cell.PidGridRow.SolroFenWrapperRessource;
+
+        if (pRessource != null)
+        {
+            PlusLoader_Dialogs.ShowEntity(pRessource.GetEntity());
         }
     }
 }
