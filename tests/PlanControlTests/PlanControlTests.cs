@@ -203,6 +203,20 @@ public unsafe class PlanControlTests
     }
 
     [Fact]
+    public void PB2_Delete_WithoutTheDeletePrivilege_KeepsEntityAndRow()
+    {
+        CSolroFen_Entity* pAnton = NewRessource("Anton", "Montage");
+        pAnton->m_Privileges.nPrivileges = ~(1 << 1);
+        SolroFen_GridHandler handler = Open(List((IntPtr)pAnton));
+
+        Raise(handler, "EvtDeleteRowSolroFen", Row(handler, "Anton"));
+
+        Assert.Equal(0, pAnton->bDeleted);
+        Assert.Single(handler.Rows);
+        Assert.Equal(0, PlusLoader_BasisModule.HasChanges(Context()));
+    }
+
+    [Fact]
     public void PB2_Save_StoresAndReloads_ButKeepsTheEditsWhileANeededValueIsMissing()
     {
         CSolroFen_EntityList* pList = List((IntPtr)NewRessource("Anton", "Montage"));
