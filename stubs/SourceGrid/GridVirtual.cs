@@ -932,7 +932,9 @@ namespace SourceGrid
             {
                 ColumnInfo column;
                 RowInfo row;
-                Cursor = HitResize(e.Location, out column, out row) ? (column != null ? Cursors.SizeWE : Cursors.SizeNS) : Cursors.Default;
+                Cursor cursor = HitResize(e.Location, out column, out row) ? (column != null ? Cursors.SizeWE : Cursors.SizeNS) : Cursors.Default;
+                if (Cursor != cursor)
+                    Cursor = cursor;
                 return;
             }
             if (e.Button != MouseButtons.Left || _downCell == null || _downCell._grid != this)
