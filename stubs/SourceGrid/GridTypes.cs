@@ -107,11 +107,6 @@ namespace SourceGrid
         public int RowsCount { get { return _end.Row - _start.Row + 1; } }
 
         public int ColumnsCount { get { return _end.Column - _start.Column + 1; } }
-
-        public bool Contains(Position p)
-        {
-            return p.Row >= _start.Row && p.Row <= _end.Row && p.Column >= _start.Column && p.Column <= _end.Column;
-        }
     }
 
     /// <summary>

@@ -21,11 +21,6 @@ namespace SourceGrid.Selection
         /// </summary>
         public abstract bool IsSelectedRow(int row);
 
-        /// <summary>
-        /// Sorted indexes of the rows that hold a selection.
-        /// </summary>
-        public abstract int[] GetSelectedRowIndexes();
-
         public abstract bool IsSelectedCell(Position position);
 
         /// <summary>
@@ -36,15 +31,6 @@ namespace SourceGrid.Selection
             if (!mantainFocus)
                 _grid.SetFocusPosition(Position.Empty);
             if (Clear())
-                OnChanged();
-        }
-
-        public void SelectRow(int row, bool select)
-        {
-            bool changed = false;
-            for (int c = 0; c < _grid.ColumnsCount; c++)
-                changed |= Set(new Position(row, c), select);
-            if (changed)
                 OnChanged();
         }
 
@@ -92,14 +78,6 @@ namespace SourceGrid.Selection
             return false;
         }
 
-        public override int[] GetSelectedRowIndexes()
-        {
-            SortedSet<int> rows = new SortedSet<int>();
-            foreach (Position p in _cells)
-                rows.Add(p.Row);
-            return new List<int>(rows).ToArray();
-        }
-
         public override bool IsSelectedCell(Position position)
         {
             return _cells.Contains(position);
@@ -144,11 +122,6 @@ namespace SourceGrid.Selection
         public override bool IsSelectedRow(int row)
         {
             return _rows.Contains(row);
-        }
-
-        public override int[] GetSelectedRowIndexes()
-        {
-            return new List<int>(_rows).ToArray();
         }
 
         public override bool IsSelectedCell(Position position)
