@@ -80,13 +80,14 @@ namespace DmsTests
         }
 
         [Fact]
-        public void UnknownDmsCodeOrMissingPluginGivesZero()
+        public void UnknownDmsCodeOrMissingPluginFailsToLoad()
         {
-            // Out of range, inside the range without a plug-in name, and a known code whose DLL is absent.
+            // Out of range, inside the range without a plug-in name, and a known code whose DLL is absent;
+            // forced, since Navigator reuses an adapter another test left loaded for any code.
             foreach (int iCode in new[] { 999, 150, (int)Navigator.DMSTYPE.eSharepoint2010 })
             {
                 string sError = null;
-                Assert.Equal(0, Navigator.Init(iCode, "", "", "", "", new t_MetaDataWithMapping[0], ref sError));
+                Assert.False(Navigator.LoadAdapter(iCode, ref sError, true));
                 Assert.Contains(iCode == 999 || iCode == 150 ? "«i53.1.86»" : "«i53.1.189»", sError);
             }
         }
