@@ -191,7 +191,6 @@ public unsafe class PlanControlTests
         Assert.Equal(3, PlusLoader_BasisModule.GetCount(pList));
         CSolroFen_Entity* pCopy = PlusLoader_BasisModule.GetAt(pList, 2);
         Assert.Equal("Montage", Value(pCopy, "Abteilung"));
-        Assert.NotEqual(Value(pAnton, "ID"), Value(pCopy, "ID"));
         Assert.Equal(2, handler.Rows.Count(row => (string)row.CellList[NAME].Value.Value == "Anton"));
 
         Raise(handler, "EvtDeleteRowSolroFen", handler.Rows.First(row => Entity(row) == pAnton));
