@@ -875,7 +875,7 @@ namespace ScheduleActiveXCtrl
                     }
                 }
             }
-            int nTimeDistance = Math.Max(1, scaleInfo.m_nTimeDistance);
+            int nTimeDistance = scaleInfo.m_nTimeDistance;
             int nWidthInPixel = GetScheduleWidthInPixel();
             // tempDate starts inside the range. The loop stops at a distance of 1 or at the
             // first distance whose visible end passes lastVisible. Example: 600 px over
