@@ -171,8 +171,8 @@ namespace SourceGrid
             {
                 if (value < 0)
                     value = 0;
-                if (value == _width)
-                    return;
+                // Reported also when unchanged: the board keeps a column's width only through this
+                // event, so a width equal to the default would otherwise be saved as 0.
                 _width = value;
                 if (_index >= 0)
                     _owner.OnWidthChanged(this);

@@ -33,6 +33,8 @@ namespace PlanningBoardTests
             Grid grid = second.GridHandler.MainForm.GetGridControl();
             Assert.Equal(1, second.GridUserDescription_.Version);
             Assert.Equal(150, second.GridUserDescription_.ColumnWidths[2]);
+            // a layout width equal to the grid's default width is saved too
+            Assert.Equal(50, second.GridUserDescription_.ColumnWidths[3]);
             Assert.Equal(150, grid[0, 2].Column.Width);
             Assert.Equal("3", second.GridDescription.SortColumns[0].ItemID);
             Assert.False(second.GridUserDescription_.IsMainFormFullscreen);
