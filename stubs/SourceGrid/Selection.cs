@@ -35,18 +35,6 @@ namespace SourceGrid.Selection
         }
 
         /// <summary>
-        /// Selects or deselects every column of a row.
-        /// </summary>
-        public void SelectRow(int row, bool select)
-        {
-            bool changed = false;
-            for (int c = 0; c < _grid.ColumnsCount; c++)
-                changed |= Set(new Position(row, c), select);
-            if (changed)
-                OnChanged();
-        }
-
-        /// <summary>
         /// Selects or deselects one position; true when that changed anything.
         /// </summary>
         internal abstract bool Set(Position position, bool select);

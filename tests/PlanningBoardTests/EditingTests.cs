@@ -72,8 +72,10 @@ namespace PlanningBoardTests
             _loader.GridHandler.EvtUpdateSolroFenAttribute += cell => single = true;
             _loader.GridHandler.EvtMultiRowEditSolroFen += (value, list, col) => { got.Text = value.DisplayName; got.Col = col; rows = list; };
 
-            Grid.Selection.SelectRow(4, true);
-            Grid.Selection.SelectRow(5, true);
+            // dragging from Albers to Meier selects both rows
+            Mouse("OnMouseDown", Centre(4, 6));
+            Mouse("OnMouseMove", Centre(5, 6));
+            Mouse("OnMouseUp", Centre(5, 6));
             Grid[4, 6].Value = "fertig";
 
             Assert.False(single);
