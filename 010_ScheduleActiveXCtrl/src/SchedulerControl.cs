@@ -1577,12 +1577,12 @@ namespace ScheduleActiveXCtrl
         }
         public ulong GetAltSchedColorEven()
         {
-            Color color = m_theDefaultScheduleObject.AltColorEven;
+            Color color = m_theSchedule.AltColorEven;
             return (ulong)color.ToArgb();
         }
         public ulong GetAltSchedColorOdd()
         {
-            Color color = m_theDefaultScheduleObject.AltColorOdd;
+            Color color = m_theSchedule.AltColorOdd;
             return (ulong)color.ToArgb();
         }
 

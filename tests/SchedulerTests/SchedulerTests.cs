@@ -146,6 +146,20 @@ namespace SchedulerTests
         }
 
         /// <summary>
+        /// Slip: the alternate colours were set on the schedule but read from its schedule object,
+        /// so the getters gave 0.
+        /// </summary>
+        [Fact]
+        public void AltSchedColors_ReadBackWhatWasSet()
+        {
+            SchedulerControl scheduler = CreateSchedule();
+            scheduler.SetAltSchedColorEven(unchecked((int)0xFFF0F0F0));
+            scheduler.SetAltSchedColorOdd(unchecked((int)0xFFE0E0FF));
+            Assert.Equal(unchecked((ulong)(long)(int)0xFFF0F0F0), scheduler.GetAltSchedColorEven());
+            Assert.Equal(unchecked((ulong)(long)(int)0xFFE0E0FF), scheduler.GetAltSchedColorOdd());
+        }
+
+        /// <summary>
         /// Slip: for a range of more days than the timeline has pixels SetView lowered the
         /// distance to 0 and divided by it; it stops at 1 and says so.
         /// </summary>
