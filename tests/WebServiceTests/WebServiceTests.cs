@@ -4,6 +4,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
+using System.Threading;
 using SolroFen.Model;
 using SolroFen.Web.Service;
 using Xunit;
@@ -105,6 +106,9 @@ namespace WebServiceTests
             {
                 Assert.Contains(string.Format("'https://127.0.0.1:{0}/Model'", nPort), host.AddressInfoCollection[0]);
                 Assert.Contains(string.Format("'http://127.0.0.1:{0}/Model/mex'", nWsdlPort), host.AddressInfoCollection[1]);
+                // Mono: a host closed before its listener threads have started waits out the
+                // one-minute close timeout, so let it run briefly before the stop.
+                Thread.Sleep(200);
                 host.Stop();
             }
 
@@ -113,6 +117,7 @@ namespace WebServiceTests
             {
                 Assert.Contains(string.Format("'net.tcp://127.0.0.1:{0}/Model'", nPort), host.AddressInfoCollection[0]);
                 Assert.Contains(string.Format("'http://127.0.0.1:{0}/mex'", nWsdlPort), host.AddressInfoCollection[1]);
+                Thread.Sleep(200);
                 host.Stop();
             }
         }
