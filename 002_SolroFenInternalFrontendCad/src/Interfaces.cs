@@ -8,19 +8,11 @@ namespace SolroFen.Internal.Frontend.Interfaces
 	public interface IControlDescriptor
 	{
 		/// <summary>
-		/// The kind of control to create. The values mirror the native control type codes; a code
-		/// with no member passes through as an unnamed value.
+		/// The kind of control to create: the native control type code, passed through unnamed
+		/// (no code names one of its values).
 		/// </summary>
 		enum Type
 		{
-			eUnknown	= 0,
-			eLabel		= 1,
-			eEdit		= 2,
-			eCheckBox	= 3,
-			eComboBox	= 4,
-			eReference	= 5,
-			eGroup		= 6,
-			eButton		= 7,
 		}
 	}
 

@@ -62,7 +62,7 @@ public unsafe class CadDescriptorTests
 
         var xEdit = new CadControlDescriptor(pEdit);
         Assert.Equal("Nummer", xEdit.ToString());
-        Assert.Equal(IControlDescriptor.Type.eEdit, xEdit.Controltype);
+        Assert.Equal((IControlDescriptor.Type)2, xEdit.Controltype);
         Assert.Equal(new Point(20, 40), xEdit.Location);
         Assert.Equal(new Rectangle(20, 40, 100, 20), xEdit.Coordinates);
         Assert.Equal(3, xEdit.TabPosition);
@@ -74,7 +74,7 @@ public unsafe class CadDescriptorTests
 
         var xMain = Assert.IsType<CadDesignModeControlDescriptor>(xEdit.MainControlDesc);
         Assert.Equal("Kopf", xMain.Label);
-        Assert.Equal(IControlDescriptor.Type.eGroup, xMain.Controltype);
+        Assert.Equal((IControlDescriptor.Type)6, xMain.Controltype);
         Assert.Equal("Kopf", xEdit.BaseControlDesc.ToString());
 
         // A control without links gives null for each of them.

@@ -26,6 +26,5 @@ namespace SolroFen.Internal.Model.Interfaces
 
     public interface IComplexAttributeDescriptor
     {
-        string Name { get; }
     }
 }
