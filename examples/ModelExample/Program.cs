@@ -4,7 +4,6 @@ using System.Runtime.Serialization.Json;
 using System.Text;
 using SolroFen.Internal.Frontend.Cad;
 using SolroFen.Internal.Model.Descriptor;
-using SolroFen.Internal.Model.Interfaces;
 using SolroFen.Model;
 using Meta = SolroFen.Model.Metadata;
 using Native = SolroFen.Internal.Native;
@@ -27,7 +26,7 @@ unsafe class Program
         Kernel.Metadata.AddAttribute(pOrder, "Number", "Nummer", "Auftragsnummer", (int)AttributeDescriptor.Semantic.eInteger)->bNeeded = 1;
         CSolroFen_AttributeDescriptor* pWeight = Kernel.Metadata.AddAttribute(pOrder, "Weight", "Gewicht", "Gewicht der Ware", (int)AttributeDescriptor.Semantic.eFloat, null, pKg);
         pWeight->nPrecision = 2;
-        CSolroFen_AttributeDescriptor* pCustomerRef = Kernel.Metadata.AddAttribute(pOrder, "Customer", "Kunde", "Bestellt von", (int)AttributeDescriptor.Semantic.eEntity, pCustomer);
+        Kernel.Metadata.AddAttribute(pOrder, "Customer", "Kunde", "Bestellt von", (int)AttributeDescriptor.Semantic.eEntity, pCustomer);
         Native.Client* pNorth = Kernel.Metadata.AddClient(1, "Nord", "Werk Hamburg");
         Native.Client* pSouth = Kernel.Metadata.AddClient(2, "Süd", "Werk München");
         Native.ClientGroup* pAll = Kernel.Metadata.AddClientGroup("All", "Alle Werke", new[] { (IntPtr)pNorth, (IntPtr)pSouth });

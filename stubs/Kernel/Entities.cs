@@ -32,7 +32,6 @@ public unsafe struct CSolroFen_Entity
     public CSolroFen_EntityDescriptor* pDescriptor;
     public int nId;
     public int bNew;
-    public int bModified;
     public int bDeleted;
     public int nValidity;
     public CSolroFen_PrivilegeBase m_Privileges;
@@ -42,7 +41,6 @@ public unsafe struct CSolroFen_EntityList
 {
     public CSolroFen_Referenced m_Referenced;
     public CSolroFen_EntityDescriptor* pDescriptor;
-    public int nId;
 }
 
 /// <summary>
@@ -51,7 +49,6 @@ public unsafe struct CSolroFen_EntityList
 public unsafe struct CSolroFen_AppointEntityList
 {
     public CSolroFen_EntityList m_List;
-    public CSolroFen_Referenced* pParent;
 }
 
 public struct CSolroFen_TemporalBase
@@ -136,7 +133,6 @@ public static unsafe class PlusLoader_BasisModule
         {
             CSolroFen_Entity* p = (CSolroFen_Entity*)x;
             p->bNew = 0;
-            p->bModified = 0;
             if (p->bDeleted != 0)
                 m_Values.Remove(x);
         }
@@ -240,8 +236,6 @@ public static unsafe class PlusLoader_BasisModule
     /// </summary>
     public static void UpdateEntity(CSolroFen_Entity* p)
     {
-        if (p->bNew == 0)
-            p->bModified = 1;
         if (!m_Changes.Contains((IntPtr)p))
             m_Changes.Add((IntPtr)p);
     }
@@ -331,7 +325,6 @@ public static unsafe class PlusLoader_BasisModule
         CSolroFen_AppointEntityList* p = Kernel.Metadata.New<CSolroFen_AppointEntityList>();
         p->m_List.m_Referenced.nRefCount = 1;
         p->m_List.pDescriptor = pDescriptor;
-        p->pParent = pParent;
         m_Lists[(IntPtr)p] = new List<IntPtr>();
         return p;
     }

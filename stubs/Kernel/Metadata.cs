@@ -112,7 +112,7 @@ namespace Kernel
             return null;
         }
 
-        public static CSolroFen_AttributeDescriptor* FindAttribute(CSolroFen_EntityDescriptor* pEntity, string sName)
+        static CSolroFen_AttributeDescriptor* FindAttribute(CSolroFen_EntityDescriptor* pEntity, string sName)
         {
             List<IntPtr> list;
             if (pEntity != null && m_Attributes.TryGetValue((IntPtr)pEntity, out list))

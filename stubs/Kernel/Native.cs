@@ -49,9 +49,8 @@ public unsafe struct CSolroFen_ComplexAttributeDescriptor
     public CSolroFen_AttributeDescriptor* pAttribute;
 }
 
-public unsafe struct CSolroFen_VariantList
+public struct CSolroFen_VariantList
 {
-    public int nCount;
 }
 
 namespace SolroFen.Internal.Native

@@ -21,12 +21,11 @@ namespace ModelService
     public unsafe class ModelService : IModel, IHostEventSink
     {
         /// <summary>
-        /// What the server keeps per session: the logon, the active clients and the writeable one.
+        /// What the server keeps per session: the session, the active clients and the writeable one.
         /// </summary>
         class SessionState
         {
             public Session m_session;
-            public Logon m_logon;
             public List<int> m_activeClients = new List<int>();
             public int m_nWriteableClient;
         }
@@ -124,7 +123,6 @@ namespace ModelService
             SessionState state = new SessionState();
             state.m_session = new Session();
             state.m_session.ID = Guid.NewGuid().ToString();
-            state.m_logon = LogonData;
             lock (m_lock)
             {
                 foreach (IntPtr p in m_clients)
