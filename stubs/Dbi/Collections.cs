@@ -111,14 +111,7 @@ namespace Dbi.WinControl
         {
             m_Parent = parent;
             m_ListControl = listControl;
-            m_Changed = delegate
-            {
-                DbiListControl list = (m_Parent != null) ? m_Parent.ListControl : m_ListControl;
-                if (list != null)
-                {
-                    list.ContentChanged();
-                }
-            };
+            m_Changed = (parent != null) ? (Action)parent.Changed : listControl.ContentChanged;
         }
 
         protected override void OnInsert(dbiNodeItem item)
