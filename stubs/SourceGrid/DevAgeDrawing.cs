@@ -96,18 +96,13 @@ namespace DevAge.Drawing
     }
 
     /// <summary>
-    /// Measuring context over a GraphicsCache.
+    /// Measuring context over a GraphicsCache; only the vendored elements name it.
     /// </summary>
     public class MeasureHelper : IDisposable
     {
-        private readonly GraphicsCache _cache;
-
         public MeasureHelper(GraphicsCache graphics)
         {
-            _cache = graphics;
         }
-
-        public System.Drawing.Graphics Graphics { get { return _cache.Graphics; } }
 
         public void Dispose()
         {
@@ -273,13 +268,6 @@ namespace DevAge.Drawing.VisualElements
             if (string.IsNullOrEmpty(Value) || Font == null)
                 return;
             graphics.Graphics.DrawString(Value, Font, graphics.BrushsCache.GetBrush(ForeColor), area, _format);
-        }
-
-        protected override SizeF OnMeasureContent(MeasureHelper measure, SizeF maxSize)
-        {
-            if (string.IsNullOrEmpty(Value) || Font == null)
-                return SizeF.Empty;
-            return measure.Graphics.MeasureString(Value, Font, maxSize, _format);
         }
 
         public override object Clone()

@@ -143,8 +143,6 @@ namespace SourceGrid.Cells.Editors
             _control.SelectionChangeCommitted += delegate { Commit(); };
         }
 
-        public System.Windows.Forms.ComboBox Control { get { return _control; } }
-
         internal override System.Windows.Forms.Control EditingControl { get { return _control; } }
 
         internal override void SetEditValue(object value)
@@ -176,8 +174,6 @@ namespace SourceGrid.Cells.Editors
         {
             _control.Format = DateTimePickerFormat.Short;
         }
-
-        public System.Windows.Forms.DateTimePicker Control { get { return _control; } }
 
         internal override System.Windows.Forms.Control EditingControl { get { return _control; } }
 

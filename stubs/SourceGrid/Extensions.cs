@@ -7,9 +7,6 @@ namespace SourceGrid.Conditions
     /// </summary>
     public interface ICondition
     {
-        bool Evaluate(DataGridColumn column, int gridRow, object itemRow);
-
-        Cells.ICellVirtual ApplyCondition(Cells.ICellVirtual cell);
     }
 }
 
@@ -20,7 +17,6 @@ namespace SourceGrid.Extensions.PingGrids
     /// </summary>
     public interface IPropertyResolver
     {
-        object ReadValue(object obj, string propertyPath);
     }
 
     /// <summary>

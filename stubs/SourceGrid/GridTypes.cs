@@ -69,11 +69,6 @@ namespace SourceGrid
         {
             return _row * 4099 + _column;
         }
-
-        public override string ToString()
-        {
-            return _row + ";" + _column;
-        }
     }
 
     /// <summary>

@@ -302,17 +302,7 @@ namespace SourceGrid
                 EndEdit(true);
 
             for (int r = RowsCount - 1; r >= rows; r--)
-            {
-                foreach (Cells.Cell cell in _cells[r])
-                {
-                    if (cell != null)
-                        cell._grid = null;
-                }
-                _rows._list[r]._index = -1;
-                _rows._list.RemoveAt(r);
-                _cells.RemoveAt(r);
-                _cover.RemoveAt(r);
-            }
+                DropRow(r);
             for (int c = ColumnsCount - 1; c >= cols; c--)
             {
                 _columns._list[c]._index = -1;
@@ -356,15 +346,7 @@ namespace SourceGrid
         {
             if (_editCell != null && _editCell._row.Index == index)
                 EndEdit(true);
-            foreach (Cells.Cell cell in _cells[index])
-            {
-                if (cell != null)
-                    cell._grid = null;
-            }
-            _rows._list[index]._index = -1;
-            _rows._list.RemoveAt(index);
-            _cells.RemoveAt(index);
-            _cover.RemoveAt(index);
+            DropRow(index);
             _rows.Reindex();
             RebuildCover();
             if (_focus.Row == index)
@@ -374,6 +356,22 @@ namespace SourceGrid
             _selection.RowRemoved(index);
             OnSelectionChangedInternal();
             OnGridLayoutChanged();
+        }
+
+        /// <summary>
+        /// Takes a row and its cells out; the caller reindexes and rebuilds the cover.
+        /// </summary>
+        private void DropRow(int row)
+        {
+            foreach (Cells.Cell cell in _cells[row])
+            {
+                if (cell != null)
+                    cell._grid = null;
+            }
+            _rows._list[row]._index = -1;
+            _rows._list.RemoveAt(row);
+            _cells.RemoveAt(row);
+            _cover.RemoveAt(row);
         }
 
         public ICellVirtual[] GetCellsAtRow(int row)

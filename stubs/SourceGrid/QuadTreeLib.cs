@@ -6,9 +6,6 @@ namespace QuadTreeLib
 {
     public interface IQuadTreeNodeDivider
     {
-        QuadTreeNode CreateNewRoot(QuadTreeNode currentRoot);
-
-        void CreateSubNodes(QuadTreeNode parentNode);
     }
 
     /// <summary>
@@ -41,7 +38,7 @@ namespace QuadTreeLib
     /// <summary>
     /// Grows the tree by a root twice the size of the current one, which becomes its first child.
     /// </summary>
-    public class ProportioanteSizeNodeDivider : IQuadTreeNodeDivider
+    public class ProportioanteSizeNodeDivider
     {
         public QuadTreeNode CreateNewRoot(QuadTreeNode currentRoot)
         {
@@ -50,11 +47,6 @@ namespace QuadTreeLib
                 currentRoot.Depth, currentRoot.QuadTree);
             root.Nodes.Add(currentRoot);
             return root;
-        }
-
-        public void CreateSubNodes(QuadTreeNode parentNode)
-        {
-            new HalfSizeNodeDivider().CreateSubNodes(parentNode);
         }
     }
 }

@@ -14,8 +14,6 @@ namespace SourceGrid.Selection
             _grid = grid;
         }
 
-        protected GridVirtual Grid { get { return _grid; } }
-
         /// <summary>
         /// True when the row holds a selected cell.
         /// </summary>
