@@ -10,7 +10,7 @@ namespace PlanningBoardTests
 {
     /// <summary>
     /// Plays the host of the planning board: layout, user settings, appointment types, rows from
-    /// Data/rows.txt, cells, toolbar. Used by the tests and, under Xvfb, to look at the board.
+    /// Data/rows.txt, cells, toolbar.
     /// </summary>
     public static class BoardDriver
     {
@@ -117,8 +117,8 @@ namespace PlanningBoardTests
         }
 
         /// <summary>
-        /// Opens the board modally, as the host does, and saves a screenshot of the screen after
-        /// the given delay before closing it (for a look under Xvfb).
+        /// Opens the board modally, as the host does, runs whileShown after the given delay and
+        /// closes it.
         /// </summary>
         public static void ShowAndClose(FormLoader loader, int delayMs, Action<TestFormGrid> whileShown)
         {

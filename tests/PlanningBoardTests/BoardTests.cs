@@ -50,15 +50,9 @@ namespace PlanningBoardTests
             Assert.IsType<SolroFen_GridDisplayGroupComboboxCell>(grid[3, 6]);
             Assert.IsType<SolroFen_GridDisplayGroupReferenceCell>(grid[3, 7]);
             Assert.IsType<SolroFen_GridDisplayGroupCalandarItemCell>(grid[3, 9]);
-        }
 
-        [Fact]
-        public void InitTimeScale_ExpandedColumnsKeepHeaderAndCellViewsAndWidth()
-        {
-            FormLoader loader = BoardDriver.Open(BoardDriver.Layout, BoardDriver.NewTempDir());
-            Grid grid = loader.GridHandler.MainForm.GetGridControl();
-            ColumnDescription week = loader.GridDescription.GetColumnDescription(10);
-
+            // the expanded week columns keep the header and cell views and the width of the layout
+            ColumnDescription week = gd.GetColumnDescription(10);
             Assert.Equal(System.Drawing.Color.LightGray.ToArgb(), week.ColumnDescriptionView.BackColor.ToArgb());
             Assert.Equal(System.Drawing.Color.White.ToArgb(), week.DefaultDataItemView.BackColor.ToArgb());
             Assert.Equal(28, grid[2, 10].Column.Width);

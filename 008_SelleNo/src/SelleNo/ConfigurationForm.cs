@@ -104,7 +104,7 @@ namespace SelleNo
             SetSelectedValue(item, attributeName);
         }
 
-        public void SetSelectedValue(GridItem item, string value)
+        private void SetSelectedValue(GridItem item, string value)
         {
             if (String.IsNullOrEmpty(value))
                 return;
@@ -115,7 +115,7 @@ namespace SelleNo
         /// <summary>
         /// Bereich der Attributauswahl: Terminattribute der Zeitskala, Datenspalten oder sonst die Objektklasse.
         /// </summary>
-        public PlanControlClassSection GetSection(GridItem item)
+        private PlanControlClassSection GetSection(GridItem item)
         {
             ColumnDescription cd = GetOwner(item) as ColumnDescription;
             if (item.PropertyDescriptor.Name.StartsWith("AppointItemContextMenu"))
