@@ -44,7 +44,7 @@ public unsafe struct CSolroFen_EntityList
 }
 
 /// <summary>
-/// An entity list that belongs to a parent object (the application context).
+/// An entity list created for a parent object (the application context).
 /// </summary>
 public unsafe struct CSolroFen_AppointEntityList
 {

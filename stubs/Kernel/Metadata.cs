@@ -25,7 +25,7 @@ namespace Kernel
         /// <summary>
         /// A zeroed record in unmanaged memory.
         /// </summary>
-        public static T* New<T>() where T : unmanaged
+        internal static T* New<T>() where T : unmanaged
         {
             T* p = (T*)Marshal.AllocHGlobal(sizeof(T));
             *p = default(T);
@@ -35,7 +35,7 @@ namespace Kernel
         /// <summary>
         /// A copy of the text in unmanaged memory; null stays null.
         /// </summary>
-        public static char* Str(string s)
+        static char* Str(string s)
         {
             return s == null ? null : (char*)Marshal.StringToHGlobalUni(s);
         }
