@@ -1,17 +1,12 @@
-// Stand-in for LINQtoCSV's CsvColumnAttribute: marks a property or field as a CSV column; without a
-// header line the fields of a row go to the marked members in FieldIndex order.
+// Stand-in for LINQtoCSV's CsvColumnAttribute: marks a property as a CSV column; the fields of a row
+// go to the marked properties in FieldIndex order.
 using System;
 
 namespace LINQtoCSV
 {
-    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false)]
+    [AttributeUsage(AttributeTargets.Property)]
     public class CsvColumnAttribute : Attribute
     {
         public int FieldIndex { get; set; }
-
-        public CsvColumnAttribute()
-        {
-            FieldIndex = Int32.MaxValue;
-        }
     }
 }

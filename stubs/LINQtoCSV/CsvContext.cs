@@ -15,16 +15,10 @@ namespace LINQtoCSV
     {
         public IEnumerable<T> Read<T>(string fileName, CsvFileDescription fileDescription) where T : class, new()
         {
-            List<MemberInfo> columns = Columns(typeof(T), fileDescription.EnforceCsvColumnAttribute);
+            List<PropertyInfo> columns = Columns(typeof(T));
             var errors = new List<Exception>();
             using (var reader = new RecordReader(new StreamReader(fileName), fileDescription.SeparatorChar))
             {
-                if (fileDescription.FirstLineHasColumnNames)
-                {
-                    List<string> names = reader.Read();
-                    if (names == null) yield break;
-                    columns = names.Select(name => columns.FirstOrDefault(member => member.Name == name)).ToList();
-                }
                 while (true)
                 {
                     int line = reader.Line;
@@ -41,11 +35,12 @@ namespace LINQtoCSV
                     bool rowOk = true;
                     for (int i = 0; i < fields.Count; i++)
                     {
-                        // An empty field leaves the member as the constructor set it.
-                        if (fields[i] == null || columns[i] == null) continue;
+                        // An empty field leaves the property as the constructor set it.
+                        if (fields[i] == null) continue;
                         try
                         {
-                            SetValue(row, columns[i], fields[i]);
+                            Type type = columns[i].PropertyType;
+                            columns[i].SetValue(row, type == typeof(string) ? fields[i] : Convert.ChangeType(fields[i], type, CultureInfo.CurrentCulture), null);
                         }
                         catch (Exception ex)
                         {
@@ -61,31 +56,12 @@ namespace LINQtoCSV
         }
 
         /// <summary>
-        /// The writable public properties and fields that are columns, in FieldIndex order (members
-        /// without the attribute come last, in declaration order).
+        /// The public properties marked with CsvColumnAttribute, in FieldIndex order.
         /// </summary>
-        private static List<MemberInfo> Columns(Type type, bool enforceCsvColumnAttribute)
+        private static List<PropertyInfo> Columns(Type type)
         {
-            var columns = new List<KeyValuePair<int, MemberInfo>>();
-            foreach (MemberInfo member in type.GetMembers(BindingFlags.Public | BindingFlags.Instance))
-            {
-                var property = member as PropertyInfo;
-                if (!(member is FieldInfo) && (property == null || !property.CanWrite)) continue;
-                var attribute = (CsvColumnAttribute)Attribute.GetCustomAttribute(member, typeof(CsvColumnAttribute));
-                if (attribute == null && enforceCsvColumnAttribute) continue;
-                columns.Add(new KeyValuePair<int, MemberInfo>(attribute == null ? Int32.MaxValue : attribute.FieldIndex, member));
-            }
-            return columns.OrderBy(column => column.Key).Select(column => column.Value).ToList();
-        }
-
-        private static void SetValue(object row, MemberInfo member, string text)
-        {
-            var property = member as PropertyInfo;
-            Type type = property != null ? property.PropertyType : ((FieldInfo)member).FieldType;
-            type = Nullable.GetUnderlyingType(type) ?? type;
-            object value = type == typeof(string) ? text : Convert.ChangeType(text, type, CultureInfo.CurrentCulture);
-            if (property != null) property.SetValue(row, value, null);
-            else ((FieldInfo)member).SetValue(row, value);
+            return type.GetProperties().Where(property => Attribute.IsDefined(property, typeof(CsvColumnAttribute)))
+                .OrderBy(property => ((CsvColumnAttribute)Attribute.GetCustomAttribute(property, typeof(CsvColumnAttribute))).FieldIndex).ToList();
         }
 
         /// <summary>
