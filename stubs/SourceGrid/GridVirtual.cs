@@ -622,7 +622,7 @@ namespace SourceGrid
         /// <summary>
         /// The row and column under a client point, or Position.Empty.
         /// </summary>
-        public Position PositionAtPoint(Point point)
+        private Position PositionAtPoint(Point point)
         {
             Rectangle area = CellsArea;
             if (!area.Contains(point))
@@ -750,7 +750,7 @@ namespace SourceGrid
         /// <summary>
         /// Pixel size of a range of cells.
         /// </summary>
-        public Size RangeSize(Range range)
+        internal Size RangeSize(Range range)
         {
             if (!ClipRange(ref range))
                 return Size.Empty;
