@@ -124,11 +124,21 @@ public partial class CSolroFen_PlanControlLoader
 
     /// <summary>
     /// Writes the value into the column of every row that belongs to a resource and re-reads the
-    /// rows; the caller repaints them.
+    /// rows; the caller repaints them. A reference column gets the entity chosen in one select
+    /// dialog for the column's class; cancelling it writes nothing.
     /// </summary>
-    void MultiRowUpdate(PitAttributeValue attrVal, List<SolroFen_GridRow> rowList, int col)
+    unsafe void MultiRowUpdate(PitAttributeValue attrVal, List<SolroFen_GridRow> rowList, int col)
     {
         int nRows;
+        CSolroFen_Entity* pRefEntity = null;
+        ColumnDescription cd = m_description.GetColumnDescription(col);
+
+        if (cd.PitAttributeType == PitAttributeType.PitReferenceType)
+        {
+            pRefEntity = PlusLoader_Dialogs.SelectEntity(PlusLoader_BasisModule.FindEntityDescriptor(cd.ReferenceSelectEntityInfo.ClassName), cd.ReferenceSelectEntityInfo.Title);
+            if (pRefEntity == null)
+                return;
+        }
 
         for (nRows = 0; nRows < rowList.Count; ++nRows)
         {
@@ -136,7 +146,10 @@ public partial class CSolroFen_PlanControlLoader
 
             if (pRessource != null)
             {
-                pRessource.UpdateRessource(attrVal, col);
+                if (pRefEntity != null)
+                    pRessource.UpdateRessource(pRefEntity, col, attrVal);
+                else
+                    pRessource.UpdateRessource(attrVal, col);
                 pRessource.ReloadRessource();
             }
         }

@@ -1464,8 +1464,8 @@ namespace ScheduleActiveXCtrl
             return ip;
         }
         /// <summary>
-        /// Counts how many visible nodes fill LargeChange rows. Returns -1 when the nodes run out
-        /// before the rows are filled.
+        /// Counts how many visible nodes, from the node at the scroll position on, fill LargeChange
+        /// rows. Returns -1 when the nodes run out before the rows are filled.
         /// </summary>
         private int GetVisibleItems()
         {
@@ -1477,7 +1477,7 @@ namespace ScheduleActiveXCtrl
             dbiNodeItem currentNode = FindFirstNode();
             while (currentNode != null)
             {
-                if (nCurrent < nIndex)
+                if (nCurrent <= nIndex)
                 {
                     if (currentNode.HeightOffset > 0)
                     {
@@ -1494,6 +1494,10 @@ namespace ScheduleActiveXCtrl
                     {
                         currentNode = currentNode.NextVisibleNode();
                     }
+                }
+                else
+                {
+                    currentNode = currentNode.NextVisibleNode();
                 }
                 ++nIndex;
             }

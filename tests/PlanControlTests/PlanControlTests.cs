@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using SelleNo;
 using Xunit;
 
@@ -306,6 +307,46 @@ public unsafe class PlanControlTests
     }
 
     [Fact]
+    public void PB3_GroupReferenceEdit_WritesTheChosenEntityIntoEveryRow_AndCancelWritesNothing()
+    {
+        CSolroFen_Entity* pAnton = NewRessource("Anton", "Montage");
+        CSolroFen_Entity* pBerta = NewRessource("Berta", "Montage");
+        SolroFen_GridHandler handler = Open(List((IntPtr)pAnton, (IntPtr)pBerta));
+        SolroFen_GridRowGroup group = handler.RowGroups.Single();
+
+        // the select dialog lists the locations: Halle 2 is chosen
+        AnswerSelectDialog("Halle 2");
+        handler.OpenSelectEntityDialog(group.Row.CellList[STANDORT].Cell);
+
+        Assert.True(PlusLoader_BasisModule.GetReference(pAnton, Attr(Ressource, "Standort")) == Halle2);
+        Assert.True(PlusLoader_BasisModule.GetReference(pBerta, Attr(Ressource, "Standort")) == Halle2);
+        Assert.Equal("Halle 2", Row(handler, "Berta").CellList[STANDORT].Value.DisplayName);
+
+        AnswerSelectDialog(null);
+        Raise(handler, "EvtMultiRowEditSolroFen", new PitAttributeValue(), handler.Rows.ToList(), STANDORT);
+        Assert.True(PlusLoader_BasisModule.GetReference(pAnton, Attr(Ressource, "Standort")) == Halle2);
+    }
+
+    /// <summary>
+    /// Once the select dialog is open, chooses the entry with the text, or cancels without one.
+    /// </summary>
+    static void AnswerSelectDialog(string csChoice)
+    {
+        var timer = new Timer { Interval = 100 };
+        timer.Tick += (s, e) =>
+        {
+            Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+            if (dialog == null)
+                return;
+            timer.Stop();
+            ListBox list = dialog.Controls.OfType<ListBox>().Single();
+            list.SelectedIndex = list.Items.IndexOf(csChoice ?? "");
+            dialog.DialogResult = (csChoice == null) ? DialogResult.Cancel : DialogResult.OK;
+        };
+        timer.Start();
+    }
+
+    [Fact]
     public void PB3_MovedAppointment_ReachesTheEntity()
     {
         CSolroFen_Entity* pAnton = NewRessource("Anton", "Montage");
@@ -333,12 +374,14 @@ public unsafe class PlanControlTests
         for (int col = 0; col < loader.GridDescription.ObjectColumnDescriptionList.Count + loader.GridDescription.DataColumnDescriptionList.Count; col++)
             row._ColList.Add(new PitAttributeValue(null, ""));
         row._ColList[NAME] = new PitAttributeValue("Emil", "Emil");
+        row._ColList[ABTEILUNG] = new PitAttributeValue("Lager", "Lager");
 
         loader.AddDataRow(row, 0);
 
         SourceGrid.Grid grid = form.GetGrid();
         Assert.True(grid.RowsCount > headerRows);
         Assert.Equal("Emil", grid[row._GridRow, NAME].Value);
+        Assert.Equal("Lager", grid[row._GridRow, ABTEILUNG].Value);
         Assert.Equal(row.ToString(), loader.UpdateDataRow(row));
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using SelleNo;
 using Xunit;
 
@@ -40,22 +42,26 @@ namespace PlanningBoardTests
         }
 
         [Fact]
-        public void AttributePicker_AsksTheHostForTheClassOfTheSection()
+        public void AttributePicker_ForTheAppointmentsResourceReference_AsksForTheDataClass()
         {
             string layout = BoardDriver.CopyLayout(BoardDriver.NewTempDir());
             string askedClass = null;
-            string picked = null;
             DelegateNativeWrapperShowSelectClassAttributeDialog host = className =>
             {
                 askedClass = className;
-                PropertyAction.SetAttributeName("Datum");
+                PropertyAction.SetAttributeName("Person");
             };
             ConfigurationFormLoader.EvtShowSelectClassAttributeDialog += host;
             try
             {
                 SortGroupTests.OnDialog<ConfigurationForm>(form =>
                 {
-                    picked = PropertyAction.ShowSelectClassAttributeDialog(PlanControlClassSection.DATACLASS);
+                    GridItem root = form.propertyGrid1.SelectedGridItem;
+                    while (root.Parent != null)
+                        root = root.Parent;
+                    form.propertyGrid1.SelectedGridItem = root.GridItems.Cast<GridItem>().SelectMany(category => category.GridItems.Cast<GridItem>())
+                        .Single(item => item.Label == "AppointRessourceReferenceName");
+                    form.Controls.OfType<Button>().Single(button => button.Text == "Attribut ...").PerformClick();
                     form.buttonSave.PerformClick();
                 });
                 ConfigurationFormLoader.LoadConfigurationForm(layout);
@@ -66,7 +72,7 @@ namespace PlanningBoardTests
             }
 
             Assert.Equal("Termin", askedClass);
-            Assert.Equal("Datum", picked);
+            Assert.Equal("Person", GridDescription.ReadFromXml(File.ReadAllText(layout)).AppointRessourceReferenceName);
         }
     }
 }

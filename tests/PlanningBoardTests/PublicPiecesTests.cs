@@ -33,6 +33,8 @@ namespace PlanningBoardTests
                 Assert.Equal(1, w2.Week);
                 Assert.Equal(2020, w2.Year);
                 Assert.Equal(2, new FormLoader().GetCalendarWeek(new DateTime(2030, 1, 7)));
+                Assert.Equal(52, CalendarWeek.GetWeeksOfYear(new DateTime(2025, 6, 1)));
+                Assert.Equal(53, CalendarWeek.GetWeeksOfYear(new DateTime(2026, 6, 1)));
             }
             finally
             {

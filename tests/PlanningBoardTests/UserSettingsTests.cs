@@ -45,7 +45,8 @@ namespace PlanningBoardTests
         {
             string dir = BoardDriver.NewTempDir();
             FormLoader loader = BoardDriver.Open(BoardDriver.Layout, dir);
-            loader.GridUserDescription_.ColumnWidths[2] = 150;
+            // widened in the session, while the user widths still equal the layout's
+            loader.GridHandler.MainForm.GetGridControl().Columns[2].Width = 150;
             // without sort and group buttons: 0-4 row commands, 5 separator, 6 Excel, 7 print, 8 separator, 9 load defaults
             ToolBar toolBar = loader.GridHandler.MainForm.Controls.OfType<ToolBar>().Single();
             Assert.Equal(10, toolBar.Buttons.Count);

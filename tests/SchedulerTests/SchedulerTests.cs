@@ -160,6 +160,27 @@ namespace SchedulerTests
         }
 
         /// <summary>
+        /// Slip: the visible rows were counted from the first row, not from the scroll position,
+        /// so a row below the screen counted as visible.
+        /// </summary>
+        [Fact]
+        public void EnsureVisible_OnRowsOfUnequalHeight_CountsTheRowsFromTheScrollPosition()
+        {
+            SchedulerControl scheduler = CreateSchedule();
+            scheduler.ClearSchedule();
+            scheduler.Size = new System.Drawing.Size(800, 400);
+            for (int i = 0; i < 32; i++)
+            {
+                scheduler.AddItem("Maschine " + i, (IntPtr)(i + 1), IntPtr.Zero);
+                scheduler.SetItemHeightOffset((IntPtr)(i + 1), (i < 12) ? 0 : 52);
+            }
+            // rows 12 to about 16 on the screen: row 18 lies below them
+            scheduler.SetVertScrollValue(12);
+            scheduler.EnsureVisible((IntPtr)19, false);
+            Assert.InRange(scheduler.GetVertScrollValue(), 13, 18);
+        }
+
+        /// <summary>
         /// Slip: for a range of more days than the timeline has pixels SetView lowered the
         /// distance to 0 and divided by it; it stops at 1 and says so.
         /// </summary>

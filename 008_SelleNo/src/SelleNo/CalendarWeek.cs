@@ -44,8 +44,9 @@ namespace SelleNo
 
         public static int GetWeeksOfYear(DateTime dt)
         {
-            // Week number of the year's last day under the same rules.
-            return GetCalendarWeek1(new DateTime(dt.Year, 12, 31)).Week;
+            // Week number of 28 December, which always lies in the year's last week, under the
+            // same rules.
+            return GetCalendarWeek1(new DateTime(dt.Year, 12, 28)).Week;
         }
 
     }

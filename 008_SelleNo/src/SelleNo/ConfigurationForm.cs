@@ -113,7 +113,8 @@ namespace SelleNo
         }
 
         /// <summary>
-        /// Bereich der Attributauswahl: Terminattribute der Zeitskala, Datenspalten oder sonst die Objektklasse.
+        /// Bereich der Attributauswahl: Terminattribute der Zeitskala, die Datenklasse für Datenspalten,
+        /// Zeitskala und Ressourcenverweis der Termine, oder sonst die Objektklasse.
         /// </summary>
         private PlanControlClassSection GetSection(GridItem item)
         {
@@ -121,6 +122,8 @@ namespace SelleNo
             if (item.PropertyDescriptor.Name.StartsWith("AppointItemContextMenu"))
                 return PlanControlClassSection.APPOINTCONTEXTMENUCLASS;
             if (cd != null && _GridDescription.DataColumnDescriptionList.Contains(cd))
+                return PlanControlClassSection.DATACLASS;
+            if (GetOwner(item) is GridTimeScale || item.PropertyDescriptor.Name == "AppointRessourceReferenceName")
                 return PlanControlClassSection.DATACLASS;
             return PlanControlClassSection.OBJECTCLASS;
         }

@@ -1109,9 +1109,6 @@ namespace SelleNo
 
             PitAttributeValue pav = (PitAttributeValue)value;
 
-            if (pav.Value != null)
-            { string[] val = (string[])pav.Value; }
-
             Cell c = new Cell(pav.DisplayName);
             SourceGrid.Cells.Views.Cell view = (SourceGrid.Cells.Views.Cell)c.View;
 

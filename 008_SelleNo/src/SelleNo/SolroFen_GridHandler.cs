@@ -1134,6 +1134,8 @@ namespace SelleNo
                 EvtResetUserConfiguration();
             }
 
+            // A new cell loader applies the reset widths as at opening, also where they equal the last ones
+            _GridCellLoader = new SolroFen_GridCellLoader() { GridHandler = this };
             ReloadGrid();
         }
         #endregion
