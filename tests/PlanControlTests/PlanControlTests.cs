@@ -148,6 +148,25 @@ public unsafe class PlanControlTests
         row.CellList[col].Cell.Value = value;
         handler.GridCellValueChanged(row.CellList[col].Cell);
     }
+
+    /// <summary>
+    /// Once the select dialog is open, chooses the entry with the text, or cancels without one.
+    /// </summary>
+    static void AnswerSelectDialog(string csChoice)
+    {
+        var timer = new Timer { Interval = 100 };
+        timer.Tick += (s, e) =>
+        {
+            Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+            if (dialog == null)
+                return;
+            timer.Stop();
+            ListBox list = dialog.Controls.OfType<ListBox>().Single();
+            list.SelectedIndex = list.Items.IndexOf(csChoice ?? "");
+            dialog.DialogResult = (csChoice == null) ? DialogResult.Cancel : DialogResult.OK;
+        };
+        timer.Start();
+    }
     #endregion
 
     [Fact]
@@ -325,25 +344,6 @@ public unsafe class PlanControlTests
         AnswerSelectDialog(null);
         Raise(handler, "EvtMultiRowEditSolroFen", new PitAttributeValue(), handler.Rows.ToList(), STANDORT);
         Assert.True(PlusLoader_BasisModule.GetReference(pAnton, Attr(Ressource, "Standort")) == Halle2);
-    }
-
-    /// <summary>
-    /// Once the select dialog is open, chooses the entry with the text, or cancels without one.
-    /// </summary>
-    static void AnswerSelectDialog(string csChoice)
-    {
-        var timer = new Timer { Interval = 100 };
-        timer.Tick += (s, e) =>
-        {
-            Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
-            if (dialog == null)
-                return;
-            timer.Stop();
-            ListBox list = dialog.Controls.OfType<ListBox>().Single();
-            list.SelectedIndex = list.Items.IndexOf(csChoice ?? "");
-            dialog.DialogResult = (csChoice == null) ? DialogResult.Cancel : DialogResult.OK;
-        };
-        timer.Start();
     }
 
     [Fact]
