@@ -67,7 +67,10 @@ namespace SolroFen.Internal.Frontend.Cad
         /// </summary>
         public virtual unsafe IEntityDescriptor EntityDesc { get { return new CadEntityDescriptor(CadNative.CSolroFenCad_AttributeDescriptor_EntityDesc(m_pUnmanaged)); } }
 
-        public virtual unsafe IEntityDescriptor ForeignEntityDesc { get { return new CadEntityDescriptor(CadNative.CSolroFenCad_AttributeDescriptor_ForeignEntityDesc(m_pUnmanaged)); } }
+        /// <summary>
+        /// An attribute without a foreign entity gives null rather than a wrapper over a null pointer.
+        /// </summary>
+        public virtual unsafe IEntityDescriptor ForeignEntityDesc { get { return (CadNative.CSolroFenCad_AttributeDescriptor_ForeignEntityDesc(m_pUnmanaged) == null) ? null : new CadEntityDescriptor(CadNative.CSolroFenCad_AttributeDescriptor_ForeignEntityDesc(m_pUnmanaged)); } }
 
         #endregion
 

@@ -45,6 +45,7 @@ public unsafe class CadDescriptorTests
         Assert.Equal("ID", xOrder.IdAttributeDesc.Name);
         Assert.Equal("eId", xOrder.IdAttributeDesc.Type);
         Assert.Equal("Classname", xOrder.ClassAttributeDesc.Name);
+        Assert.Null(((CadAttributeDescriptor)xOrder.ClassAttributeDesc).ForeignEntityDesc);
     }
 
     [Fact]
