@@ -242,10 +242,12 @@ namespace DMSAdapter
             // success, so every early false return carries it.
             sErrorMessage = sErrorMessage + GetTranslation("«i53.1.127»Fehler beim Laden des DMS-Adapters!\n");
 
-            // A loaded adapter is reused unless a reload is forced; the caller's message then
-            // still holds the heading even though true is returned.
+            // A loaded adapter is reused unless a reload is forced; the heading goes as on a load.
             if (g_bAdapterLoaded && !bForceReload)
+            {
+                sErrorMessage = null;
                 return true;
+            }
 
             // Range check before the switch; values inside the range without a case still fall to
             // the default branch.

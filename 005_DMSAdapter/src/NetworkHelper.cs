@@ -23,14 +23,19 @@ namespace DMSAdapter
             if (g_dictMappingDrives == null || g_dictMappingDrives.Count == 0 || bForceRenew)
             {
                 g_dictMappingDrives = new Dictionary<string, string>();
-                ManagementObjectSearcher searcher =
-                new ManagementObjectSearcher("select * from Win32_MappedLogicalDisk");
-
-                foreach (ManagementObject drive in searcher.Get())
+                using (ManagementObjectSearcher searcher =
+                new ManagementObjectSearcher("select * from Win32_MappedLogicalDisk"))
+                using (ManagementObjectCollection drives = searcher.Get())
                 {
-                    // Key is the drive name plus a backslash, e.g. "Z:\", to match
-                    // Path.GetPathRoot; a duplicate name would throw.
-                    g_dictMappingDrives.Add(drive["Name"].ToString() + @"\", drive["ProviderName"].ToString());
+                    foreach (ManagementObject drive in drives)
+                    {
+                        using (drive)
+                        {
+                            // Key is the drive name plus a backslash, e.g. "Z:\", to match
+                            // Path.GetPathRoot; a duplicate name would throw.
+                            g_dictMappingDrives.Add(drive["Name"].ToString() + @"\", drive["ProviderName"].ToString());
+                        }
+                    }
                 }
             }
             return g_dictMappingDrives;
