@@ -101,9 +101,13 @@ partial class CSolroFen_PlanControlLoader : CSolroFen_PlanControlLoaderBase
         }
     }
 
-    void EvtHandlerRollback()
+    unsafe void EvtHandlerRollback()
     {
-        EvtHandlerSave();
+        // The pending edits are discarded; the rows are rebuilt from the entities as after a save.
+        PlusLoader_BasisModule.Rollback((CSolroFen_ApplicationContext*)PlusLoader_BasisModule.GetApplicationContext((CSolroFen_TemporalBase*)PlusLoader_BasisModule.GetApplication()));
+        ReloadRessourceList();
+        m_pLoader.DataModified(false);
+        m_pLoader.GridHandler.ReloadGrid();
     }
 
     void EvtHandlerUpdateAttribute(SolroFen_GridCell cell)

@@ -281,8 +281,14 @@ partial class CSolroFen_PlanControlRessource : IDisposable
         return null;
     }
 
-    protected virtual void Dispose(bool disposing)
+    /// <summary>
+    /// Releases the appointment list and the reference on the resource entity.
+    /// </summary>
+    protected virtual unsafe void Dispose(bool disposing)
     {
+        FreeRessource();
+        if (m_pRessourceEntity != null)
+            PlusLoader_BasisModule.Release((CSolroFen_Referenced*)m_pRessourceEntity);
     }
 
     public void Dispose()

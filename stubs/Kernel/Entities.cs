@@ -4,7 +4,8 @@
 // address (Marshal.AllocHGlobal); attribute values are kept in memory beside it, as text or as a
 // referenced entity. A host fills the kernel with CreateEntity, SetString and SetReference and
 // calls Store, which commits like a write to the database: from then on the entities count as
-// loaded. Store fails while a pending entity lacks a needed attribute.
+// loaded. Store fails while a pending entity lacks a needed attribute; Rollback discards what is
+// pending.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -82,6 +83,9 @@ public static unsafe class PlusLoader_BasisModule
     // one list per class holding its live entities: what the kernel has loaded
     static readonly Dictionary<IntPtr, IntPtr> m_Cache = new Dictionary<IntPtr, IntPtr>();
     static readonly List<IntPtr> m_Changes = new List<IntPtr>();
+    // for Rollback: a loaded entity's values before its first change, the lists a deleted one left
+    static readonly Dictionary<IntPtr, Dictionary<IntPtr, object>> m_Kept = new Dictionary<IntPtr, Dictionary<IntPtr, object>>();
+    static readonly Dictionary<IntPtr, List<IntPtr>> m_DeletedFrom = new Dictionary<IntPtr, List<IntPtr>>();
 
     #region application
     public static void* GetApplication()
@@ -137,7 +141,39 @@ public static unsafe class PlusLoader_BasisModule
                 m_Values.Remove(x);
         }
         m_Changes.Clear();
+        m_Kept.Clear();
+        m_DeletedFrom.Clear();
         return 1;
+    }
+
+    /// <summary>
+    /// Discards all pending changes: changed entities get their loaded values back, deleted ones
+    /// return to their lists, new ones are gone.
+    /// </summary>
+    public static void Rollback(CSolroFen_ApplicationContext* pContext)
+    {
+        foreach (IntPtr x in m_Changes)
+        {
+            CSolroFen_Entity* p = (CSolroFen_Entity*)x;
+            if (p->bNew != 0)
+            {
+                DeleteEntity(p);
+                m_Values.Remove(x);
+                continue;
+            }
+            if (m_Kept.ContainsKey(x))
+                m_Values[x] = m_Kept[x];
+            if (p->bDeleted != 0)
+            {
+                p->bDeleted = 0;
+                foreach (IntPtr list in m_DeletedFrom[x])
+                    if (m_Lists.ContainsKey(list))
+                        m_Lists[list].Add(x);
+            }
+        }
+        m_Changes.Clear();
+        m_Kept.Clear();
+        m_DeletedFrom.Clear();
     }
     #endregion
 
@@ -217,8 +253,10 @@ public static unsafe class PlusLoader_BasisModule
     public static void DeleteEntity(CSolroFen_Entity* p)
     {
         p->bDeleted = 1;
-        foreach (List<IntPtr> list in m_Lists.Values)
-            list.Remove((IntPtr)p);
+        m_DeletedFrom[(IntPtr)p] = new List<IntPtr>();
+        foreach (KeyValuePair<IntPtr, List<IntPtr>> list in m_Lists)
+            if (list.Value.Remove((IntPtr)p))
+                m_DeletedFrom[(IntPtr)p].Add(list.Key);
         if (!m_Changes.Contains((IntPtr)p))
             m_Changes.Add((IntPtr)p);
     }
@@ -238,6 +276,15 @@ public static unsafe class PlusLoader_BasisModule
     {
         if (!m_Changes.Contains((IntPtr)p))
             m_Changes.Add((IntPtr)p);
+    }
+
+    /// <summary>
+    /// Keeps a loaded entity's values before its first change, for Rollback.
+    /// </summary>
+    static void Keep(CSolroFen_Entity* p)
+    {
+        if (p->bNew == 0 && !m_Kept.ContainsKey((IntPtr)p))
+            m_Kept[(IntPtr)p] = new Dictionary<IntPtr, object>(m_Values[(IntPtr)p]);
     }
     #endregion
 
@@ -283,6 +330,7 @@ public static unsafe class PlusLoader_BasisModule
         CSolroFen_Entity* pOwner = (pPath == null) ? null : Owner(p, pPath);
         if (pOwner == null || GetString(p, pPath) == (sValue ?? ""))
             return;
+        Keep(pOwner);
         m_Values[(IntPtr)pOwner][(IntPtr)pPath->pAttribute] = sValue;
         UpdateEntity(pOwner);
     }
@@ -302,6 +350,7 @@ public static unsafe class PlusLoader_BasisModule
         CSolroFen_Entity* pOwner = (pPath == null) ? null : Owner(p, pPath);
         if (pOwner == null || GetReference(p, pPath) == pReferenced)
             return;
+        Keep(pOwner);
         m_Values[(IntPtr)pOwner][(IntPtr)pPath->pAttribute] = (pReferenced == null) ? null : (object)(IntPtr)pReferenced;
         UpdateEntity(pOwner);
     }

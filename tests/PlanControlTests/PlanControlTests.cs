@@ -238,8 +238,10 @@ public unsafe class PlanControlTests
     [Fact]
     public void PB2_Save_StoresAndReloads_ButKeepsTheEditsWhileANeededValueIsMissing()
     {
-        CSolroFen_EntityList* pList = List((IntPtr)NewRessource("Anton", "Montage"));
+        CSolroFen_Entity* pAnton = NewRessource("Anton", "Montage");
+        CSolroFen_EntityList* pList = List((IntPtr)pAnton);
         SolroFen_GridHandler handler = Open(pList);
+        int nRefs = PlusLoader_BasisModule.GetRefCount((CSolroFen_Referenced*)pAnton);
         handler.NewRow();
         SolroFen_GridRow newRow = handler.Rows.Single(row => (string)row.CellList[NAME].Value.Value == "");
 
@@ -257,20 +259,29 @@ public unsafe class PlanControlTests
         // rows rebuilt from the entities
         Assert.DoesNotContain(newRow, handler.Rows);
         Assert.True(Entity(Row(handler, "Dora")) == pDora);
+        // the old rows' references are released
+        Assert.Equal(nRefs, PlusLoader_BasisModule.GetRefCount((CSolroFen_Referenced*)pAnton));
     }
 
     [Fact]
-    public void PB2_Rollback_StoresLikeSave_AndReloadsTheRows()
+    public void PB2_Rollback_DiscardsThePendingEdits_AndReloadsTheRows()
     {
         CSolroFen_Entity* pAnton = NewRessource("Anton", "Montage");
-        SolroFen_GridHandler handler = Open(List((IntPtr)pAnton));
+        CSolroFen_Entity* pBerta = NewRessource("Berta", "Lager");
+        CSolroFen_EntityList* pList = List((IntPtr)pAnton, (IntPtr)pBerta);
+        SolroFen_GridHandler handler = Open(pList);
         SolroFen_GridRow before = Row(handler, "Anton");
         Edit(handler, before, STUNDEN, "20");
+        Raise(handler, "EvtDeleteRowSolroFen", Row(handler, "Berta"));
+        handler.NewRow();
 
         handler.ReloadGridA();
 
-        Assert.Equal("20", Value(pAnton, "Stunden"));
+        Assert.Equal("38", Value(pAnton, "Stunden"));
         Assert.Equal(0, PlusLoader_BasisModule.HasChanges(Context()));
+        Assert.Equal(2, PlusLoader_BasisModule.GetCount(pList));
+        Assert.Equal(new[] { "Anton", "Berta" }, handler.Rows.Select(row => (string)row.CellList[NAME].Value.Value).OrderBy(s => s));
+        Assert.Equal("38", Row(handler, "Anton").CellList[STUNDEN].Value.Value);
         Assert.NotSame(before, Row(handler, "Anton"));
     }
 
