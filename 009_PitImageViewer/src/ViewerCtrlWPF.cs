@@ -114,7 +114,7 @@ using System.Runtime.InteropServices;
       nCurrentPage = 0;
 
       // ReadWrite sharing lets the file be opened while another process holds it open for writing.
-      System.IO.FileStream fs = new System.IO.FileStream(File, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
+      using System.IO.FileStream fs = new System.IO.FileStream(File, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
       #region " Load the image "
       if ((FileFormat == ".JPEG") | (FileFormat == ".JPG"))
       {

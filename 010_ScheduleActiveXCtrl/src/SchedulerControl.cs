@@ -1892,7 +1892,7 @@ namespace ScheduleActiveXCtrl
         }
 
         /// <summary>
-        /// Picks a time type and size from pixels per unit. Example: 40 px/h gives Hour at 100%. In
+        /// Picks a time type and size from pixels per unit. Example: 60 px/h gives Hour at 100%. In
         /// day units 20 px gives ShortWeekText at 200%, and under 10 px gives ShortSCWeekText.
         /// </summary>
         private void FindBestMachingScaleType(bool bHourUnits, double dTimeDistance, ref ScaleInfo scaleInfo)
@@ -1912,11 +1912,11 @@ namespace ScheduleActiveXCtrl
                 {
                     scaleInfo.m_SizeType = SizeType.e_33Prc;
                 }
-                else if (dTimeDistance < 32.0)
+                else if (dTimeDistance < 60.0)
                 {
                     scaleInfo.m_SizeType = SizeType.e_50Prc;
                 }
-                else if (dTimeDistance < 60.0)
+                else if (dTimeDistance < 120.0)
                 {
                     scaleInfo.m_SizeType = SizeType.e_100Prc;
                 }
@@ -2428,6 +2428,7 @@ namespace ScheduleActiveXCtrl
             dragInfo.Y = (int)e.drgevent.Y;
             IntPtr p = new IntPtr(&dragInfo);
             e.AllowDrop = SendBarInfo(Hwnd, Scheduler_BeforeTimeBarDrop, &barInfo, p) != 0;
+            Marshal.Release(dragInfo.iData);
             if (e.AllowDrop)
             {
                 // These fields come from the host's reply, not from the values sent. The bar's end
@@ -2497,6 +2498,7 @@ namespace ScheduleActiveXCtrl
             dragInfo.Y = (int)e.drgevent.Y;
             IntPtr p = new IntPtr(&dragInfo);
             SendBarInfo(Hwnd, Scheduler_AfterTimeBarDrop, &barInfo, p);
+            Marshal.Release(dragInfo.iData);
         }
 
         /// <summary>
@@ -2930,6 +2932,7 @@ namespace ScheduleActiveXCtrl
             dragInfo.Y = e.Y;
             IntPtr p = new IntPtr(&dragInfo);
             e.Effect = (DragDropEffects)(int)(System.IntPtr)SolroFen.Frontend.Controls.DotNetActiveX.ActiveXUserControl.SendMessage(Hwnd, Scheduler_DragEnter, p, IntPtr.Zero);
+            Marshal.Release(dragInfo.iData);
         }
 
         /// <summary>
@@ -2947,6 +2950,7 @@ namespace ScheduleActiveXCtrl
             dragInfo.Y = e.Y;
             IntPtr p = new IntPtr(&dragInfo);
             e.Effect = (DragDropEffects)(int)(System.IntPtr)SolroFen.Frontend.Controls.DotNetActiveX.ActiveXUserControl.SendMessage(Hwnd, Scheduler_DragOver, p, IntPtr.Zero);
+            Marshal.Release(dragInfo.iData);
         }
 
         /// <summary>
@@ -3289,6 +3293,8 @@ namespace ScheduleActiveXCtrl
                     barGraphics.DrawLine(pen, rect.Width - 3, rect.Height - 1, rect.Width - 1, rect.Height - 1);
                     barGraphics.DrawLine(pen, rect.Width - 1, rect.Height - 1, rect.Width - 1, rect.Height - 3);
                 }
+                pen.Dispose();
+                barGraphics.Dispose();
                 barImage.MakeTransparent(transparentColor);
                 graphics.DrawImageUnscaled(barImage, rect.X, rect.Y);
                 barImage.Dispose();
