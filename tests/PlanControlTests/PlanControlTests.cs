@@ -394,5 +394,16 @@ public unsafe class PlanControlTests
         Assert.Equal("Emil", grid[row._GridRow, NAME].Value);
         Assert.Equal("Lager", grid[row._GridRow, ABTEILUNG].Value);
         Assert.Equal(row.ToString(), loader.UpdateDataRow(row));
+
+        // a row clicked in row selection mode is copied
+        string copied = null;
+        loader.EvtCopyRow += id => copied = id;
+        grid.SelectionMode = SourceGrid.GridSelectionMode.Row;
+        var click = new MouseEventArgs(MouseButtons.Left, 1, Enumerable.Range(0, NAME + 1).Sum(c => grid.Columns[c].Width) - 5,
+            Enumerable.Range(0, row._GridRow + 1).Sum(r => grid.Rows[r].Height) - 5, 0);
+        foreach (string csMethod in new[] { "OnMouseDown", "OnMouseUp" })
+            typeof(Control).GetMethod(csMethod, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { click });
+        loader.CopyRow();
+        Assert.Equal("7", copied);
     }
 }

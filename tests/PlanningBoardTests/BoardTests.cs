@@ -64,10 +64,32 @@ namespace PlanningBoardTests
             FormLoader loader = new FormLoader();
             string missing = Path.Combine(BoardDriver.NewTempDir(), "missing.xml");
 
-            // the window needs a layout: without one the build stops
-            Assert.ThrowsAny<NullReferenceException>(() => loader.LoadForm(missing));
+            // the window needs a layout: without one nothing is built
+            Assert.False(loader.LoadForm(missing));
             Assert.Null(loader.GridDescription);
             Assert.False(loader.LoadConfigurationForm(missing));
+        }
+
+        [Fact]
+        public void LoadFormXmlText_WithoutUserSettings_ShowsTheBoard()
+        {
+            FormLoader loader = new FormLoader();
+            Assert.True(loader.LoadFormXmlText(File.ReadAllText(BoardDriver.Layout)));
+            loader.InitTimeScale();
+            loader.LoadCells();
+            bool shown = false;
+            BoardDriver.ShowAndClose(loader, 100, form => shown = true);
+            Assert.True(shown);
+        }
+
+        [Fact]
+        public void TimeScale_MonthOfAColumn_InWeekAndMonthFormat()
+        {
+            // from Monday 28 December 2026: one week starting in December, two in January
+            GridTimeScale ts = new GridTimeScale() { StartDate = new DateTime(2026, 12, 28), EndDate = new DateTime(2027, 1, 12) };
+            Assert.Equal(new[] { 12, 1, 1 }, new[] { "0", "1", "2" }.Select(ts.GetMonthFromColumnItem));
+            ts.ScaleFormat = TimeScaleFormat.MONTH_YEAR;
+            Assert.Equal(new[] { 12, 1 }, new[] { "0", "1" }.Select(ts.GetMonthFromColumnItem));
         }
 
         [Fact]

@@ -124,6 +124,18 @@ namespace PlanningBoardTests
         }
 
         [Fact]
+        public void GroupComboboxCleared_AnsweredYes_EditsTheWholeGroupWithAnEmptyValue()
+        {
+            string got = null;
+            _loader.GridHandler.EvtMultiEditSolroFen += (value, rowGroup, col) => got = value.DisplayName;
+            SortGroupTests.OnDialog<Form>(box => box.DialogResult = DialogResult.Yes);
+
+            Grid[3, 6].Value = null;
+
+            Assert.Equal("", got);
+        }
+
+        [Fact]
         public void ClickOnGroupCell_FoldsAndUnfoldsTheGroup_KeepingColumnWidths()
         {
             Grid.Columns[2].Width = 150;

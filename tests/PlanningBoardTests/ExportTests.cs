@@ -4,7 +4,9 @@ using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using DocumentFormat.OpenXml.Packaging;
+using DocumentFormat.OpenXml.Validation;
 using X = DocumentFormat.OpenXml.Spreadsheet;
 using SelleNo;
 using SourceGrid;
@@ -40,6 +42,26 @@ namespace PlanningBoardTests
                 Assert.Contains(sheet.Descendants<X.MergeCell>(), m => m.Reference == "A1:A3");
                 Assert.Equal(1, sheet.Descendants<X.Row>().First(r => r.RowIndex == 6).OutlineLevel.Value);
                 Assert.True(wb.WorkbookStylesPart.Stylesheet.CellFormats.Count > 1);
+            }
+        }
+
+        [Fact]
+        public void ExcelExport_WithoutSpannedCells_WritesAValidSheet()
+        {
+            string dir = BoardDriver.NewTempDir();
+            string layout = BoardDriver.CopyLayout(dir);
+            // without a time scale: one header row, no cell spanning rows or columns
+            File.WriteAllText(layout, Regex.Replace(File.ReadAllText(layout), "<EnableTimeScale>.*?</TimeScale>|<DataColumnDescriptionList>.*?</DataColumnDescriptionList>", "", RegexOptions.Singleline));
+            FormLoader loader = BoardDriver.Open(layout, dir);
+            string path = Path.Combine(dir, "export.xlsx");
+
+            Type engine = typeof(FormLoader).Assembly.GetType("SelleNo.SolroFen_Plancontrol_Excel_XLSX");
+            Activator.CreateInstance(engine, BindingFlags.Public | BindingFlags.Instance, null, new object[] { path, loader.GridHandler }, null);
+
+            using (SpreadsheetDocument doc = SpreadsheetDocument.Open(path, false))
+            {
+                WorksheetPart sheet = doc.WorkbookPart.WorksheetParts.First();
+                Assert.Empty(new OpenXmlValidator().Validate(doc).Where(e => e.Part.Uri == sheet.Uri).Select(e => e.Description));
             }
         }
 

@@ -55,5 +55,46 @@ namespace PlanningBoardTests
             Assert.Equal(2, group.GridRows.Count);
             Assert.Equal("Meier", group.GridRows[0].Bezeichnung);
         }
+
+        [Fact]
+        public void GridItem_DeletedAndCreatedNodes_AreReadBackWithTheRow()
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.Load(System.IO.Path.Combine(BoardDriver.DataDir, "PitData11.xml"));
+            DataGridProvider.GridRowGroup group = new DataGridProvider.GridRowGroup();
+            group.XmlData = doc.SelectSingleNode("//rowgroup");
+            DataGridProvider.GridRow row = group.GridRows[0];
+
+            row.GridItems[0].DeleteXmlNode();
+            DataGridProvider.GridItem item = new DataGridProvider.GridItem(row) { ID = 5, Status = 3 };
+            item.CreateXmlNode();
+            item.WriteXmlNode();
+
+            DataGridProvider.GridRow reloaded = new DataGridProvider.GridRow(group);
+            reloaded.XmlData = row.XmlData;
+            Assert.Equal(new[] { 2, 5 }, reloaded.GridItems.Select(i => i.ID).ToArray());
+            Assert.Equal(3, reloaded.GridItems[1].Status);
+            Assert.Equal("Meier", reloaded.Bezeichnung);
+        }
+
+        [Fact]
+        public void ItemStatus_WithoutNode_IsWrittenAsText()
+        {
+            DataGridProvider.ItemStatus status = new DataGridProvider.ItemStatus();
+            status.XmlData = null;
+
+            Assert.Contains("ID#-1", status.ToString());
+        }
+
+        [Fact]
+        public void HalfSizeNodeDivider_OddRowsAndColumns_AllCellsInTheQuarters()
+        {
+            QuadTreeLib.QuadTreeNode node = new QuadTreeLib.QuadTreeNode(new SourceGrid.Range(0, 0, 4, 4), 0, new QuadTreeLib.QuadTree());
+
+            new QuadTreeLib.HalfSizeNodeDivider().CreateSubNodes(node);
+
+            Assert.Equal(25, node.Nodes.Sum(n => n.Bounds.RowsCount * n.Bounds.ColumnsCount));
+            Assert.Equal(new SourceGrid.Position(4, 4), node.Nodes[3].Bounds.End);
+        }
     }
 }

@@ -41,6 +41,44 @@ namespace PlanningBoardTests
         }
 
         [Fact]
+        public void MainForm_ClosedInNormalState_ReopensWithTheSameSize()
+        {
+            string dir = BoardDriver.NewTempDir();
+            System.Drawing.Size[] sizes = new System.Drawing.Size[2];
+            for (int i = 0; i < 2; i++)
+            {
+                FormLoader loader = new FormLoader();
+                loader.LoadUserConfiguration(dir, BoardDriver.Layout);
+                loader.LoadForm(BoardDriver.Layout);
+                loader.InitTimeScale();
+                MainForm form = loader.LoadMainForm();
+                form.Show();
+                Application.DoEvents();
+                sizes[i] = form.ClientSize;
+                form.Close();
+            }
+
+            // the second window opens with the size the first one stored on close
+            Assert.Equal(sizes[0], sizes[1]);
+        }
+
+        [Fact]
+        public void MainForm_FirstLoad_KeepsTheLayoutWidths_AlsoInAMonthScale()
+        {
+            FormLoader loader = new FormLoader();
+            loader.LoadForm(BoardDriver.Layout);
+            loader.GridDescription.TimeScale.ScaleFormat = TimeScaleFormat.MONTH_YEAR;
+            loader.GridDescription.DataColumnDescriptionList.Add(new ColumnDescription() { Ident = "N", DisplayName = "Notiz", PitAttributeType = PitAttributeType.TEXT, InitialColumnWidth = 120 });
+            loader.InitTimeScale();
+            Grid grid = loader.LoadMainForm().GetGrid();
+
+            // every month column has the time scale's width, the text column its own
+            int first = loader.GridDescription.ObjectColumnDescriptionList.Count;
+            Assert.All(Enumerable.Range(first, grid.ColumnsCount - first - 1), j => Assert.Equal(28, grid.Columns[j].Width));
+            Assert.Equal(120, grid.Columns[grid.ColumnsCount - 1].Width);
+        }
+
+        [Fact]
         public void LoadDefaultsButton_ResetsWidthsToTheLayout()
         {
             string dir = BoardDriver.NewTempDir();

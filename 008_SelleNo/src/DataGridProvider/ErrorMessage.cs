@@ -68,8 +68,8 @@ namespace DataGridProvider
         public override string ToString()
         {
             StringBuilder sb = new StringBuilder();
-            sb.AppendLine("ErrorMessage#" + _errorMsg.ToString());
-            sb.AppendLine("ID#" + _id.ToString());
+            sb.AppendLine("ErrorMessage#" + _errorMsg);
+            sb.AppendLine("ID#" + _id);
             return base.ToString() + "\n" + sb.ToString();
         }
 

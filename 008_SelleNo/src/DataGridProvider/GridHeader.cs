@@ -70,7 +70,7 @@ namespace DataGridProvider
         public override string ToString()
         {
             StringBuilder sb = new StringBuilder();
-            sb.AppendLine("Description#" + _description.ToString());
+            sb.AppendLine("Description#" + _description);
             sb.AppendLine("Expand#" + _expand.ToString());
             return base.ToString() + "\n" + sb.ToString();
         }

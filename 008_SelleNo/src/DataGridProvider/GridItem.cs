@@ -99,19 +99,19 @@ namespace DataGridProvider
 
         public void WriteXmlNode()
         {
-            // Only STATUS and MODIFIED are written back, while ID and DISABLE stay as loaded. Both
-            // attributes must already exist on the node, since GetNamedItem returns null for a
-            // missing one.
+            // Only STATUS and MODIFIED are written back, while ID and DISABLE stay as loaded. A
+            // missing attribute is added, since the loader treats both as optional.
             if (_xmlItemNode != null)
             {
-                this._xmlItemNode.Attributes.GetNamedItem("STATUS").Value = this.Status.ToString();
-                this._xmlItemNode.Attributes.GetNamedItem("MODIFIED").Value = this.Modified.ToString();
+                ((XmlElement)this._xmlItemNode).SetAttribute("STATUS", this.Status.ToString());
+                ((XmlElement)this._xmlItemNode).SetAttribute("MODIFIED", this.Modified.ToString());
             }
         }
         /// <summary>
-        /// Appends a rowdata element directly under the row node and makes it this item's node. All
-        /// four attributes start empty and no field is copied in, so WriteXmlNode has to follow to
-        /// fill STATUS and MODIFIED. Row.XmlData must be set.
+        /// Appends a rowdata element to the row's item node (its second child, where GridRow reads
+        /// the items) and makes it this item's node. ITEM and DISABLE take the fields; STATUS and
+        /// MODIFIED start empty, so WriteXmlNode has to follow to fill them. Row.XmlData must be
+        /// set.
         /// </summary>
         public void CreateXmlNode()
         {
@@ -121,20 +121,22 @@ namespace DataGridProvider
             XmlAttribute aStatus = this._row.XmlData.OwnerDocument.CreateAttribute("STATUS");
             XmlAttribute aDisable = this._row.XmlData.OwnerDocument.CreateAttribute("DISABLE");
             XmlAttribute aModified = this._row.XmlData.OwnerDocument.CreateAttribute("MODIFIED");
+            aID.Value = this.ID.ToString();
+            aDisable.Value = this.Disable.ToString();
             //write attributes and append to parent node
             newItem.Attributes.Append(aID);
             newItem.Attributes.Append(aStatus);
             newItem.Attributes.Append(aDisable);
             newItem.Attributes.Append(aModified);
-            this._row.XmlData.AppendChild(newItem);
+            this._row.XmlData.ChildNodes[1].AppendChild(newItem);
             this._xmlItemNode = newItem;
         }
         public void DeleteXmlNode()
         {
-            // RemoveChild throws unless the node is a direct child of the row node, as
-            // CreateXmlNode makes it. The reference is kept after removal.
+            // The node lies in the row's item node, where GridRow reads it and CreateXmlNode puts
+            // it. The reference is kept after removal.
             if (_xmlItemNode != null)
-                this._row.XmlData.RemoveChild(_xmlItemNode);
+                this._row.XmlData.ChildNodes[1].RemoveChild(_xmlItemNode);
         }
     }
 }

@@ -58,7 +58,7 @@ namespace DataGridProvider
         public override string ToString()
         {
             StringBuilder sb = new StringBuilder();
-            sb.AppendLine("Description#" + _description.ToString());
+            sb.AppendLine("Description#" + _description);
 
             return base.ToString() + "\n" + sb.ToString();
         }

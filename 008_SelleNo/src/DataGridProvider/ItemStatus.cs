@@ -101,9 +101,9 @@ namespace DataGridProvider
         public override string ToString()
         {
             StringBuilder sb = new StringBuilder();
-            sb.AppendLine("Displayname#" + _displayName.ToString());
+            sb.AppendLine("Displayname#" + _displayName);
             sb.AppendLine("ID#" + _id.ToString());
-            sb.AppendLine("Value#" + _value.ToString());
+            sb.AppendLine("Value#" + _value);
             sb.AppendLine("BackColor#" + _backColor.ToString());
             return base.ToString() + "\n" + sb.ToString();
         }

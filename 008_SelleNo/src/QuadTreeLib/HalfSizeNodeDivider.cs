@@ -24,11 +24,11 @@ namespace QuadTreeLib
             QuadTree quadTree = parentNode.QuadTree;
 		        // Quarters are added top-left, top-right, bottom-left, bottom-right. For example,
 		        // 8 rows by 6 columns from (0,0) gives 4x3 blocks at (0,0), (0,3), (4,0) and
-		        // (4,3).
+		        // (4,3). With an odd count the right or bottom quarters take the extra column or row.
 		        parentNode.Nodes.Add(new QuadTreeNode(SourceGrid.Range.From(bounds.Start, rows, columns), newDepth, quadTree));
-                parentNode.Nodes.Add(new QuadTreeNode(SourceGrid.Range.From(new SourceGrid.Position(row, column + columns), rows, columns), newDepth, quadTree));
-                parentNode.Nodes.Add(new QuadTreeNode(SourceGrid.Range.From(new SourceGrid.Position(row + rows, column), rows, columns), newDepth, quadTree));
-                parentNode.Nodes.Add(new QuadTreeNode(SourceGrid.Range.From(new SourceGrid.Position(row + rows, column + columns), rows, columns), newDepth, quadTree));
+                parentNode.Nodes.Add(new QuadTreeNode(SourceGrid.Range.From(new SourceGrid.Position(row, column + columns), rows, bounds.ColumnsCount - columns), newDepth, quadTree));
+                parentNode.Nodes.Add(new QuadTreeNode(SourceGrid.Range.From(new SourceGrid.Position(row + rows, column), bounds.RowsCount - rows, columns), newDepth, quadTree));
+                parentNode.Nodes.Add(new QuadTreeNode(SourceGrid.Range.From(new SourceGrid.Position(row + rows, column + columns), bounds.RowsCount - rows, bounds.ColumnsCount - columns), newDepth, quadTree));
         }
 	}
 }

@@ -67,6 +67,7 @@ namespace SelleNo
                 _ConfigurationForm.SetConfiguration(_gridDescription);
                 // und das Formular anzeigen
                 _ConfigurationForm.ShowDialog();
+                return true;
             }
             return false;
         }

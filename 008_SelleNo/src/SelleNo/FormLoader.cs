@@ -123,8 +123,7 @@ namespace SelleNo
         }
 
 		/// <summary>
-		/// The window is built even when the file is missing, so callers must check the return
-		/// value; with no layout loaded, reading EnableMoveItem from the description fails.
+		/// Without a readable layout file no window is built and false is returned.
 		/// </summary>
 		public bool LoadForm(string absPath, bool enableSortGroup = false)
 		{
@@ -136,6 +135,8 @@ namespace SelleNo
             {
                 loadConfig = LoadConfiguration(File.ReadAllText(absPath, System.Text.Encoding.Default));
             }
+            if (!loadConfig)
+                return false;
 
             _gridHandler.GridDescription = _gridDescription;
             _gridHandler.ShowRowGroupDialog = enableSortGroup;
@@ -189,7 +190,7 @@ namespace SelleNo
 
         /// <summary>
         /// Unlike LoadForm, this replaces the grid handler, so handlers attached to the old one are
-        /// not carried over, and the user description may stay null.
+        /// not carried over.
         /// </summary>
         public bool LoadFormXmlText(string xmlString, bool enableSortGroup = false)
         {
@@ -202,6 +203,10 @@ namespace SelleNo
 
             _gridHandler = new SolroFen_GridHandler();
             _gridHandler.GridDescription = _gridDescription;
+            if (_GridUserDescription == null)
+            {
+                _GridUserDescription = new GridUserDescription();
+            }
             _gridHandler.GridUserDescription = _GridUserDescription;
             _gridHandler.ShowRowGroupDialog = enableSortGroup;
 
@@ -501,9 +506,8 @@ namespace SelleNo
 		// show menu and copy the selected rows
 		public void CopyRow()
 		{
-			// Casts straight to FreeSelection; in row selection mode this cast throws, unlike the
-			// handling in DeleteRow.
-			var fSel = (FreeSelection)_grid.Selection;
+			// Taken as its base type, so the row selection mode's selection works too.
+			SelectionBase fSel = _grid.Selection;
 			List<int> iSel = new List<int>();	
 			// Selected rows are collected before the selection is reset, since resetting clears
 			// what IsSelectedRow reports.
@@ -523,7 +527,7 @@ namespace SelleNo
                 int listI = 0;
                 // Only data rows raise a copy request; header and group rows in the grid are
                 // skipped.
-                if(_grid[i, 0].GetType() == typeof(SolroFen_Row))
+                if(_grid[i, 0] != null && _grid[i, 0].GetType() == typeof(SolroFen_Row))
                 {
                     SolroFen_Row rowI = (SolroFen_Row)_grid[i, 0];
                     listI = _SolroFenEntityData._RowList.IndexOf(rowI.DataRow);
@@ -634,6 +638,7 @@ namespace SelleNo
 				PrintForm printForm = new PrintForm();
 				printForm.Document = pd;
 				printForm.ShowDialog();
+				printForm.Dispose();
 			}
 		}
 

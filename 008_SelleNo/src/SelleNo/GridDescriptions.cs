@@ -188,10 +188,14 @@ namespace SelleNo
             else
                 return Convert.ToInt32(GetTimeLineItemFromLine(1, id));
         }
+        /// <summary>
+        /// The month of the column's first day, in either format and whether or not month names
+        /// are shown.
+        /// </summary>
         public int GetMonthFromColumnItem(string ident)
         {
             int id = Convert.ToInt32(ident);
-            return Convert.ToInt32(GetTimeLineItemFromLine(2, id));
+            return _DateTimeList[id].Month;
         }
 
         /// <summary>

@@ -168,8 +168,8 @@ namespace SelleNo
                 // image file path.
                 if (path != null)
                 {
-                    Bitmap img = new Bitmap(path);
-                    icon = System.Drawing.Icon.FromHandle(img.GetHicon());
+                    using (Bitmap img = new Bitmap(path))
+                        icon = System.Drawing.Icon.FromHandle(img.GetHicon());
                 }
                 else
                 {
@@ -379,8 +379,8 @@ namespace SelleNo
             }
             else
             {
-                _loader.GridUserDescription_.MainFormSizeHeight = this.Height;
-                _loader.GridUserDescription_.MainFormSizeWidth = this.Width;
+                _loader.GridUserDescription_.MainFormSizeHeight = this.ClientSize.Height;
+                _loader.GridUserDescription_.MainFormSizeWidth = this.ClientSize.Width;
                 _loader.GridUserDescription_.IsMainFormFullscreen = false;
             }
 

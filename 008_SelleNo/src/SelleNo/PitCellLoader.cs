@@ -829,15 +829,17 @@ namespace SelleNo
             {
                 useHeightofMinSzie = false;
             }
-            minSize = this._pGrid.CreateGraphics().MeasureString(text, cd.DefaultDataItemView.CellFont);
+            Graphics gr = this._pGrid.CreateGraphics();
+            minSize = gr.MeasureString(text, cd.DefaultDataItemView.CellFont);
 
             if (cd.ContentWordWrap)
             {
                 // With word wrap the text is measured against the current column width, so height
                 // grows while width stays fixed (-1).
-                minSize = this._pGrid.CreateGraphics().MeasureString(text, cd.DefaultDataItemView.CellFont,
+                minSize = gr.MeasureString(text, cd.DefaultDataItemView.CellFont,
                     cell.Column.Width);
             }
+            gr.Dispose();
 
             if (useHeightofMinSzie == false)
             {
@@ -892,14 +894,15 @@ namespace SelleNo
                 if (_GridDescription.DataColumnDescriptionList[i].PitAttributeType != PitAttributeType.TIMESCALE)
                 {
                     Cell cell = (Cell)_pGrid[0, index];
+                    bool resizeToContent = true;
 
                     if (_IsFirstRun == true)
                     {
                         if (_GridDescription.DataColumnDescriptionList[i].InitialColumnWidth > 0)
-                        { cell.Column.Width = _GridDescription.DataColumnDescriptionList[i].InitialColumnWidth + add_size; }
+                        { resizeToContent = false; cell.Column.Width = _GridDescription.DataColumnDescriptionList[i].InitialColumnWidth + add_size; }
                     }
 
-                    if (cell.Value != null)
+                    if (cell.Value != null && resizeToContent == true)
                     {
                         cell.Column.AutoSizeMode = SourceGrid.AutoSizeMode.None;
                         SizeF stringSize = gr.MeasureString(cell.Value.ToString(), _GridDescription.DataColumnDescriptionList[i].ColumnDescriptionView.CellFont);
@@ -914,9 +917,9 @@ namespace SelleNo
                         int colindex = 0;
                         int timescale_column_width = 0;
 
-                        // In YEAR_MONTH_WEEK the single-period header is on row 2. In MONTH_YEAR
-                        // colindex stays 0, which is the week-span row. Width falls back to 25 px
-                        // when no initial width is set.
+                        // The single-period header is on row 2 in YEAR_MONTH_WEEK and on row 1 in
+                        // MONTH_YEAR, below the year span. Width falls back to 25 px when no
+                        // initial width is set.
                         if (_GridDescription.TimeScale.ScaleFormat == TimeScaleFormat.YEAR_MONTH_WEEK)
                         {
                             colindex = 2;
@@ -927,6 +930,7 @@ namespace SelleNo
                         }
                         else if (_GridDescription.TimeScale.ScaleFormat == TimeScaleFormat.MONTH_YEAR)
                         {
+                            colindex = 1;
                             timescale_column_width = _GridDescription.GetTimeScaleColumn().InitialColumnWidth;
                             if (timescale_column_width <= 0)
                                 timescale_column_width = 25;
@@ -947,6 +951,7 @@ namespace SelleNo
                 }
             }
 
+            gr.Dispose();
         }
 
         /// <summary>

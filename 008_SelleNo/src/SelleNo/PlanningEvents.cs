@@ -743,11 +743,11 @@ namespace SelleNo
             {
                 StringBuilder sb = new StringBuilder();
 
-                // Characters are added only while the prefix plus "..." still fits, so the
-                // truncated text always ends in "..." and stays narrower than the text area.
+                // A character is added only while the prefix with it plus "..." still fits, so
+                // the truncated text always ends in "..." and stays narrower than the text area.
                 foreach (char c in buildstr)
                 {
-                    string testStr = sb.ToString();
+                    string testStr = sb.ToString() + c;
                     testStr += "...";
 
                     if (graphics.Graphics.MeasureString(testStr, ElementText.Font).Width < rectArea.Width)
@@ -774,12 +774,13 @@ namespace SelleNo
 
             graphics.Graphics.DrawString(buildstr,
                 ElementText.Font,
-                new System.Drawing.SolidBrush(ElementText.ForeColor),
+                graphics.BrushsCache.GetBrush(ElementText.ForeColor),
                 textLeftStart,
                 textUpStart);
 
             // Stored on every paint for the hit test in EventOverloadsReferenceCell.OnMouseUp.
             GetReferenceRect = rectRef;
+            img.Dispose();
         }
     }
 
@@ -810,6 +811,8 @@ namespace SelleNo
             {
                 graphics.Graphics.DrawImageUnscaled(imgYes, localx, localy);
             }
+            imgYes.Dispose();
+            imgNo.Dispose();
         }
     }
 
@@ -838,6 +841,8 @@ namespace SelleNo
             {
                 graphics.Graphics.DrawImageUnscaled(imgYes, localx, localy);
             }
+            imgYes.Dispose();
+            imgNo.Dispose();
         }
     }
     #endregion

@@ -34,6 +34,7 @@ namespace SelleNo
                     break;
             }
             image.Save(absPath,imfmt);
+            bitmap.Dispose();
         }
 
         public void PrintAsHtml(SourceGrid.Grid grid, string absPath)

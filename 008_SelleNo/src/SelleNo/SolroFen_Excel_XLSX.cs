@@ -164,12 +164,14 @@ namespace SelleNo
 
             // The children are appended in the sequence the worksheet schema requires: views,
             // format properties, columns, data, merges, margins and page setup. Reordering them
-            // breaks that sequence.
+            // breaks that sequence. The schema forbids an empty merge list, so it is left out
+            // when no cell spans several columns or rows.
             worksheet1.Append(sheetViews1);
             worksheet1.Append(sheetFormatProperties1);
             worksheet1.Append(cols);
             worksheet1.Append(sheetData1);
-            worksheet1.Append(mergeCells);
+            if (mergeCells.HasChildren)
+                worksheet1.Append(mergeCells);
             worksheet1.Append(pageMargins1);
             worksheet1.Append(pageSetup1);
 

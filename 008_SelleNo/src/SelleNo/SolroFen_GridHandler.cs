@@ -274,8 +274,8 @@ namespace SelleNo
                     // The group cell carries the new value only while the event runs. It is
                     // blanked afterwards, so the group row shows empty again and the member rows
                     // show the values the host wrote.
-                    item.GridCell.Value.Value = value.ToString();
-                    item.GridCell.Value.DisplayName = value.ToString();
+                    item.GridCell.Value.Value = Convert.ToString(value);
+                    item.GridCell.Value.DisplayName = Convert.ToString(value);
 
                     if (EvtMultiEditSolroFen != null)
                     {
@@ -298,8 +298,8 @@ namespace SelleNo
                 }
                 if( b == true )
                 {
-                    item.GridCell.Value.Value = value.ToString();
-                    item.GridCell.Value.DisplayName = value.ToString();
+                    item.GridCell.Value.Value = Convert.ToString(value);
+                    item.GridCell.Value.DisplayName = Convert.ToString(value);
 
                     if (EvtMultiEditSolroFen != null)
                     {
@@ -1096,6 +1096,7 @@ namespace SelleNo
                 //set the printdocument to the control
                 printform.Document = doc;
                 printform.ShowDialog();
+                printform.Dispose();
             }
         }
 

@@ -174,8 +174,8 @@ namespace SelleNo
                 Icon icon = null;
                 if (path != null)
                 {
-                    Bitmap bmp = new Bitmap(path);
-                    icon = Icon.FromHandle(bmp.GetHicon());
+                    using (Bitmap bmp = new Bitmap(path))
+                        icon = Icon.FromHandle(bmp.GetHicon());
                 }
                 else
                 {
@@ -416,16 +416,16 @@ namespace SelleNo
             }
 
             // While the form is maximized, only the flag is stored. The saved height and width
-            // keep the last normal size, because Height and Width would otherwise hold the
-            // maximized size.
+            // keep the last normal size, because ClientSize would otherwise hold the maximized
+            // size. MainForm reads them back as its client size.
             if (WindowState == FormWindowState.Maximized)
             {
                 _Handler.GridUserDescription.IsMainFormFullscreen = true;
             }
             else
             {
-                _Handler.GridUserDescription.MainFormSizeHeight = Height;
-                _Handler.GridUserDescription.MainFormSizeWidth = Width;
+                _Handler.GridUserDescription.MainFormSizeHeight = ClientSize.Height;
+                _Handler.GridUserDescription.MainFormSizeWidth = ClientSize.Width;
                 _Handler.GridUserDescription.IsMainFormFullscreen = false;
             }
 
