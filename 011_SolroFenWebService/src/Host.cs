@@ -382,8 +382,7 @@ namespace SolroFen.Web.Service
             bool bCertificateAuthentication;
             HttpClientCredentialType nCertificateAuthenticationMode;
             // Windows client credentials are required when either certificate authentication mode
-            // is nonzero. Only the web-script binding uses this credential type; the basic HTTP
-            // binding sets None.
+            // is nonzero. The web-script and basic HTTP bindings use this credential type.
             if (SolroFen.Internal.Security.GetCertificateAuthenticationMode() == 0 && SolroFen.Internal.Security.GetClientCertificateAuthenticationMode() == 0)
             {
                 bCertificateAuthentication = false;
@@ -482,7 +481,7 @@ namespace SolroFen.Web.Service
 
                     httpBinding = new BasicHttpBinding();
                     httpBinding.Security.Mode = nBasicBindingSecurityMode;
-                    httpBinding.Security.Transport.ClientCredentialType = HttpClientCredentialType.None;
+                    httpBinding.Security.Transport.ClientCredentialType = nCertificateAuthenticationMode;
 
                     serviceEndpoint = m_serviceHost.AddServiceEndpoint(m_serviceInterfaceType, httpBinding, "");
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Specialized;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -145,6 +146,75 @@ namespace WebServiceTests
             Assert.True(nRequest >= 0 && nReply > nRequest, sLog);
             Assert.Contains("GetInterfaceVersion", sLog.Substring(nRequest, nReply - nRequest));
             Assert.Contains("GetInterfaceVersionResponse", sLog.Substring(nReply));
+
+            // Calls at the same time (over net.tcp each client is served on its own): every
+            // request and reply is logged whole. Another file, as the stopped host above still
+            // holds this one.
+            sLogFile = Path.Combine(Path.GetTempPath(), "WebServiceTests_" + nPort + "_parallel.log");
+            int nWsdlPort = FreePort();
+            using (Host host = Program.Start(Settings(nPort, nWsdlPort, false, true, sLogFile)))
+            {
+                Exception error = null;
+                Thread[] threads = new Thread[16];
+                for (int i = 0; i < threads.Length; i++)
+                {
+                    threads[i] = new Thread(() =>
+                    {
+                        IModel model = ChannelFactory<IModel>.CreateChannel(new NetTcpBinding(SecurityMode.None), new EndpointAddress(string.Format("net.tcp://127.0.0.1:{0}/Model", nPort)));
+                        try
+                        {
+                            for (int j = 0; j < 25; j++)
+                            {
+                                model.GetInterfaceVersion();
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            error = ex;
+                        }
+                        ((ICommunicationObject)model).Abort();
+                    });
+                    threads[i].Start();
+                }
+                foreach (Thread thread in threads)
+                {
+                    thread.Join();
+                }
+                host.Stop();
+                Assert.Null(error);
+            }
+            using (StreamReader reader = new StreamReader(new FileStream(sLogFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+            {
+                sLog = reader.ReadToEnd();
+            }
+            Assert.Equal(400, sLog.Split(new string[] { "Webservice request" + Environment.NewLine + "<?xml" }, StringSplitOptions.None).Length - 1);
+            Assert.Equal(400, sLog.Split(new string[] { "Webservice reply" + Environment.NewLine + "<?xml" }, StringSplitOptions.None).Length - 1);
+
+            // A log that cannot be written (full disk) does not fail the call. The program runs in
+            // its own folder and process, as the unwritable log stays open until the process ends.
+            string sFolder = Path.Combine(Path.GetTempPath(), "WebServiceTests_" + nPort);
+            Directory.CreateDirectory(sFolder);
+            foreach (string sFile in new string[] { "SolroFenWebService.exe", "SolroFen.dll", "Kernel.dll", "ModelService.dll" })
+            {
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, sFile), Path.Combine(sFolder, sFile), true);
+            }
+            string sConfig = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SolroFenWebService.exe.config"));
+            File.WriteAllText(Path.Combine(sFolder, "SolroFenWebService.exe.config"), sConfig.Replace("8731", nPort.ToString()).Replace("SolroFenWebService.log", "/dev/full"));
+            Process program = Process.Start(new ProcessStartInfo("mono", Path.Combine(sFolder, "SolroFenWebService.exe")) { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
+            try
+            {
+                string sLine;
+                while ((sLine = program.StandardOutput.ReadLine()) != null && sLine != "Beenden mit Enter")
+                {
+                }
+                IModel model = Client(nPort);
+                Assert.NotNull(model.OpenSession(new Logon { Username = "anna" }));
+                ((ICommunicationObject)model).Abort();
+            }
+            finally
+            {
+                program.Kill();
+            }
         }
 
         [Fact]

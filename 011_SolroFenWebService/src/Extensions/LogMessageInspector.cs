@@ -61,13 +61,16 @@ namespace SolroFen.Web.Service.Extensions {
         /// <summary>
         /// A message can be read only once. The buffered copy lets one copy be logged and a fresh
         /// one be passed on. XML errors are rethrown so the request fails; other errors are only
-        /// traced. Returns null, so no correlation state reaches BeforeSendReply.
+        /// traced, and the request is passed on fresh from the buffered copy. Returns null, so no
+        /// correlation state reaches BeforeSendReply.
         /// </summary>
         public virtual object AfterReceiveRequest(ref Message request, IClientChannel channel, InstanceContext instanceContext)
         {
+            MessageBuffer buf = null;
             try
             {
-                request = TraceMessage(request.CreateBufferedCopy(Int32.MaxValue), "Webservice request");
+                buf = request.CreateBufferedCopy(Int32.MaxValue);
+                request = TraceMessage(buf, "Webservice request");
             }
             catch (XmlException xmlEx)
             {
@@ -77,23 +80,33 @@ namespace SolroFen.Web.Service.Extensions {
             catch (Exception e)
             {
                 SolroFen.Internal.Event.WriteTrace("Logging AfterReceiveRequest failed: ", e.Message);
-
+                if (buf != null)
+                {
+                    request = buf.CreateMessage();
+                }
             }
             return null;
         }
 
         /// <summary>
-        /// Logging errors are traced and never fail the reply.
+        /// Logging errors are traced and never fail the reply: it is passed on fresh from the
+        /// buffered copy.
         /// </summary>
         public virtual void BeforeSendReply(ref Message reply, object correlationState)
         {
+            MessageBuffer buf = null;
             try
             {
-                reply = TraceMessage(reply.CreateBufferedCopy(Int32.MaxValue), "Webservice reply");
+                buf = reply.CreateBufferedCopy(Int32.MaxValue);
+                reply = TraceMessage(buf, "Webservice reply");
             }
             catch (Exception e)
             {
                 SolroFen.Internal.Event.WriteTrace("Logging BeforeSendReply failed: ", e.Message);
+                if (buf != null)
+                {
+                    reply = buf.CreateMessage();
+                }
             }
         }
         #endregion
@@ -122,18 +135,22 @@ namespace SolroFen.Web.Service.Extensions {
 
         /// <summary>
         /// Flushes after each entry so the file stays current even if Dispose is never called.
+        /// Calls served at the same time write their entries one after the other.
         /// </summary>
         protected void TraceMessage(string sMsg, string sTitle)
         {
             if (m_txtWriter != null)
             {
-                DateTime date = DateTime.Now;
-                m_txtWriter.WriteLine("========================================");
-                m_txtWriter.WriteLine(date.ToLongTimeString());
-                m_txtWriter.WriteLine(sTitle);
-                m_txtWriter.WriteLine(sMsg);
+                lock (m_txtWriter)
+                {
+                    DateTime date = DateTime.Now;
+                    m_txtWriter.WriteLine("========================================");
+                    m_txtWriter.WriteLine(date.ToLongTimeString());
+                    m_txtWriter.WriteLine(sTitle);
+                    m_txtWriter.WriteLine(sMsg);
 
-                m_txtWriter.Flush();
+                    m_txtWriter.Flush();
+                }
             }
             else
             {

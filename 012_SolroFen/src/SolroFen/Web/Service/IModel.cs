@@ -66,12 +66,9 @@ namespace SolroFen.Web.Service
         [FaultContract(typeof(GetSessionFault))]
         void CloseSession(string SessionID);
 
-        /// <summary>
-        /// This is the only session-bound operation here with no declared GetSessionFault, so a bad
-        /// session surfaces to JSON clients as an undeclared fault rather than a typed one.
-        /// </summary>
         [OperationContract] 
         [System.ServiceModel.Web.WebInvoke(RequestFormat = System.ServiceModel.Web.WebMessageFormat.Json, ResponseFormat = WebMessageFormat.Json)]
+        [FaultContract(typeof(GetSessionFault))]
         ClientList SetActiveClients(string SessionID, IntList ClientNumbers);
 
         [OperationContract] 
