@@ -11,8 +11,7 @@ namespace base64lib
     {
         public static string base64encode(string text)
         {
-            byte[] b = Encoding.UTF8.GetBytes(Convert.ToString(text));
-            return Convert.ToBase64String(b);
+            return Convert.ToBase64String(Encoding.UTF8.GetBytes(text));
         }
 
         public static string base64decode(string base64string)
@@ -27,10 +26,8 @@ namespace base64lib
          */
         public static string generateBase64PageLink(string sectionID, string pitId, int mandant, string username, string passwordPhrase, string callFunctionName)
         {
-            string url = "";
-             int editable = 1;
-             url = base64encode("site=show&sectionID=" + sectionID + "&pid=" + pitId + "&cid=" + mandant + "&userid=" + username + "&passwd=" + passwordPhrase + "&callFunctionName=" + callFunctionName + "&dl=" + editable);
-             return url;
+            int editable = 1;
+            return base64encode("site=show&sectionID=" + sectionID + "&pid=" + pitId + "&cid=" + mandant + "&userid=" + username + "&passwd=" + passwordPhrase + "&callFunctionName=" + callFunctionName + "&dl=" + editable);
         }
 
     }
