@@ -255,15 +255,13 @@ using System.Runtime.InteropServices;
           System.Windows.Point Center_In_Border_Coord_1 = border1.TranslatePoint(new Point(border1.RenderSize.Width / 2.0, border1.RenderSize.Height / 2.0), border2);
 
           //Move the image to the position of the last zoom centered on mouse position
-          Matrix newmat = new Matrix();
-          newmat = border1.RenderTransform.Value;
+          Matrix newmat = border1.RenderTransform.Value;
           newmat.Translate(CurrentTranslation.X, CurrentTranslation.Y);
           border1.RenderTransform = new MatrixTransform(newmat);
 
           ZoomAction(i);
 
           //Re-center the image
-          newmat = new Matrix();
           newmat = border1.RenderTransform.Value;
           newmat.Translate(-CurrentTranslation.X, -CurrentTranslation.Y);
           border1.RenderTransform = new MatrixTransform(newmat);
@@ -408,15 +406,15 @@ using System.Runtime.InteropServices;
       if (e.Delta > 0)
       {
         //Disable further zooming
-        if ((slider1.Value == 100))
+        if ((slider1.Value == Constants.SLIDER_MAX))
         {
           return;
         }
         // Below the middle a notch moves 50/32 slider units, which is 0.03125 scale. Above it a
         // notch moves 0.5 units, which is 0.08 scale.
-        if ((slider1.Value <= 50))
+        if ((slider1.Value <= Constants.SLIDER_MIDDLE))
         {
-          ZoomUnit += (50.0 / 32);
+          ZoomUnit += (Constants.SLIDER_MIDDLE / 32);
         }
         else
         {
@@ -427,9 +425,9 @@ using System.Runtime.InteropServices;
       // mouse.
       if (e.Delta < 0)
       {
-        if ((slider1.Value <= 50))
+        if ((slider1.Value <= Constants.SLIDER_MIDDLE))
         {
-          ZoomUnit -= (50.0 / 32);
+          ZoomUnit -= (Constants.SLIDER_MIDDLE / 32);
         }
         else
         {
@@ -440,18 +438,16 @@ using System.Runtime.InteropServices;
       }
       //Save the translation of the center of the screen
       Point Center_In_Border_Coord = border1.TranslatePoint(new Point(border1.RenderSize.Width / 2.0, border1.RenderSize.Height / 2.0), border2);
-      Point Mouse_Pos_In_Border_Cood = e.MouseDevice.GetPosition(border2);
+      Point Mouse_Pos_In_Border_Coord = e.MouseDevice.GetPosition(border2);
 
       //Compute a translation Vector to center the image at the mouse position
-      Vector mTranslation = new Vector();
-      Point pTranslation = default(Point);
-      mTranslation = Mouse_Pos_In_Border_Cood - Center_In_Border_Coord;
+      Vector mTranslation = Mouse_Pos_In_Border_Coord - Center_In_Border_Coord;
       mTranslation.Normalize();
       // This stays zero when a point 20 px beyond the mouse, away from the centre, is still inside
       // the view. Only wheel zooms near the edge pull the image toward the mouse.
-      this.CurrentTranslation = Center_In_Border_Coord - Mouse_Pos_In_Border_Cood;
+      this.CurrentTranslation = Center_In_Border_Coord - Mouse_Pos_In_Border_Coord;
 
-      pTranslation = Mouse_Pos_In_Border_Cood + mTranslation * 20;
+      Point pTranslation = Mouse_Pos_In_Border_Coord + mTranslation * 20;
 
       if ((pTranslation.X > 0) && (border2.RenderSize.Width - pTranslation.X > 0) && (pTranslation.Y > 0) && (border2.RenderSize.Height - pTranslation.Y > 0))
       {
@@ -476,38 +472,37 @@ using System.Runtime.InteropServices;
       if (image1.IsMouseCaptured)
       {
         CalculateUpperLeftLowerRight();
-        var temp = new OverSize();
-        Vector moveVector = default(Vector);
+        var MovedOversize = new OverSize();
         //calculate the amount to be moved
-        moveVector = new Vector((e.GetPosition(border2).X - start.X) / 100, (e.GetPosition(border2).Y - start.Y) / 100);
-        temp.Top = m_ImageOversize.Top + moveVector.Y;
-        temp.Left = m_ImageOversize.Left + moveVector.X;
-        temp.Bottom = m_ImageOversize.Bottom - moveVector.Y;
-        temp.Right = m_ImageOversize.Right - moveVector.X;
+        Vector moveVector = new Vector((e.GetPosition(border2).X - start.X) / 100, (e.GetPosition(border2).Y - start.Y) / 100);
+        MovedOversize.Top = m_ImageOversize.Top + moveVector.Y;
+        MovedOversize.Left = m_ImageOversize.Left + moveVector.X;
+        MovedOversize.Bottom = m_ImageOversize.Bottom - moveVector.Y;
+        MovedOversize.Right = m_ImageOversize.Right - moveVector.X;
 
         // A move is dropped on an axis when it would open a gap between that image edge and the
         // view edge.
-        if (((temp.Top > 0)) && (moveVector.Y > 0))
+        if (((MovedOversize.Top > 0)) && (moveVector.Y > 0))
         {
           moveVector.Y = 0;
         }
-        if (((temp.Left > 0)) && (moveVector.X > 0))
+        if (((MovedOversize.Left > 0)) && (moveVector.X > 0))
         {
           moveVector.X = 0;
         }
-        if (((temp.Bottom > 0)) && (moveVector.Y < 0))
+        if (((MovedOversize.Bottom > 0)) && (moveVector.Y < 0))
         {
           moveVector.Y = 0;
         }
-        if (((temp.Right > 0)) && (moveVector.X < 0))
+        if (((MovedOversize.Right > 0)) && (moveVector.X < 0))
         {
           moveVector.X = 0;
         }
 
-        var test = border1.RenderTransform.Value;
-        test.Translate(moveVector.X, moveVector.Y);
+        var newmat = border1.RenderTransform.Value;
+        newmat.Translate(moveVector.X, moveVector.Y);
 
-        border1.RenderTransform = new MatrixTransform(test);
+        border1.RenderTransform = new MatrixTransform(newmat);
 
         Vector CurrentVector = default(Vector);
         try
@@ -572,9 +567,9 @@ using System.Runtime.InteropServices;
 
       if (dScale <= 1.0)
       {
-        return dScale * 50.0;
+        return dScale * Constants.SLIDER_MIDDLE;
       }
-      return dScale * 6.25 + 50;
+      return dScale * 6.25 + Constants.SLIDER_MIDDLE;
     }
 
     /// <summary>
@@ -585,11 +580,11 @@ using System.Runtime.InteropServices;
     {
       //The Slider goes from 0 to 100 in total, the "Middle" is 50
 
-      if (dSlider <= 50.0)
+      if (dSlider <= Constants.SLIDER_MIDDLE)
       {
-        return dSlider / 50.0;
+        return dSlider / Constants.SLIDER_MIDDLE;
       }
-      return ((dSlider - 50.0) / 6.25 + 1.00);
+      return ((dSlider - Constants.SLIDER_MIDDLE) / 6.25 + 1.00);
     }
 
     private void image_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
@@ -633,37 +628,32 @@ using System.Runtime.InteropServices;
 
     private void CalculateUpperLeftLowerRight()
     {
-      System.Windows.Point Leftop =new Point();
-      Leftop = default(Point);
-      System.Windows.Point Bottomright =new Point();
-      Bottomright = default(Point);
-
       // After a rotation the mapped corners can swap, so each axis below takes the smaller
       // coordinate as the near edge.
-      Leftop = border1.TranslatePoint(new Point(0, 0), border2);
-      Bottomright = border1.TranslatePoint(new Point(border1.Width, border1.Height), border2);
+      System.Windows.Point TopLeft = border1.TranslatePoint(new Point(0, 0), border2);
+      System.Windows.Point BottomRight = border1.TranslatePoint(new Point(border1.Width, border1.Height), border2);
 
      
-      if ((Leftop.X < Bottomright.X))
+      if ((TopLeft.X < BottomRight.X))
       {
-        m_ImageOversize.Left = Leftop.X;
-        m_ImageOversize.Right = border2.RenderSize.Width - Bottomright.X;
+        m_ImageOversize.Left = TopLeft.X;
+        m_ImageOversize.Right = border2.RenderSize.Width - BottomRight.X;
       }
       else
       {
-        m_ImageOversize.Left = Bottomright.X;
-        m_ImageOversize.Right = border2.RenderSize.Width - Leftop.X;
+        m_ImageOversize.Left = BottomRight.X;
+        m_ImageOversize.Right = border2.RenderSize.Width - TopLeft.X;
       }
 
-      if ((Leftop.Y < Bottomright.Y))
+      if ((TopLeft.Y < BottomRight.Y))
       {
-        m_ImageOversize.Top = Leftop.Y;
-        m_ImageOversize.Bottom = border2.RenderSize.Height - Bottomright.Y;
+        m_ImageOversize.Top = TopLeft.Y;
+        m_ImageOversize.Bottom = border2.RenderSize.Height - BottomRight.Y;
       }
       else
       {
-        m_ImageOversize.Top = Bottomright.Y;
-        m_ImageOversize.Bottom = border2.RenderSize.Height - Leftop.Y;
+        m_ImageOversize.Top = BottomRight.Y;
+        m_ImageOversize.Bottom = border2.RenderSize.Height - TopLeft.Y;
       }
     }
 
