@@ -120,7 +120,7 @@ namespace SolroFen.Internal.Frontend.Cad
         /// Location uses the Left and Top of Coordinates. For example, Left 20 and Top 40 give the
         /// point (20, 40).
         /// </summary>
-        public virtual Point Location { get { var p = new Point(Coordinates.Left, Coordinates.Top); return p;} }
+        public virtual Point Location { get { return new Point(Coordinates.Left, Coordinates.Top);} }
         #endregion
 
         #region destructor stuff
