@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 
 // Data contracts that SolroFen.Web.Service.IModel names. No code of the product reads their
-// members yet, so most are plain contracts.
+// members, so most are plain contracts.
 namespace SolroFen.Model
 {
     [DataContract] public class Version { }

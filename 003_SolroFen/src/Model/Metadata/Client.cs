@@ -26,9 +26,9 @@ namespace SolroFen.Model.Metadata
         /// </summary>
         internal unsafe Client(SolroFen.Internal.Native.Client* nativeClient)
         {
-            this.m_sName    = new String((nativeClient)->sName);
-            this.m_sComment = new String((nativeClient)->sComment);
-            this.m_nNumber  = (nativeClient)->nNumber;
+            this.m_sName    = new String(nativeClient->sName);
+            this.m_sComment = new String(nativeClient->sComment);
+            this.m_nNumber  = nativeClient->nNumber;
         }
 
         /// <summary>
@@ -67,9 +67,9 @@ namespace SolroFen.Model.Metadata
         /// </summary>
         private unsafe void Init(SolroFen.Internal.Native.Client* nativeClient) 
         {
-            this.m_sName    = new String((nativeClient)->sName);
-            this.m_sComment = new String((nativeClient)->sComment);
-            this.m_nNumber  = (nativeClient)->nNumber;
+            this.m_sName    = new String(nativeClient->sName);
+            this.m_sComment = new String(nativeClient->sComment);
+            this.m_nNumber  = nativeClient->nNumber;
         }
 
     } // class Client

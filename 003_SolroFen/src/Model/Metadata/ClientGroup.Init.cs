@@ -10,14 +10,14 @@ namespace SolroFen.Model.Metadata
         /// </summary>
         private unsafe void Init(SolroFen.Internal.Native.ClientGroup* nativeClientGroup)
         {
-            this.m_sName      = new String((nativeClientGroup)->sName);
-            this.m_sPrintname = new String((nativeClientGroup)->sPrintname);
+            this.m_sName      = new String(nativeClientGroup->sName);
+            this.m_sPrintname = new String(nativeClientGroup->sPrintname);
 
-            for (int i = 0; i < (nativeClientGroup)->nClients; i++)
-                this.m_arrClients.Add(new Client((nativeClientGroup)->ppClients[i]));
+            for (int i = 0; i < nativeClientGroup->nClients; i++)
+                this.m_arrClients.Add(new Client(nativeClientGroup->ppClients[i]));
 
-            for (int i = 0; i < (nativeClientGroup)->nClientGroups; i++)
-                this.m_arrClientGroups.Add(new ClientGroup((nativeClientGroup)->ppClientGroups[i]));
+            for (int i = 0; i < nativeClientGroup->nClientGroups; i++)
+                this.m_arrClientGroups.Add(new ClientGroup(nativeClientGroup->ppClientGroups[i]));
         }
     } // class ClientGroup
 } // namespace SolroFen.Model.Metadata

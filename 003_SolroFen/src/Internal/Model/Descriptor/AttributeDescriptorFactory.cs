@@ -34,7 +34,7 @@ namespace SolroFen.Internal.Model.Descriptor
         /// </summary>
         public static AttributeDescriptor GetOrCreate(CSolroFen_AttributeDescriptor* pNative)
         {
-            AttributeDescriptorFactory simpleentity = null;
+            AttributeDescriptorFactory xWrapper = null;
             IntPtr native = new IntPtr(pNative);
 
             // Prüfen der Eingabeparameter.
@@ -45,19 +45,19 @@ namespace SolroFen.Internal.Model.Descriptor
             }
 
             // Das zugehörige AttributeDescriptor aussuchen.
-            if (!m_Pool.TryGetValue(native, out simpleentity))
+            if (!m_Pool.TryGetValue(native, out xWrapper))
             {
                 // The wrapper is built without a pointer and then bound to it directly, because
                 // the factory constructor passes null.
                 AttributeDescriptor xObject = new AttributeDescriptor();
                 xObject.m_pNative = pNative;
 
-                simpleentity = xObject;
+                xWrapper = xObject;
 
                 m_Pool.Add(native, xObject);
             }
 
-            return (AttributeDescriptor)simpleentity;
+            return (AttributeDescriptor)xWrapper;
         }
 
         /// <summary>

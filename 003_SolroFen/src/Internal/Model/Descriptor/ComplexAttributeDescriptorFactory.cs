@@ -33,7 +33,7 @@ namespace SolroFen.Internal.Model.Descriptor
         /// </summary>
         public static ComplexAttributeDescriptor LookupComplexAttributeDescriptor(CSolroFen_ComplexAttributeDescriptor* pNative)
         {
-            ComplexAttributeDescriptorFactory simpleentity = null;
+            ComplexAttributeDescriptorFactory xWrapper = null;
             IntPtr native = new IntPtr(pNative);
 
             // Prüfen der Eingabeparameter.
@@ -44,17 +44,17 @@ namespace SolroFen.Internal.Model.Descriptor
             }
 
             // Das zugehörige ComplexAttributeDescriptor aussuchen.
-            if (!m_Pool.TryGetValue(native, out simpleentity))
+            if (!m_Pool.TryGetValue(native, out xWrapper))
             {
                 ComplexAttributeDescriptor xObject = new ComplexAttributeDescriptor();
                 xObject.m_pNative = pNative;
 
-                simpleentity = xObject;
+                xWrapper = xObject;
 
                 m_Pool.Add(native, xObject);
             }
 
-            return (ComplexAttributeDescriptor)simpleentity;
+            return (ComplexAttributeDescriptor)xWrapper;
         }
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace SolroFen.Internal.Model.Descriptor
         /// </summary>
         public static EntityDescriptor GetObject(CSolroFen_EntityDescriptor* pNative)
         {
-            EntityDescriptorFactory simpleentity = null;
+            EntityDescriptorFactory xWrapper = null;
             IntPtr native = new IntPtr(pNative);
 
             // Prüfen der Eingabeparameter.
@@ -34,17 +34,17 @@ namespace SolroFen.Internal.Model.Descriptor
             }
 
             // Das zugehörige EntityDescriptor aussuchen.
-            if (!m_Pool.TryGetValue(native, out simpleentity))
+            if (!m_Pool.TryGetValue(native, out xWrapper))
             {
                 EntityDescriptor xObject = new EntityDescriptor();
                 xObject.m_pNative = pNative;
 
-                simpleentity = xObject;
+                xWrapper = xObject;
 
                 m_Pool.Add(native, xObject);
             }
 
-            return (EntityDescriptor)simpleentity;
+            return (EntityDescriptor)xWrapper;
         }
         /// <summary>
         /// One wrapper per native address, kept for the life of the process. Entries are never

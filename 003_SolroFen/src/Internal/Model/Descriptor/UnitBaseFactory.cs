@@ -33,7 +33,7 @@ namespace SolroFen.Internal.Model.Descriptor
         /// </summary>
         public static UnitBase LookupUnitBase(CSolroFen_UnitBase* pNative)
         {
-            UnitBaseFactory simpleentity = null;
+            UnitBaseFactory xWrapper = null;
             IntPtr native = new IntPtr(pNative);
 
             // Prüfen der Eingabeparameter.
@@ -44,17 +44,17 @@ namespace SolroFen.Internal.Model.Descriptor
             }
 
             // Das zugehörige UnitBase aussuchen.
-            if (!m_Pool.TryGetValue(native, out simpleentity))
+            if (!m_Pool.TryGetValue(native, out xWrapper))
             {
                 UnitBase xObject = new UnitBase();
                 xObject.m_pNative = pNative;
 
-                simpleentity = xObject;
+                xWrapper = xObject;
 
                 m_Pool.Add(native, xObject);
             }
 
-            return (UnitBase)simpleentity;
+            return (UnitBase)xWrapper;
         }
 
         /// <summary>
