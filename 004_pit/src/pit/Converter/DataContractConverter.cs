@@ -81,8 +81,7 @@ namespace pit.Converter
                 EnforceCsvColumnAttribute = true            // Nur die Columns einlesen, die mit CsvColumnAttribute markiert sind.
             };
             CsvContext cc = new CsvContext();
-            IEnumerable<MenuConfig> menuConfig = cc.Read<MenuConfig>(filename, inputFileDescription);
-            return menuConfig;
+            return cc.Read<MenuConfig>(filename, inputFileDescription);
         }
 
         /// <summary>
@@ -109,7 +108,7 @@ namespace pit.Converter
         {
             // Two rows with the same Classname produce the same key; JObject then throws on the
             // duplicate property.
-            JObject ccd =
+            JObject classDefinitions =
                 new JObject(
                     new JProperty("classes",
                         new JObject(
@@ -126,7 +125,7 @@ namespace pit.Converter
                             )
                         )
                     );
-            File.WriteAllText(path + "ContractClassDefinitions.json", ccd.ToString());
+            File.WriteAllText(path + "ContractClassDefinitions.json", classDefinitions.ToString());
         }
 
         /// <summary>
@@ -136,7 +135,7 @@ namespace pit.Converter
         {
             // Every tile gets the same icon, color and size; only the ID and titles come from the
             // row.
-            JObject wsmm = new JObject(
+            JObject startMenuTile = new JObject(
                 new JProperty("sections",
                     new JObject(
                         from entry in menuConfig
@@ -204,7 +203,7 @@ namespace pit.Converter
                         )
                     )
                 );
-            File.WriteAllText(path + "WorkflowStartMenuTile.json", wsmm.ToString());
+            File.WriteAllText(path + "WorkflowStartMenuTile.json", startMenuTile.ToString());
         }
 
         /// <summary>
@@ -213,7 +212,7 @@ namespace pit.Converter
         /// </summary>
         private void CreateWorkflowMainMenuClassic(IEnumerable<MenuConfig> menuConfig)
         {
-            JObject wmmc = new JObject(
+            JObject mainMenuClassic = new JObject(
                 new JProperty("sections",
                     new JObject(
                         from entry in menuConfig
@@ -275,7 +274,7 @@ namespace pit.Converter
                         )
                     )
                 );
-            File.WriteAllText(path + "WorkflowMainMenuClassic.json", wmmc.ToString());
+            File.WriteAllText(path + "WorkflowMainMenuClassic.json", mainMenuClassic.ToString());
         }
 
         private void CreateWorkflowMainMenuSelector(IEnumerable<MenuConfig> menuConfig)

@@ -10,8 +10,7 @@ namespace pit.Converter
         {
             try
             {
-                var converter = new DataContractConverter(menuConfigFile);
-                converter.Run();
+                new DataContractConverter(menuConfigFile).Run();
             }
             catch (Exception ex)
             {

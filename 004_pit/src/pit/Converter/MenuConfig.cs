@@ -52,8 +52,7 @@ namespace pit.Converter
         {
             try
             {
-                Object button = buttonArray.GetValue(index);
-                if (button.ToString() == "1") return true;
+                if (buttonArray.GetValue(index).ToString() == "1") return true;
             }
             catch (IndexOutOfRangeException) { }
             return false;
