@@ -100,7 +100,7 @@ namespace DMSAdapter
         /// Cleared after every CheckIn, so the next LoadAdapter call loads the DLL again.
         /// </summary>
         private static bool g_bAdapterLoaded = false;
-        private static NetworkHelper g_NetWorkHelper = new NetworkHelper();
+        private static NetworkHelper g_NetworkHelper = new NetworkHelper();
 
         /// <summary>
         /// Lookup table in both directions; names compare case-insensitively when parsed.
@@ -191,15 +191,15 @@ namespace DMSAdapter
         private static bool ExtractPlugin(Assembly assembly)
         {
             int iLoadedCt = 0;
-            foreach (var mod in assembly.GetExportedTypes())
+            foreach (var type in assembly.GetExportedTypes())
             {
-                foreach (var iface in mod.GetInterfaces())
+                foreach (var iface in type.GetInterfaces())
                 {
                     if (iface == typeof(IAdapter))
                     {
                         // The type needs a public parameterless constructor, since CreateInstance
                         // is called without arguments.
-                        IAdapter plugin = assembly.CreateInstance(mod.ToString()) as IAdapter;
+                        IAdapter plugin = assembly.CreateInstance(type.ToString()) as IAdapter;
 
                         if (ExistsPlugIn(plugin) == false)
                         {
@@ -219,9 +219,9 @@ namespace DMSAdapter
         private static bool ExistsPlugIn(IAdapter plugin)
         {
             bool bReturn = false;
-            foreach (var obj in g_PluginList)
+            foreach (var loaded in g_PluginList)
             {
-                if (obj.GetType().AssemblyQualifiedName.CompareTo(plugin.GetType().AssemblyQualifiedName) == 0)
+                if (loaded.GetType().AssemblyQualifiedName.CompareTo(plugin.GetType().AssemblyQualifiedName) == 0)
                 {
                     bReturn = true;
                     break;
@@ -260,7 +260,7 @@ namespace DMSAdapter
 
             string sDMSDll = null;
 
-            switch ((DMSTYPE)(int)iTargetDMS)
+            switch ((DMSTYPE)iTargetDMS)
             {
                 case (DMSTYPE.eFileSystem):
                     // Plugin DLLs are expected in the folder of this assembly.
@@ -294,7 +294,7 @@ namespace DMSAdapter
             // rebuilt over the network share.
             if (!Directory.Exists(currentDir))
             {
-                sDMSDll = g_NetWorkHelper.GetUncPath(sDMSDll); // verify if directory has network drive mapping and convert to UNC
+                sDMSDll = g_NetworkHelper.GetUncPath(sDMSDll); // verify if directory has network drive mapping and convert to UNC
 
                 // GetUncPath returns an empty string when no mapping matches the drive root.
                 if (string.IsNullOrEmpty(sDMSDll))
@@ -343,21 +343,21 @@ namespace DMSAdapter
                 int count = g_dmsList.Count;
                 // Always uses the most recently registered adapter; an empty list throws here and
                 // the catch turns it into 0.
-                t_AdapterID v = g_dmsList.ElementAt(count - 1);
+                t_AdapterID entry = g_dmsList.ElementAt(count - 1);
 
                 // Translation is handed over before Init so the plugin can translate its own
                 // messages.
-                v.m_adapter.InitTranslation(ref EvtTranslate);
+                entry.m_adapter.InitTranslation(ref EvtTranslate);
 
                 // Only the file system adapter receives the helper for UNC conversion.
                 if (g_bCreateUnc)
-                    v.m_adapter.Init(sUrl, aMeta, g_NetWorkHelper);
+                    entry.m_adapter.Init(sUrl, aMeta, g_NetworkHelper);
                 else
-                    v.m_adapter.Init(sUrl, aMeta);
+                    entry.m_adapter.Init(sUrl, aMeta);
 
-                g_bReturn = v.m_adapter.ConnectToDMS(sUser, sPass, sDomain, ref sErrorMessage);
+                g_bReturn = entry.m_adapter.ConnectToDMS(sUser, sPass, sDomain, ref sErrorMessage);
                 if (g_bReturn)
-                    return v.m_iId;
+                    return entry.m_iId;
                 return 0;
             }
             catch (Exception ex)
@@ -372,11 +372,11 @@ namespace DMSAdapter
         /// </summary>
         public static int CreateAdapter(IAdapter adapter)
         {
-            t_AdapterID v;
-            v.m_adapter = adapter;
-            v.m_iId = g_dmsList.Count + 1;
-            g_dmsList.Add(v);
-            return v.m_iId;
+            t_AdapterID entry;
+            entry.m_adapter = adapter;
+            entry.m_iId = g_dmsList.Count + 1;
+            g_dmsList.Add(entry);
+            return entry.m_iId;
         }
 
         public static bool Disconnect(ref string sErrorMessage)
@@ -386,8 +386,8 @@ namespace DMSAdapter
                 // All forwarding methods below use the last registered adapter and turn any
                 // exception into the error text plus a failure return.
                 int count = g_dmsList.Count;
-                t_AdapterID v = g_dmsList.ElementAt(count - 1);
-                return v.m_adapter.DisconnectDMS(ref sErrorMessage);
+                t_AdapterID entry = g_dmsList.ElementAt(count - 1);
+                return entry.m_adapter.DisconnectDMS(ref sErrorMessage);
             }
             catch (Exception ex)
             {
@@ -402,8 +402,8 @@ namespace DMSAdapter
             try
             {
                 int count = g_dmsList.Count;
-                t_AdapterID v = g_dmsList.ElementAt(count - 1);
-                return v.m_adapter.CheckIn(aData, sDocPath, sDmsArchiv, ref sDocumentID, ref sVersionID, ref sErrorMessage, sDmsDocFolder);
+                t_AdapterID entry = g_dmsList.ElementAt(count - 1);
+                return entry.m_adapter.CheckIn(aData, sDocPath, sDmsArchiv, ref sDocumentID, ref sVersionID, ref sErrorMessage, sDmsDocFolder);
             }
             catch (Exception ex)
             {
@@ -422,11 +422,9 @@ namespace DMSAdapter
         {
             try
             {
-                String sReturn = null;
                 int count = g_dmsList.Count;
-                t_AdapterID v = g_dmsList.ElementAt(count - 1);
-                sReturn = v.m_adapter.CheckOut(sDocID, sDmsArchiv, sDestinationTempPath, ref sErrorMessage);
-                return sReturn;
+                t_AdapterID entry = g_dmsList.ElementAt(count - 1);
+                return entry.m_adapter.CheckOut(sDocID, sDmsArchiv, sDestinationTempPath, ref sErrorMessage);
             }
             catch (Exception ex)
             {
@@ -439,11 +437,9 @@ namespace DMSAdapter
         {
             try
             {
-                String sReturn = null;
                 int count = g_dmsList.Count;
-                t_AdapterID v = g_dmsList.ElementAt(count - 1);
-                sReturn = v.m_adapter.GetDocumentForReading(sDocID, sDmsArchiv, sDestinationTempPath, ref sErrorMessage);
-                return sReturn;
+                t_AdapterID entry = g_dmsList.ElementAt(count - 1);
+                return entry.m_adapter.GetDocumentForReading(sDocID, sDmsArchiv, sDestinationTempPath, ref sErrorMessage);
             }
             catch (Exception ex)
             {
@@ -458,8 +454,8 @@ namespace DMSAdapter
             try
             {
                 int count = g_dmsList.Count;
-                t_AdapterID v = g_dmsList.ElementAt(count - 1);
-                return v.m_adapter.Update(aData, sDocumentID, sDmsArchiv, sDocTempPath, ref sVersionID, ref sErrorMessage);
+                t_AdapterID entry = g_dmsList.ElementAt(count - 1);
+                return entry.m_adapter.Update(aData, sDocumentID, sDmsArchiv, sDocTempPath, ref sVersionID, ref sErrorMessage);
             }
             catch (Exception ex)
             {
@@ -473,8 +469,8 @@ namespace DMSAdapter
             try
             {
                 int count = g_dmsList.Count;
-                t_AdapterID v = g_dmsList.ElementAt(count - 1);
-                return v.m_adapter.Remove(sDocID, sDmsArchiv, ref sErrorMessage);
+                t_AdapterID entry = g_dmsList.ElementAt(count - 1);
+                return entry.m_adapter.Remove(sDocID, sDmsArchiv, ref sErrorMessage);
             }
             catch (Exception ex)
             {
@@ -488,8 +484,8 @@ namespace DMSAdapter
             try
             {
                 int count = g_dmsList.Count;
-                t_AdapterID v = g_dmsList.ElementAt(count - 1);
-                return v.m_adapter.CheckVersionActivation(bActivate, sDmsArchiv, ref sErrorMessage);
+                t_AdapterID entry = g_dmsList.ElementAt(count - 1);
+                return entry.m_adapter.CheckVersionActivation(bActivate, sDmsArchiv, ref sErrorMessage);
             }
             catch (Exception ex)
             {
@@ -504,8 +500,8 @@ namespace DMSAdapter
             try
             {
                 int count = g_dmsList.Count;
-                t_AdapterID v = g_dmsList.ElementAt(count - 1);
-                return v.m_adapter.GetDocumentVersion(sDocumentID, sDmsArchiv, sDMSVersion, sTempPath, bCheckOutVersion, ref sErrorMessage);
+                t_AdapterID entry = g_dmsList.ElementAt(count - 1);
+                return entry.m_adapter.GetDocumentVersion(sDocumentID, sDmsArchiv, sDMSVersion, sTempPath, bCheckOutVersion, ref sErrorMessage);
             }
             catch (Exception ex)
             {
@@ -519,8 +515,8 @@ namespace DMSAdapter
             try
             {
                 int count = g_dmsList.Count;
-                t_AdapterID v = g_dmsList.ElementAt(count - 1);
-                return v.m_adapter.SyncFromDMS(sDocumentID, sDmsArchiv, ref doc, ref sErrorMessage);
+                t_AdapterID entry = g_dmsList.ElementAt(count - 1);
+                return entry.m_adapter.SyncFromDMS(sDocumentID, sDmsArchiv, ref doc, ref sErrorMessage);
             }
             catch (Exception ex)
             {
@@ -551,8 +547,8 @@ namespace DMSAdapter
             try
             {
                 int count = g_dmsList.Count;
-                t_AdapterID v = g_dmsList.ElementAt(count - 1);
-                g_bReturn = v.m_adapter.SearchDocumentByMetadata(aSearch, sDmsArchiv, ref listDoc, ref sErrorMessage);
+                t_AdapterID entry = g_dmsList.ElementAt(count - 1);
+                g_bReturn = entry.m_adapter.SearchDocumentByMetadata(aSearch, sDmsArchiv, ref listDoc, ref sErrorMessage);
             }
             catch (Exception ex)
             {
@@ -569,8 +565,8 @@ namespace DMSAdapter
             try
             {
                 int count = g_dmsList.Count;
-                t_AdapterID v = g_dmsList.ElementAt(count - 1);
-                g_bReturn = v.m_adapter.SearchDocumentByMetadata(aSearch, sDmsArchiv, ref listDocIds, ref sErrorMessage);
+                t_AdapterID entry = g_dmsList.ElementAt(count - 1);
+                g_bReturn = entry.m_adapter.SearchDocumentByMetadata(aSearch, sDmsArchiv, ref listDocIds, ref sErrorMessage);
             }
             catch (Exception ex)
             {
@@ -587,8 +583,8 @@ namespace DMSAdapter
             try
             {
                 int count = g_dmsList.Count;
-                t_AdapterID v = g_dmsList.ElementAt(count - 1);
-                g_bReturn = v.m_adapter.SearchByFullText(sSearchText, sDmsArchivName, ref listDocIds, ref sErrorMessage);
+                t_AdapterID entry = g_dmsList.ElementAt(count - 1);
+                g_bReturn = entry.m_adapter.SearchByFullText(sSearchText, sDmsArchivName, ref listDocIds, ref sErrorMessage);
             }
             catch (Exception ex)
             {
@@ -604,8 +600,8 @@ namespace DMSAdapter
             try
             {
                 int count = g_dmsList.Count;
-                t_AdapterID v = g_dmsList.ElementAt(count - 1);
-                return v.m_adapter.GetMetaValueAsString(sDocID, sDmsArchiv, sMetaField, ref sErrorMessage);
+                t_AdapterID entry = g_dmsList.ElementAt(count - 1);
+                return entry.m_adapter.GetMetaValueAsString(sDocID, sDmsArchiv, sMetaField, ref sErrorMessage);
             }
             catch (Exception ex)
             {
@@ -619,8 +615,8 @@ namespace DMSAdapter
             try
             {
                 int count = g_dmsList.Count;
-                t_AdapterID v = g_dmsList.ElementAt(count - 1);
-                return v.m_adapter.Exists(sDocumentID, sDmsArchiv, ref bIsCheckedOut, ref sErrorMessage);
+                t_AdapterID entry = g_dmsList.ElementAt(count - 1);
+                return entry.m_adapter.Exists(sDocumentID, sDmsArchiv, ref bIsCheckedOut, ref sErrorMessage);
             }
             catch (Exception ex)
             {
@@ -639,9 +635,9 @@ namespace DMSAdapter
                     return null;
 
                 int count = g_dmsList.Count;
-                t_AdapterID v = g_dmsList.ElementAt(count - 1);
-                v.m_adapter.InitTranslation(ref EvtTranslate);
-                sReturn = v.m_adapter.GetUrlFromSettings(settingsList, ref sErrorMessage);
+                t_AdapterID entry = g_dmsList.ElementAt(count - 1);
+                entry.m_adapter.InitTranslation(ref EvtTranslate);
+                sReturn = entry.m_adapter.GetUrlFromSettings(settingsList, ref sErrorMessage);
                 return sReturn;
             }
             catch (Exception ex)
@@ -656,8 +652,8 @@ namespace DMSAdapter
             try
             {
                 int count = g_dmsList.Count;
-                t_AdapterID v = g_dmsList.ElementAt(count - 1);
-                return v.m_adapter.IsSupportedByAdapter(eFunction, ref sErrorMessage);
+                t_AdapterID entry = g_dmsList.ElementAt(count - 1);
+                return entry.m_adapter.IsSupportedByAdapter(eFunction, ref sErrorMessage);
             }
             catch (Exception ex)
             {
@@ -673,8 +669,8 @@ namespace DMSAdapter
             try
             {
                 int count = g_dmsList.Count;
-                t_AdapterID v = g_dmsList.ElementAt(count - 1);
-                v.m_adapter.SetDmsFlags(bUpdateMetaData, bCreateVersion, bCreateFolderIfNotExist,
+                t_AdapterID entry = g_dmsList.ElementAt(count - 1);
+                entry.m_adapter.SetDmsFlags(bUpdateMetaData, bCreateVersion, bCreateFolderIfNotExist,
                     bShowCheckedOutDocuments, bOverwriteCheckin, ref sErrorMessage);
             }
             catch (Exception ex)

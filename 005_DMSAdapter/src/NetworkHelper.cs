@@ -46,17 +46,17 @@ namespace DMSAdapter
         /// </summary>
         public string GetUncPath(string sPath, bool bForceRenew = false)
         {
-            Dictionary<string, string> d = GetMappingList(bForceRenew);
+            Dictionary<string, string> dictMapping = GetMappingList(bForceRenew);
             string sReturn = string.Empty;
             string sRoot = Path.GetPathRoot(sPath);
 
-            foreach (var r in d)
+            foreach (var mapping in dictMapping)
             {
-                if (r.Key.Equals(sRoot, StringComparison.OrdinalIgnoreCase))
+                if (mapping.Key.Equals(sRoot, StringComparison.OrdinalIgnoreCase))
                 {
                     // E.g. "Z:\apps\x.dll" with Z mapped to "\\srv\share" gives
                     // "\\srv\share\apps\x.dll".
-                    sReturn = Path.Combine(r.Value.ToString(), sPath.Substring(Path.GetPathRoot(sPath).Length));
+                    sReturn = Path.Combine(mapping.Value, sPath.Substring(Path.GetPathRoot(sPath).Length));
                     break;
                 }
             }
