@@ -201,8 +201,7 @@ namespace SolroFen.Web.Service
                 StringCollection strCollection = new StringCollection();
                 foreach (ServiceEndpoint endpoint in m_serviceHost.Description.Endpoints)
                 {
-                    string strContractInfo = string.Format("Contract '{0}' listen on '{1}' with '{2}'", endpoint.Contract.Name, endpoint.Address.ToString(), endpoint.Binding.Name);
-                    strCollection.Add(strContractInfo);
+                    strCollection.Add(string.Format("Contract '{0}' listen on '{1}' with '{2}'", endpoint.Contract.Name, endpoint.Address.ToString(), endpoint.Binding.Name));
                 }
                 return strCollection;
             }
@@ -309,7 +308,6 @@ namespace SolroFen.Web.Service
             }
         }
 
-        // GetUriArray
         protected Uri[] GetUriArray()
         {
             Uri[] baseAddr;
@@ -380,18 +378,18 @@ namespace SolroFen.Web.Service
             ServiceEndpoint serviceEndpoint;
 
             bool bCertificateAuthentication;
-            HttpClientCredentialType nCertificateAuthenticationMode;
+            HttpClientCredentialType nClientCredentialType;
             // Windows client credentials are required when either certificate authentication mode
             // is nonzero. The web-script and basic HTTP bindings use this credential type.
             if (SolroFen.Internal.Security.GetCertificateAuthenticationMode() == 0 && SolroFen.Internal.Security.GetClientCertificateAuthenticationMode() == 0)
             {
                 bCertificateAuthentication = false;
-                nCertificateAuthenticationMode = HttpClientCredentialType.None;
+                nClientCredentialType = HttpClientCredentialType.None;
             }
             else
             {
                 bCertificateAuthentication = true;
-                nCertificateAuthenticationMode = HttpClientCredentialType.Windows;
+                nClientCredentialType = HttpClientCredentialType.Windows;
             }
 
             if (EnableWebScript)
@@ -414,7 +412,7 @@ namespace SolroFen.Web.Service
                 webBinding = new WebHttpBinding();
                 webBinding.Security.Mode = nWebBindingSecurityMode;
 
-                webBinding.Security.Transport.ClientCredentialType = nCertificateAuthenticationMode;
+                webBinding.Security.Transport.ClientCredentialType = nClientCredentialType;
 
                 serviceEndpoint = m_serviceHost.AddServiceEndpoint(m_serviceInterfaceType, webBinding, "");
 
@@ -481,7 +479,7 @@ namespace SolroFen.Web.Service
 
                     httpBinding = new BasicHttpBinding();
                     httpBinding.Security.Mode = nBasicBindingSecurityMode;
-                    httpBinding.Security.Transport.ClientCredentialType = nCertificateAuthenticationMode;
+                    httpBinding.Security.Transport.ClientCredentialType = nClientCredentialType;
 
                     serviceEndpoint = m_serviceHost.AddServiceEndpoint(m_serviceInterfaceType, httpBinding, "");
 
@@ -545,7 +543,7 @@ namespace SolroFen.Web.Service
         /// Matches the interface by full name. A null instance type, or any lookup exception such
         /// as an ambiguous name, counts as "not implemented".
         /// </summary>
-        protected bool HasServiceHostEventSinkInterface(Type t)
+        protected bool HasServiceHostEventSinkInterface(Type sinkInterfaceType)
         {
             if (m_serviceInstanceType == null)
             {
@@ -554,7 +552,7 @@ namespace SolroFen.Web.Service
 
             try
             {
-                if (m_serviceInstanceType.GetInterface(t.FullName) == null)
+                if (m_serviceInstanceType.GetInterface(sinkInterfaceType.FullName) == null)
                 {
                     return false;
                 }

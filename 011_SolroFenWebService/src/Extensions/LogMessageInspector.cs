@@ -143,9 +143,8 @@ namespace SolroFen.Web.Service.Extensions {
             {
                 lock (m_txtWriter)
                 {
-                    DateTime date = DateTime.Now;
                     m_txtWriter.WriteLine("========================================");
-                    m_txtWriter.WriteLine(date.ToLongTimeString());
+                    m_txtWriter.WriteLine(DateTime.Now.ToLongTimeString());
                     m_txtWriter.WriteLine(sTitle);
                     m_txtWriter.WriteLine(sMsg);
 
