@@ -881,7 +881,7 @@ namespace ScheduleActiveXCtrl
             // first distance whose visible end passes lastVisible. Example: 600 px over
             // 08:00–12:00 starting at 180 px/h: 180 gives 11:20, 150 gives exactly 12:00 (still
             // not past), and 149 gives about 12:01, so 149 is kept.
-            DateTime tempDate = (DateTime)lastVisible.AddHours(-1.0);
+            DateTime tempDate = lastVisible.AddHours(-1.0);
             while ((tempDate <= lastVisible) && (nTimeDistance > 1))
             {
                 tempDate = firstVisible + PixelToTimeSpan(nWidthInPixel, nTimeDistance, bHourUnits);
@@ -2240,7 +2240,7 @@ namespace ScheduleActiveXCtrl
 
         public IntPtr GetItemKey(int iResource)
         {
-            dbiScheduleItem item = m_ItemList[(int)iResource];
+            dbiScheduleItem item = m_ItemList[iResource];
             if ((item != null) && (item.Tag != null))
             {
                 return (IntPtr)item.Tag;
@@ -2423,9 +2423,9 @@ namespace ScheduleActiveXCtrl
             dragInfo.iData = Marshal.GetComInterfaceForObject(e.drgevent.Data, typeof(System.Runtime.InteropServices.ComTypes.IDataObject));
             dragInfo.iEffect = (int)e.drgevent.Effect;
             dragInfo.iAllowedEffect = (int)e.drgevent.AllowedEffect;
-            dragInfo.iKeyState = (int)e.drgevent.KeyState;
-            dragInfo.X = (int)e.drgevent.X;
-            dragInfo.Y = (int)e.drgevent.Y;
+            dragInfo.iKeyState = e.drgevent.KeyState;
+            dragInfo.X = e.drgevent.X;
+            dragInfo.Y = e.drgevent.Y;
             IntPtr p = new IntPtr(&dragInfo);
             e.AllowDrop = SendBarInfo(Hwnd, Scheduler_BeforeTimeBarDrop, &barInfo, p) != 0;
             Marshal.Release(dragInfo.iData);
@@ -2493,9 +2493,9 @@ namespace ScheduleActiveXCtrl
             dragInfo.iData = Marshal.GetComInterfaceForObject(e.drgevent.Data, typeof(System.Runtime.InteropServices.ComTypes.IDataObject));
             dragInfo.iEffect = (int)e.drgevent.Effect;
             dragInfo.iAllowedEffect = (int)e.drgevent.AllowedEffect;
-            dragInfo.iKeyState = (int)e.drgevent.KeyState;
-            dragInfo.X = (int)e.drgevent.X;
-            dragInfo.Y = (int)e.drgevent.Y;
+            dragInfo.iKeyState = e.drgevent.KeyState;
+            dragInfo.X = e.drgevent.X;
+            dragInfo.Y = e.drgevent.Y;
             IntPtr p = new IntPtr(&dragInfo);
             SendBarInfo(Hwnd, Scheduler_AfterTimeBarDrop, &barInfo, p);
             Marshal.Release(dragInfo.iData);
@@ -2598,7 +2598,7 @@ namespace ScheduleActiveXCtrl
                     int nResult = SendBarInfo(Hwnd, Scheduler_BeforeToolTips, &barInfo, IntPtr.Zero);
                     if ((nResult == 1) && (m_sTooltipText.Length > 0))
                     {
-                        e.Text = m_sTooltipText.ToString();
+                        e.Text = m_sTooltipText;
                         e.Display = true;
                         return;
                     }
@@ -2927,11 +2927,11 @@ namespace ScheduleActiveXCtrl
             dragInfo.iData = Marshal.GetComInterfaceForObject(e.Data, typeof(System.Runtime.InteropServices.ComTypes.IDataObject));
             dragInfo.iEffect = (int)e.Effect;
             dragInfo.iAllowedEffect = (int)e.AllowedEffect;
-            dragInfo.iKeyState = (int)e.KeyState;
+            dragInfo.iKeyState = e.KeyState;
             dragInfo.X = e.X;
             dragInfo.Y = e.Y;
             IntPtr p = new IntPtr(&dragInfo);
-            e.Effect = (DragDropEffects)(int)(System.IntPtr)SolroFen.Frontend.Controls.DotNetActiveX.ActiveXUserControl.SendMessage(Hwnd, Scheduler_DragEnter, p, IntPtr.Zero);
+            e.Effect = (DragDropEffects)(int)ActiveXUserControl.SendMessage(Hwnd, Scheduler_DragEnter, p, IntPtr.Zero);
             Marshal.Release(dragInfo.iData);
         }
 
@@ -2945,11 +2945,11 @@ namespace ScheduleActiveXCtrl
             dragInfo.iData = Marshal.GetComInterfaceForObject(e.Data, typeof(System.Runtime.InteropServices.ComTypes.IDataObject));
             dragInfo.iEffect = (int)e.Effect;
             dragInfo.iAllowedEffect = (int)e.AllowedEffect;
-            dragInfo.iKeyState = (int)e.KeyState;
+            dragInfo.iKeyState = e.KeyState;
             dragInfo.X = e.X;
             dragInfo.Y = e.Y;
             IntPtr p = new IntPtr(&dragInfo);
-            e.Effect = (DragDropEffects)(int)(System.IntPtr)SolroFen.Frontend.Controls.DotNetActiveX.ActiveXUserControl.SendMessage(Hwnd, Scheduler_DragOver, p, IntPtr.Zero);
+            e.Effect = (DragDropEffects)(int)ActiveXUserControl.SendMessage(Hwnd, Scheduler_DragOver, p, IntPtr.Zero);
             Marshal.Release(dragInfo.iData);
         }
 
@@ -3138,7 +3138,7 @@ namespace ScheduleActiveXCtrl
             scrollInfo.iNewValue = m_HScrollBarSchedule.Value;
             scrollInfo.iScrollEventType = 9;
             scrollInfo.iOrientation = (int)ScrollOrientation.HorizontalScroll;
-            scrollInfo.iScrollBar = (int)2;
+            scrollInfo.iScrollBar = 2;
             OnDelayedTimeScroll();
             IntPtr p = new IntPtr(&scrollInfo);
             SendMessage(Hwnd, Scheduler_HorizontalScheduleScroll, p, IntPtr.Zero);
