@@ -922,8 +922,7 @@ namespace ScheduleActiveXCtrl
         /// </summary>
         private double TimeSpanToOleTimeSpan(TimeSpan span)
         {
-            double oleTimeSpan = span.Days + (span.Hours / 24.0) + (span.Minutes / (24.0 * 60.0)) + (span.Seconds / (24.0 * 60.0 * 60.0));
-            return oleTimeSpan;
+            return span.Days + (span.Hours / 24.0) + (span.Minutes / (24.0 * 60.0)) + (span.Seconds / (24.0 * 60.0 * 60.0));
         }
 
         /// <summary>
@@ -959,8 +958,7 @@ namespace ScheduleActiveXCtrl
 
         private double TimeSpanToUnits(TimeSpan timeSpan)
         {
-            double dResult = HasHourUnits() ? timeSpan.TotalHours : timeSpan.TotalDays;
-            return dResult;
+            return HasHourUnits() ? timeSpan.TotalHours : timeSpan.TotalDays;
         }
 
         private double TimeSpanToUnits(DateTime startTime, DateTime endTime)
@@ -1576,18 +1574,15 @@ namespace ScheduleActiveXCtrl
         /// </summary>
         public ulong GetWeekendColor()
         {
-            Color color = m_theDefaultScheduleObject.WeekendColor;
-            return (ulong)color.ToArgb();
+            return (ulong)m_theDefaultScheduleObject.WeekendColor.ToArgb();
         }
         public ulong GetAltSchedColorEven()
         {
-            Color color = m_theSchedule.AltColorEven;
-            return (ulong)color.ToArgb();
+            return (ulong)m_theSchedule.AltColorEven.ToArgb();
         }
         public ulong GetAltSchedColorOdd()
         {
-            Color color = m_theSchedule.AltColorOdd;
-            return (ulong)color.ToArgb();
+            return (ulong)m_theSchedule.AltColorOdd.ToArgb();
         }
 
         public int AddLink(IntPtr iBarKeyFrom, IntPtr iBarKeyTo)
@@ -1804,10 +1799,9 @@ namespace ScheduleActiveXCtrl
         /// </summary>
         public bool SetFont(IntPtr hfont)
         {
-            Font objFont = null;
             try
             {
-                objFont = Font.FromHfont(hfont);
+                Font objFont = Font.FromHfont(hfont);
                 m_Font = objFont;
                 m_theDefaultScheduleObject.RulerFont = objFont;
                 m_theSchedule.TimeBarFont = objFont;
@@ -1819,14 +1813,12 @@ namespace ScheduleActiveXCtrl
                 m_theSchedule.HeaderFont = objFont;
                 m_theSchedule.SelectedFont = objFont;
                 m_theSchedule.TitleFont = objFont;
-                Font boldFont = new Font(objFont.FontFamily, 12, FontStyle.Bold);
-                m_theSchedule.PrintFont = boldFont;
+                m_theSchedule.PrintFont = new Font(objFont.FontFamily, 12, FontStyle.Bold);
                 return true;
             }
             catch (Exception)
             {
-                Font boldFont = new Font("MS Shell Dlg", 12, FontStyle.Bold);
-                m_theSchedule.PrintFont = boldFont;
+                m_theSchedule.PrintFont = new Font("MS Shell Dlg", 12, FontStyle.Bold);
                 return false;
             }
         }
@@ -2754,8 +2746,7 @@ namespace ScheduleActiveXCtrl
         /// </summary>
         private void SchedulerMouseMove(object sender, MouseEventArgs e)
         {
-            enumDragStatus currentDragStatus = m_theSchedule.DragStatus();
-            if (currentDragStatus != enumDragStatus.enumDragStatus_Sizing)
+            if (m_theSchedule.DragStatus() != enumDragStatus.enumDragStatus_Sizing)
             {
                 return;
             }
@@ -2792,8 +2783,7 @@ namespace ScheduleActiveXCtrl
                 if (m_theDefaultScheduleObject.ScheduleBars[index].TimeBar == timeBarItem)
                 {
                     barArea = m_theDefaultScheduleObject.ScheduleBars[index].Area;
-                    int x = barArea.X + m_theDefaultScheduleObject.Area.X;
-                    barArea.X = x;
+                    barArea.X += m_theDefaultScheduleObject.Area.X;
                     return barArea;
                 }
             }
@@ -2833,8 +2823,7 @@ namespace ScheduleActiveXCtrl
                 gridValue = (gridValue + m_theSchedule.GridFrequency / 2) / m_theSchedule.GridFrequency * m_theSchedule.GridFrequency;
                 start = gridValue + m_theDefaultScheduleObject.Area.X;
             }
-            DateTime endDate = m_theSchedule.DateTimeAt(start);
-            barInfo.dtEndDate = endDate.ToOADate();
+            barInfo.dtEndDate = m_theSchedule.DateTimeAt(start).ToOADate();
 
             DragInfo dragInfo = new DragInfo();
             dragInfo.iData = IntPtr.Zero;
@@ -3076,8 +3065,7 @@ namespace ScheduleActiveXCtrl
             barInfo.iBarKey = GetBarKey(e.Link.TimeBarFrom);
             barInfo.iItem = m_theSchedule.Links.LinkIndex(e.Link.TimeBarFrom, e.Link.TimeBarTo);
             barInfo.iResourceData = GetBarKey(e.Link.TimeBarTo);
-            int nLinkType = SendBarInfo(Hwnd, Scheduler_BeforeTimeBarLink, &barInfo, IntPtr.Zero);
-            e.AllowLink = nLinkType != 0;
+            e.AllowLink = SendBarInfo(Hwnd, Scheduler_BeforeTimeBarLink, &barInfo, IntPtr.Zero) != 0;
         }
 
         unsafe private void BeforeTimeBarUnLink(object sender, BeforeTimeBarUnlinkEventArgs e)
@@ -3087,8 +3075,7 @@ namespace ScheduleActiveXCtrl
             barInfo.iItem = m_theSchedule.Links.LinkIndex(e.Link.TimeBarFrom, e.Link.TimeBarTo);
             barInfo.iResourceData = GetBarKey(e.Link.TimeBarTo);
             m_nUnlinkIndex = barInfo.iItem;
-            int nResult = SendBarInfo(Hwnd, Scheduler_BeforeTimeBarUnLink, &barInfo, IntPtr.Zero);
-            e.AllowUnlink = nResult != 0;
+            e.AllowUnlink = SendBarInfo(Hwnd, Scheduler_BeforeTimeBarUnLink, &barInfo, IntPtr.Zero) != 0;
         }
 
         /// <summary>
@@ -3215,8 +3202,7 @@ namespace ScheduleActiveXCtrl
                 TimeSpan durationSpan = item.End - item.Start;
                 double setupRatio = barData.nSetupTimeMinutes / durationSpan.TotalMinutes;
                 setupArea.Width = (int)(completeTime * setupRatio);
-                Color setupTimeColor = m_SetupTimeColor;
-                PaintBarBack(e.Graphics, setupArea, setupTimeColor, setupTimeColor, enumFillType.enumFillType_Solid, barBorderType, BorderSides.eLeft);
+                PaintBarBack(e.Graphics, setupArea, m_SetupTimeColor, m_SetupTimeColor, enumFillType.enumFillType_Solid, barBorderType, BorderSides.eLeft);
                 Pen drawPen = new Pen(borderColor);
                 // The boundary tick covers only the top and bottom fifth. Example: a height of 20
                 // draws rows 0–4 and 16–20. The follow-up tick is dashed.
@@ -3232,8 +3218,7 @@ namespace ScheduleActiveXCtrl
                 double followupRatio = barData.nFollowupTimeMinutes / durationSpan.TotalMinutes;
                 followupArea.Width = (int)(completeTime * followupRatio);
                 followupArea.X = e.Rect.X + (int)completeTime - followupArea.Width;
-                Color followupTimeColor = m_FollowUptimeColor;
-                PaintBarBack(e.Graphics, followupArea, followupTimeColor, followupTimeColor, enumFillType.enumFillType_Solid, barBorderType, BorderSides.eRight);
+                PaintBarBack(e.Graphics, followupArea, m_FollowUptimeColor, m_FollowUptimeColor, enumFillType.enumFillType_Solid, barBorderType, BorderSides.eRight);
                 Pen drawPen = new Pen(borderColor);
                 drawPen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
                 e.Graphics.DrawLine(drawPen, followupArea.X, followupArea.Y, followupArea.X, followupArea.Y + followupArea.Height / 5);
@@ -3270,7 +3255,6 @@ namespace ScheduleActiveXCtrl
             }
             if ((enumBorder == enumBorderType.enumBorderType_Custom) && (rect.Width > 0) && (rect.Height > 0))
             {
-                Pen pen = null;
                 // Every pixel of exactly this colour turns transparent, including any produced by
                 // the fill itself.
                 Color transparentColor = Color.FromArgb(217, 219, 2);
@@ -3278,7 +3262,7 @@ namespace ScheduleActiveXCtrl
                 Graphics barGraphics = Graphics.FromImage(barImage);
                 Rectangle rectSource = new Rectangle(0, 0, rect.Width, rect.Height);
                 Dbi.Drawing.DbiControlPaint.DrawBackground(barGraphics, rectSource, clrFrom, clrTo, nFillType);
-                pen = new Pen(transparentColor);
+                Pen pen = new Pen(transparentColor);
                 if ((borderSides == BorderSides.eLeft) || (borderSides == BorderSides.eBoth))
                 {
                     barGraphics.DrawLine(pen, 0, 0, 0, 2);
