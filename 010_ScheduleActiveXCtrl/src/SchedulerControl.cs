@@ -211,13 +211,13 @@ namespace ScheduleActiveXCtrl
         #endregion
 
         #region Timers
-        private void VertScrollTimerTick(Object myObject, EventArgs myEventArgs)
+        private void VertScrollTimerTick(object sender, EventArgs e)
         {
             OnDelayedVertScroll();
         }
 
 
-        private void HorizScrollTimerTick(Object myObject, EventArgs myEventArgs)
+        private void HorizScrollTimerTick(object sender, EventArgs e)
         {
             OnDelayedTimeScroll();
         }
@@ -487,8 +487,8 @@ namespace ScheduleActiveXCtrl
         {
             if (iItemKey != IntPtr.Zero)
             {
-                dbiScheduleItem before = GetResourceItem(iItemKey);
-                SetSelectedItem(before);
+                dbiScheduleItem item = GetResourceItem(iItemKey);
+                SetSelectedItem(item);
             }
             else
             {
@@ -544,16 +544,16 @@ namespace ScheduleActiveXCtrl
         /// </summary>
         public void ClearSelectedItems(dbiScheduleItem exludeItem = null)
         {
-            foreach (dbiScheduleItem item2 in m_ItemMap.Values)
+            foreach (dbiScheduleItem item in m_ItemMap.Values)
             {
-                if (exludeItem != item2)
+                if (exludeItem != item)
                 {
-                    item2.Selected = false;
-                    if (m_SelectedScheduleItem == item2)
+                    item.Selected = false;
+                    if (m_SelectedScheduleItem == item)
                     {
                         m_SelectedScheduleItem = null;
                     }
-                    ClearSelectedTimeBarsFromItem(item2, null);
+                    ClearSelectedTimeBarsFromItem(item, null);
                 }
             }
         }
@@ -864,8 +864,8 @@ namespace ScheduleActiveXCtrl
                 // day 5 at 10:00 gives day 6 at 00:00. A midnight end on a span of at most 2 days
                 // is kept.
                 firstVisible -= new TimeSpan(starttime.Hour, starttime.Minute, starttime.Second);
-                bool bHalfDay = ((endtime.Hour == 0) && (endtime.Minute == 0)) && (endtime.Second == 0);
-                if (!bExactRange && (!bHalfDay || ((int)span.TotalDays > 2)))
+                bool bMidnight = ((endtime.Hour == 0) && (endtime.Minute == 0)) && (endtime.Second == 0);
+                if (!bExactRange && (!bMidnight || ((int)span.TotalDays > 2)))
                 {
                     lastVisible = endtime.AddDays(1.0);
                     lastVisible -= new TimeSpan(endtime.Hour, endtime.Minute, endtime.Second);
@@ -927,7 +927,7 @@ namespace ScheduleActiveXCtrl
 
         /// <summary>
         /// TimeDistance means pixels per hour in hour units and pixels per day otherwise, so day
-        /// units are first turned into pixels per hour. The value named days holds hours. Example:
+        /// units are first turned into pixels per hour. Example:
         /// 600 px at 48 px/day gives 2 px/h, 300 h, so 12 days 12 h. Minutes are truncated and
         /// seconds dropped.
         /// </summary>
@@ -938,12 +938,12 @@ namespace ScheduleActiveXCtrl
             {
                 nRealTimeDistance /= 24.0;
             }
-            double days = nWidthInPixel / nRealTimeDistance;
-            int nDays = (int)(days / 24.0);
-            days -= nDays * 24;
-            int nHours = (int)days;
-            days -= nHours;
-            int nMinutes = (int)(days * 60.0);
+            double hours = nWidthInPixel / nRealTimeDistance;
+            int nDays = (int)(hours / 24.0);
+            hours -= nDays * 24;
+            int nHours = (int)hours;
+            hours -= nHours;
+            int nMinutes = (int)(hours * 60.0);
             return new TimeSpan(nDays, nHours, nMinutes, 0);
         }
 
@@ -2344,8 +2344,8 @@ namespace ScheduleActiveXCtrl
             barInfo.iItem = -1;
             barInfo.iResourceData = (IntPtr)e.ScheduleItem.Tag;
             barInfo.iBarKey = GetBarKey(e.TimeBarItem);
-            IntPtr nDown = new IntPtr(e.TimeBarItem.IsSelected ? 1 : 0);
-            bool bResult = SendBarInfo(Hwnd, Scheduler_BeforeTimeBarSelect, &barInfo, nDown) != 0;
+            IntPtr bSelected = new IntPtr(e.TimeBarItem.IsSelected ? 1 : 0);
+            bool bResult = SendBarInfo(Hwnd, Scheduler_BeforeTimeBarSelect, &barInfo, bSelected) != 0;
             if (!e.TimeBarItem.IsSelected)
             {
                 e.AllowSelect = bResult;
@@ -2538,7 +2538,7 @@ namespace ScheduleActiveXCtrl
         /// <summary>
         /// The bar is already gone, so no bar key is sent.
         /// </summary>
-        unsafe private void AfterTimeBarReMoved(object sender, AfterTimeBarRemovedEventArgs e)
+        unsafe private void AfterTimeBarRemoved(object sender, AfterTimeBarRemovedEventArgs e)
         {
             BarInfo barInfo = new BarInfo();
             barInfo.iBar = e.BarIndex;
@@ -3344,7 +3344,7 @@ namespace ScheduleActiveXCtrl
             m_theSchedule.AfterTimeBarInserted += new dbiSchedule.EventAfterTimeBarInsertedHandler(this.AfterTimeBarInserted);
             m_theSchedule.AfterTimeBarLinked += new dbiSchedule.EventAfterTimeBarLinkedHandler(this.AfterTimeBarLinked);
             m_theSchedule.AfterTimeBarMoved += new dbiSchedule.EventAfterTimeBarMovedHandler(this.AfterTimeBarMoved);
-            m_theSchedule.AfterTimeBarRemoved += new dbiSchedule.EventAfterTimeBarRemovedHandler(this.AfterTimeBarReMoved);
+            m_theSchedule.AfterTimeBarRemoved += new dbiSchedule.EventAfterTimeBarRemovedHandler(this.AfterTimeBarRemoved);
             m_theSchedule.AfterTimeBarSized += new dbiSchedule.EventAfterTimeBarSizedHandler(this.AfterTimeBarSized);
             m_theSchedule.AfterTimeBarUnlinked += new dbiSchedule.EventAfterTimeBarUnlinkedHandler(this.AfterTimeBarUnLinked);
             m_theSchedule.BeforeTimeBarDrop += new dbiSchedule.EventBeforeTimeBarDropHandler(this.BeforeTimeBarDrop);
