@@ -1518,7 +1518,8 @@ namespace ScheduleActiveXCtrl
                 {
                     int nSize = (int)((((double)currentNode.HeightOffset) / siScheduler_DefaultBarHeight) + 0.5);
                     nCounter -= nSize;
-                } if (nCounter >= 0)
+                }
+                if (nCounter >= 0)
                 {
                     --nCounter;
                     ++nElements;
@@ -3157,7 +3158,7 @@ namespace ScheduleActiveXCtrl
                     return 0;
             }
         }
-        unsafe private void UserDrawnBar(object sender, UserDrawnBarEventArgs e)
+        private void UserDrawnBar(object sender, UserDrawnBarEventArgs e)
         {
         }
 
@@ -3382,7 +3383,7 @@ namespace ScheduleActiveXCtrl
             m_theDefaultScheduleObject.AltColorOdd = Color.Empty;
             m_theDefaultScheduleObject.BackColor = Color.Empty;
             m_theDefaultScheduleObject.DisplayTimeLines = true;
-            m_theDefaultScheduleObject.End = new DateTime(0x7cb, 12, 8, 0, 0, 0, 0);
+            m_theDefaultScheduleObject.End = new DateTime(1995, 12, 8, 0, 0, 0, 0);
             m_theDefaultScheduleObject.HeaderColor = Color.Empty;
             m_theDefaultScheduleObject.Location = new Point(0, 0);
             m_theDefaultScheduleObject.Name = "m_theDefaultScheduleObject";
@@ -3392,8 +3393,8 @@ namespace ScheduleActiveXCtrl
             m_theDefaultScheduleObject.RulerLineColor = Color.Empty;
             m_theDefaultScheduleObject.RulerThreeD = true;
             m_theDefaultScheduleObject.ScheduleLineColor = Color.Empty;
-            m_theDefaultScheduleObject.Size = new Size(60, 0x12f);
-            m_theDefaultScheduleObject.Start = new DateTime(0x7cb, 12, 8, 0, 0, 0, 0);
+            m_theDefaultScheduleObject.Size = new Size(60, 303);
+            m_theDefaultScheduleObject.Start = new DateTime(1995, 12, 8, 0, 0, 0, 0);
             m_theDefaultScheduleObject.TabIndex = 0;
             m_theDefaultScheduleObject.Text = "theDefaultScheduleObject";
             m_theDefaultScheduleObject.TimeBarDateColor = Color.Empty;
