@@ -3181,7 +3181,7 @@ namespace ScheduleActiveXCtrl
             {
                 return;
             }
-            enumBorderType barBorderType = enumBorderType.enumBorderType_Curved;
+            enumBorderType barBorderType;
             // The per-bar border type is used only when the schedule-wide type is Unknown.
             if (m_theSchedule.TimeBarBorderType == enumBorderType.enumBorderType_Unknown)
             {
