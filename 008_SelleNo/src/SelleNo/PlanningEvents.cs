@@ -21,13 +21,13 @@ namespace SelleNo
     public class EventOverloadsTextboxCell : ControllerBase
     {
         #region Event definition
-        private DelegateGridDisplayItemValueChanged dx = null;
+        private DelegateGridDisplayItemValueChanged _valueChanged = null;
 
         public event DelegateGridDisplayItemValueChanged EvtDelegateGridDisplayItemValueChanged
         {
             add
             {
-                DelegateGridDisplayItemValueChanged orgdx;
+                DelegateGridDisplayItemValueChanged original;
                 DelegateGridDisplayItemValueChanged prevValue;
                 // Lock-free add: read the current list, build the combined list, and store it only
                 // if the field still holds what was read. If another thread swapped it in between,
@@ -35,25 +35,25 @@ namespace SelleNo
                 // the same pattern.
                 do
                 {
-                    orgdx = dx;
-                    DelegateGridDisplayItemValueChanged newdx = (DelegateGridDisplayItemValueChanged)System.Delegate.Combine(orgdx, value);
-                    prevValue = System.Threading.Interlocked.CompareExchange(ref dx, newdx, orgdx);
+                    original = _valueChanged;
+                    DelegateGridDisplayItemValueChanged combined = (DelegateGridDisplayItemValueChanged)System.Delegate.Combine(original, value);
+                    prevValue = System.Threading.Interlocked.CompareExchange(ref _valueChanged, combined, original);
                 }
-                while (prevValue != orgdx);
+                while (prevValue != original);
             }
 
             remove
             {
-                DelegateGridDisplayItemValueChanged orgdx;
+                DelegateGridDisplayItemValueChanged original;
                 DelegateGridDisplayItemValueChanged prevValue;
 
                 do
                 {
-                    orgdx = dx;
-                    DelegateGridDisplayItemValueChanged newdx = (DelegateGridDisplayItemValueChanged)System.Delegate.Remove(orgdx, value);
-                    prevValue = System.Threading.Interlocked.CompareExchange(ref dx, newdx, orgdx);
+                    original = _valueChanged;
+                    DelegateGridDisplayItemValueChanged combined = (DelegateGridDisplayItemValueChanged)System.Delegate.Remove(original, value);
+                    prevValue = System.Threading.Interlocked.CompareExchange(ref _valueChanged, combined, original);
                 }
-                while (prevValue != orgdx);
+                while (prevValue != original);
             }
         }
         #endregion
@@ -115,9 +115,9 @@ namespace SelleNo
                     {
                         if (item.NotifySolroFenCore)
                         {
-                            if (dx != null)
+                            if (_valueChanged != null)
                             {
-                                dx(sender, e);
+                                _valueChanged(sender, e);
                             }
                         }
                     }
@@ -126,9 +126,9 @@ namespace SelleNo
                 {
                     if (item.NotifySolroFenCore)
                     {
-                        if (dx != null)
+                        if (_valueChanged != null)
                         {
-                            dx(sender, e);
+                            _valueChanged(sender, e);
                         }
                     }
                 }
@@ -137,9 +137,9 @@ namespace SelleNo
             {
                 if (item.NotifySolroFenCore)
                 {
-                    if (dx != null)
+                    if (_valueChanged != null)
                     {
-                        dx(sender, e);
+                        _valueChanged(sender, e);
                     }
                 }
 
@@ -152,35 +152,35 @@ namespace SelleNo
     public class EventOverloadsComboboxCell : ControllerBase
     {
         #region Event definition
-        private DelegateGridDisplayItemValueChanged dy = null;
+        private DelegateGridDisplayItemValueChanged _valueChanged = null;
 
         public event DelegateGridDisplayItemValueChanged EvtDelegateGridDisplayItemValueChanged
         {
             add
             {
-                DelegateGridDisplayItemValueChanged orgdx;
+                DelegateGridDisplayItemValueChanged original;
                 DelegateGridDisplayItemValueChanged prevValue;
                 do
                 {
-                    orgdx = dy;
-                    DelegateGridDisplayItemValueChanged newdx = (DelegateGridDisplayItemValueChanged)System.Delegate.Combine(orgdx, value);
-                    prevValue = System.Threading.Interlocked.CompareExchange(ref dy, newdx, orgdx);
+                    original = _valueChanged;
+                    DelegateGridDisplayItemValueChanged combined = (DelegateGridDisplayItemValueChanged)System.Delegate.Combine(original, value);
+                    prevValue = System.Threading.Interlocked.CompareExchange(ref _valueChanged, combined, original);
                 }
-                while (prevValue != orgdx);
+                while (prevValue != original);
             }
 
             remove
             {
-                DelegateGridDisplayItemValueChanged orgdx;
+                DelegateGridDisplayItemValueChanged original;
                 DelegateGridDisplayItemValueChanged prevValue;
 
                 do
                 {
-                    orgdx = dy;
-                    DelegateGridDisplayItemValueChanged newdx = (DelegateGridDisplayItemValueChanged)System.Delegate.Remove(orgdx, value);
-                    prevValue = System.Threading.Interlocked.CompareExchange(ref dy, newdx, orgdx);
+                    original = _valueChanged;
+                    DelegateGridDisplayItemValueChanged combined = (DelegateGridDisplayItemValueChanged)System.Delegate.Remove(original, value);
+                    prevValue = System.Threading.Interlocked.CompareExchange(ref _valueChanged, combined, original);
                 }
-                while (prevValue != orgdx);
+                while (prevValue != original);
             }
         }
         #endregion
@@ -192,9 +192,9 @@ namespace SelleNo
             SolroFen_GridDisplayItem item = (SolroFen_GridDisplayItem)sender.Cell;
             if (item.NotifySolroFenCore)
             {
-                if (dy != null)
+                if (_valueChanged != null)
                 {
-                    dy(sender, e);
+                    _valueChanged(sender, e);
                 }
             }
         }
@@ -205,35 +205,35 @@ namespace SelleNo
     public class EventOverloadsCheckboxCell : ControllerBase
     {
         #region Event definition
-        private DelegateGridDisplayItemValueChanged dz = null;
+        private DelegateGridDisplayItemValueChanged _valueChanged = null;
 
         public event DelegateGridDisplayItemValueChanged EvtDelegateGridDisplayItemValueChanged
         {
             add
             {
-                DelegateGridDisplayItemValueChanged orgdx;
+                DelegateGridDisplayItemValueChanged original;
                 DelegateGridDisplayItemValueChanged prevValue;
                 do
                 {
-                    orgdx = dz;
-                    DelegateGridDisplayItemValueChanged newdx = (DelegateGridDisplayItemValueChanged)System.Delegate.Combine(orgdx, value);
-                    prevValue = System.Threading.Interlocked.CompareExchange(ref dz, newdx, orgdx);
+                    original = _valueChanged;
+                    DelegateGridDisplayItemValueChanged combined = (DelegateGridDisplayItemValueChanged)System.Delegate.Combine(original, value);
+                    prevValue = System.Threading.Interlocked.CompareExchange(ref _valueChanged, combined, original);
                 }
-                while (prevValue != orgdx);
+                while (prevValue != original);
             }
 
             remove
             {
-                DelegateGridDisplayItemValueChanged orgdx;
+                DelegateGridDisplayItemValueChanged original;
                 DelegateGridDisplayItemValueChanged prevValue;
 
                 do
                 {
-                    orgdx = dz;
-                    DelegateGridDisplayItemValueChanged newdx = (DelegateGridDisplayItemValueChanged)System.Delegate.Remove(orgdx, value);
-                    prevValue = System.Threading.Interlocked.CompareExchange(ref dz, newdx, orgdx);
+                    original = _valueChanged;
+                    DelegateGridDisplayItemValueChanged combined = (DelegateGridDisplayItemValueChanged)System.Delegate.Remove(original, value);
+                    prevValue = System.Threading.Interlocked.CompareExchange(ref _valueChanged, combined, original);
                 }
-                while (prevValue != orgdx);
+                while (prevValue != original);
             }
         }
         #endregion
@@ -256,9 +256,9 @@ namespace SelleNo
             // The value is toggled even when subscribers are not notified.
             if (item.NotifySolroFenCore)
             {
-                if (dz != null)
+                if (_valueChanged != null)
                 {
-                    dz(sender, e);
+                    _valueChanged(sender, e);
                 }
             }
         }
@@ -269,35 +269,35 @@ namespace SelleNo
     public class EventOverloadsColapsedGroupCell : ControllerBase
     {
         #region Event definition
-        private DelegateUpdateGridNew ea = null;
+        private DelegateUpdateGridNew _updateGrid = null;
 
         public event DelegateUpdateGridNew EvtDelegateUpdateGrid
         {
             add
             {
-                DelegateUpdateGridNew orgdx;
+                DelegateUpdateGridNew original;
                 DelegateUpdateGridNew prevValue;
                 do
                 {
-                    orgdx = ea;
-                    DelegateUpdateGridNew newdx = (DelegateUpdateGridNew)System.Delegate.Combine(orgdx, value);
-                    prevValue = System.Threading.Interlocked.CompareExchange(ref ea, newdx, orgdx);
+                    original = _updateGrid;
+                    DelegateUpdateGridNew combined = (DelegateUpdateGridNew)System.Delegate.Combine(original, value);
+                    prevValue = System.Threading.Interlocked.CompareExchange(ref _updateGrid, combined, original);
                 }
-                while (prevValue != orgdx);
+                while (prevValue != original);
             }
 
             remove
             {
-                DelegateUpdateGridNew orgdx;
+                DelegateUpdateGridNew original;
                 DelegateUpdateGridNew prevValue;
 
                 do
                 {
-                    orgdx = ea;
-                    DelegateUpdateGridNew newdx = (DelegateUpdateGridNew)System.Delegate.Remove(orgdx, value);
-                    prevValue = System.Threading.Interlocked.CompareExchange(ref ea, newdx, orgdx);
+                    original = _updateGrid;
+                    DelegateUpdateGridNew combined = (DelegateUpdateGridNew)System.Delegate.Remove(original, value);
+                    prevValue = System.Threading.Interlocked.CompareExchange(ref _updateGrid, combined, original);
                 }
-                while (prevValue != orgdx);
+                while (prevValue != original);
             }
         }
         #endregion
@@ -318,9 +318,9 @@ namespace SelleNo
                 // fold state.
                 cell.GridCell.PidGridRow.RowGroup.Collapsed = !cell.GridCell.PidGridRow.RowGroup.Collapsed;
 
-                if( ea != null )
+                if( _updateGrid != null )
                 {
-                    ea();
+                    _updateGrid();
                 }
             }
         }
@@ -334,35 +334,35 @@ namespace SelleNo
     public class EventOverloadsReferenceCell : ControllerBase
     {
         #region Event definition
-        private DelegateReferenceCellClicked eb = null;
+        private DelegateReferenceCellClicked _openSelectDialog = null;
 
         public event DelegateReferenceCellClicked EvtOpenSelectDialog
         {
             add
             {
-                DelegateReferenceCellClicked orgdx;
+                DelegateReferenceCellClicked original;
                 DelegateReferenceCellClicked prevValue;
                 do
                 {
-                    orgdx = eb;
-                    DelegateReferenceCellClicked newdx = (DelegateReferenceCellClicked)System.Delegate.Combine(orgdx, value);
-                    prevValue = System.Threading.Interlocked.CompareExchange(ref eb, newdx, orgdx);
+                    original = _openSelectDialog;
+                    DelegateReferenceCellClicked combined = (DelegateReferenceCellClicked)System.Delegate.Combine(original, value);
+                    prevValue = System.Threading.Interlocked.CompareExchange(ref _openSelectDialog, combined, original);
                 }
-                while (prevValue != orgdx);
+                while (prevValue != original);
             }
 
             remove
             {
-                DelegateReferenceCellClicked orgdx;
+                DelegateReferenceCellClicked original;
                 DelegateReferenceCellClicked prevValue;
 
                 do
                 {
-                    orgdx = eb;
-                    DelegateReferenceCellClicked newdx = (DelegateReferenceCellClicked)System.Delegate.Remove(orgdx, value);
-                    prevValue = System.Threading.Interlocked.CompareExchange(ref eb, newdx, orgdx);
+                    original = _openSelectDialog;
+                    DelegateReferenceCellClicked combined = (DelegateReferenceCellClicked)System.Delegate.Remove(original, value);
+                    prevValue = System.Threading.Interlocked.CompareExchange(ref _openSelectDialog, combined, original);
                 }
-                while (prevValue != orgdx);
+                while (prevValue != original);
             }
         }
         #endregion
@@ -381,9 +381,9 @@ namespace SelleNo
                 if (e.X > rect.X && e.X < rect.X + rect.Width &&
                     e.Y > rect.Y && e.Y < rect.Y + rect.Height)
                 {
-                    if (eb != null)
+                    if (_openSelectDialog != null)
                     {
-                        eb(sender, e);
+                        _openSelectDialog(sender, e);
                     }
                 }
             }
@@ -403,35 +403,35 @@ namespace SelleNo
         private bool _DoubleClicked = false;
 
         #region Event definition
-        private DelegateGridDisplayItemValueChanged ec = null;
+        private DelegateGridDisplayItemValueChanged _valueChanged = null;
 
         public event DelegateGridDisplayItemValueChanged EvtDelegateGridDisplayItemValueChanged
         {
             add
             {
-                DelegateGridDisplayItemValueChanged orgdx;
+                DelegateGridDisplayItemValueChanged original;
                 DelegateGridDisplayItemValueChanged prevValue;
                 do
                 {
-                    orgdx = ec;
-                    DelegateGridDisplayItemValueChanged newdx = (DelegateGridDisplayItemValueChanged)System.Delegate.Combine(orgdx, value);
-                    prevValue = System.Threading.Interlocked.CompareExchange(ref ec, newdx, orgdx);
+                    original = _valueChanged;
+                    DelegateGridDisplayItemValueChanged combined = (DelegateGridDisplayItemValueChanged)System.Delegate.Combine(original, value);
+                    prevValue = System.Threading.Interlocked.CompareExchange(ref _valueChanged, combined, original);
                 }
-                while (prevValue != orgdx);
+                while (prevValue != original);
             }
 
             remove
             {
-                DelegateGridDisplayItemValueChanged orgdx;
+                DelegateGridDisplayItemValueChanged original;
                 DelegateGridDisplayItemValueChanged prevValue;
 
                 do
                 {
-                    orgdx = ec;
-                    DelegateGridDisplayItemValueChanged newdx = (DelegateGridDisplayItemValueChanged)System.Delegate.Remove(orgdx, value);
-                    prevValue = System.Threading.Interlocked.CompareExchange(ref ec, newdx, orgdx);
+                    original = _valueChanged;
+                    DelegateGridDisplayItemValueChanged combined = (DelegateGridDisplayItemValueChanged)System.Delegate.Remove(original, value);
+                    prevValue = System.Threading.Interlocked.CompareExchange(ref _valueChanged, combined, original);
                 }
-                while (prevValue != orgdx);
+                while (prevValue != original);
             }
         }
         #endregion
@@ -456,10 +456,10 @@ namespace SelleNo
                 // one appointment type. ID -1 marks it in m_ItemClicked.
                 if ((!this._ModifyOnly) && (this._columnDesc.AppointItemContextMenu.Length > 0))
                 {
-                    SolroFen_MenuItem item2 = new SolroFen_MenuItem("Entfernen");
-                    item2.ID = -1;
-                    item2.ItemClicked += new SolroFen_MenuItem.ItemClickedHandler(this.m_ItemClicked);
-                    this.menu.MenuItems.Add(item2);
+                    SolroFen_MenuItem removeItem = new SolroFen_MenuItem("Entfernen");
+                    removeItem.ID = -1;
+                    removeItem.ItemClicked += new SolroFen_MenuItem.ItemClickedHandler(this.m_ItemClicked);
+                    this.menu.MenuItems.Add(removeItem);
                 }
             }
         }
@@ -482,13 +482,13 @@ namespace SelleNo
                     item.BackColor = this._columnDesc.DefaultDataItemView.BackColor;
                     this.ChangeValueAndCell(item);
                 }
-                foreach (AppointmentContextMenuItem item2 in this._columnDesc.AppointItemContextMenu)
+                foreach (AppointmentContextMenuItem menuItem in this._columnDesc.AppointItemContextMenu)
                 {
                     // Every item with a matching ID is applied in turn, so with duplicate IDs the
                     // last one wins.
-                    if (item2.ID == id)
+                    if (menuItem.ID == id)
                     {
-                        this.ChangeValueAndCell(item2);
+                        this.ChangeValueAndCell(menuItem);
                     }
                 }
             }
@@ -496,12 +496,12 @@ namespace SelleNo
             {
                 SolroFen_GridDisplayGroupCalandarItemCell cell = (SolroFen_GridDisplayGroupCalandarItemCell)this._Cell;
                 string displayname = "";
-                foreach (AppointmentContextMenuItem item3 in this._columnDesc.AppointItemContextMenu)
+                foreach (AppointmentContextMenuItem menuItem in this._columnDesc.AppointItemContextMenu)
                 {
-                    if (item3.ID == id)
+                    if (menuItem.ID == id)
                     {
                         // If no item has this ID, the display name is left empty.
-                        displayname = item3.Item;
+                        displayname = menuItem.Item;
                     }
                 }
                 // Time-scale slots follow the object columns, so the slot is the column index
@@ -515,12 +515,12 @@ namespace SelleNo
 
                 if (cell.NotifySolroFenCore)
                 {
-                    if (this.ec != null)
+                    if (this._valueChanged != null)
                     {
-                        CellContext x = new CellContext();
-                        x.Cell = this._Cell;
+                        CellContext context = new CellContext();
+                        context.Cell = this._Cell;
 
-                        this.ec(x, new EventArgs());
+                        this._valueChanged(context, new EventArgs());
                     }
                 }
             }
@@ -529,7 +529,7 @@ namespace SelleNo
         /// <summary>
         /// Does nothing while the column is disabled, even if called directly.
         /// </summary>
-        private void ChangeValueAndCell(AppointmentContextMenuItem dmi)
+        private void ChangeValueAndCell(AppointmentContextMenuItem menuItem)
         {
             if (this._disabled)
             {
@@ -551,9 +551,9 @@ namespace SelleNo
                 }
                 else
                 {
-                    view.BackColor = dmi.BackColor;
+                    view.BackColor = menuItem.BackColor;
                     this._Cell.View = view;
-                    this._Cell.Value = dmi.Item;
+                    this._Cell.Value = menuItem.Item;
                 }
             }
         }
@@ -584,7 +584,6 @@ namespace SelleNo
                     bool disabled = false;
                     if (sender.Cell.GetType() == typeof(SolroFen_GridDisplayGroupCalandarItemCell))
                     {
-                        SolroFen_GridDisplayGroupCalandarItemCell cell = (SolroFen_GridDisplayGroupCalandarItemCell)this._Cell;
                         disabled = true;
                     }
                     if ((this._disabled == false) && (disabled == false))
@@ -634,7 +633,7 @@ namespace SelleNo
                         return;
                     }
                     SolroFen_GridDisplayCalandarItemCell cell = (SolroFen_GridDisplayCalandarItemCell)sender.Cell;
-                    SolroFen_Framework.Basic.PitAttributeValue val = cell.GridCell.Value;
+                    PitAttributeValue val = cell.GridCell.Value;
                     // A double-click removes only an entry not yet stored in the database, by
                     // running the ID -1 path. Holding Ctrl skips the removal but still sets
                     // _DoubleClicked.
@@ -678,23 +677,23 @@ namespace SelleNo
 
             SolroFen_GridDisplayItem item = (SolroFen_GridDisplayItem)sender.Cell;
             int index = item.Column.Index - item.GridCell.PidGridRow.RowGroup.Handler.GridDescription.ObjectColumnDescriptionList.Count;
-            DateTime t = new DateTime();
+            DateTime time = new DateTime();
             // A column outside the time scale keeps the default DateTime, and its ToString is
             // stored as the value.
             if (index >= 0 && index < item.GridCell.PidGridRow.RowGroup.Handler.GridDescription.TimeScale._DateTimeList.Count)
             {
-                 t = item.GridCell.PidGridRow.RowGroup.Handler.GridDescription.TimeScale._DateTimeList[index];
+                 time = item.GridCell.PidGridRow.RowGroup.Handler.GridDescription.TimeScale._DateTimeList[index];
 
             }
             // A null value is stored as an empty display name rather than null.
             item.GridCell.Value.DisplayName = (sender.Value != null ? sender.Value.ToString() : "");
-            item.GridCell.Value.Value = t.ToString();
+            item.GridCell.Value.Value = time.ToString();
 
             if (item.NotifySolroFenCore)
             {
-                if (ec != null)
+                if (_valueChanged != null)
                 {
-                    ec(sender, e);
+                    _valueChanged(sender, e);
                 }
             }
         }
