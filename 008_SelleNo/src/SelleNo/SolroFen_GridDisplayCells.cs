@@ -13,15 +13,15 @@ namespace SelleNo
         public SolroFen_GridDisplayGroupCellCollapsed(string text, SolroFen_GridCell gridCell)
             : base(text, gridCell)
         {
-            PitItemView _DefaultView = GroupView(GridCell);
+            PitItemView defaultView = GroupView(GridCell);
 
             // "True" = Gruppe offen, "False" = zugeklappt (GroupHeaderControlView)
             Value = (!GridCell.PidGridRow.RowGroup.Collapsed).ToString();
 
             GroupHeaderControlView view = new GroupHeaderControlView();
-            view.BackColor = _DefaultView.BackColor;
-            view.ForeColor = _DefaultView.ForeColor;
-            view.Font = _DefaultView.CellFont;
+            view.BackColor = defaultView.BackColor;
+            view.ForeColor = defaultView.ForeColor;
+            view.Font = defaultView.CellFont;
             View = view;
 
             EventOverloadsColapsedGroupCell eventOverload = new EventOverloadsColapsedGroupCell();
@@ -40,9 +40,9 @@ namespace SelleNo
         /// </summary>
         internal static PitItemView GroupView(SolroFen_GridCell gridCell, ColumnDescription cd = null)
         {
-            PitItemView[] _GroupViewList = gridCell.PidGridRow.RowGroup.Handler.GridDescription.GroupViewList;
-            if (_GroupViewList != null && _GroupViewList.Length > 0)
-                return _GroupViewList[0];
+            PitItemView[] groupViewList = gridCell.PidGridRow.RowGroup.Handler.GridDescription.GroupViewList;
+            if (groupViewList != null && groupViewList.Length > 0)
+                return groupViewList[0];
             if (cd != null)
                 return cd.DefaultDataItemView;
             return new PitItemView();
@@ -54,20 +54,20 @@ namespace SelleNo
     /// </summary>
     public class SolroFen_GridDisplayGroupTextCell : SolroFen_GridDisplayItem
     {
-        public SolroFen_GridDisplayGroupTextCell(SolroFen_GridCell gridCell, ColumnDescription columnDisc)
+        public SolroFen_GridDisplayGroupTextCell(SolroFen_GridCell gridCell, ColumnDescription columnDesc)
             : base(gridCell.Value.DisplayName, gridCell)
         {
-            ColumnDesc = columnDisc;
-            IsGroupHeaderEditable = columnDisc.SetGroupHeaderEditable;
-            PitItemView _DefaultView = SolroFen_GridDisplayGroupCellCollapsed.GroupView(gridCell, columnDisc);
+            ColumnDesc = columnDesc;
+            IsGroupHeaderEditable = columnDesc.SetGroupHeaderEditable;
+            PitItemView defaultView = SolroFen_GridDisplayGroupCellCollapsed.GroupView(gridCell, columnDesc);
 
             SourceGrid.Cells.Views.Cell view = new SourceGrid.Cells.Views.Cell();
-            view.BackColor = _DefaultView.BackColor;
-            view.ForeColor = _DefaultView.ForeColor;
-            view.Font = _DefaultView.CellFont;
+            view.BackColor = defaultView.BackColor;
+            view.ForeColor = defaultView.ForeColor;
+            view.Font = defaultView.CellFont;
             View = view;
 
-            if (columnDisc.SetGroupHeaderEditable)
+            if (columnDesc.SetGroupHeaderEditable)
             {
                 SourceGrid.Cells.Editors.TextBox editor = new SourceGrid.Cells.Editors.TextBox(typeof(string));
                 editor.EditableMode = SourceGrid.EditableMode.DoubleClick;
@@ -90,21 +90,21 @@ namespace SelleNo
     /// </summary>
     public class SolroFen_GridDisplayGroupReferenceCell : SolroFen_GridDisplayItem
     {
-        public SolroFen_GridDisplayGroupReferenceCell(SolroFen_GridCell gridCell, ColumnDescription columnDisc)
+        public SolroFen_GridDisplayGroupReferenceCell(SolroFen_GridCell gridCell, ColumnDescription columnDesc)
             : base(gridCell.Value.DisplayName, gridCell)
         {
-            ColumnDesc = columnDisc;
-            IsGroupHeaderEditable = columnDisc.SetGroupHeaderEditable;
-            PitItemView _DefaultView = SolroFen_GridDisplayGroupCellCollapsed.GroupView(gridCell, columnDisc);
+            ColumnDesc = columnDesc;
+            IsGroupHeaderEditable = columnDesc.SetGroupHeaderEditable;
+            PitItemView defaultView = SolroFen_GridDisplayGroupCellCollapsed.GroupView(gridCell, columnDesc);
 
             SourceGrid.Cells.Views.Cell view;
-            if (columnDisc.SetGroupHeaderEditable && !columnDisc.Readonly)
+            if (columnDesc.SetGroupHeaderEditable && !columnDesc.Readonly)
                 view = new ReferenceControlView();
             else
                 view = new SourceGrid.Cells.Views.Cell();
-            view.BackColor = _DefaultView.BackColor;
-            view.ForeColor = _DefaultView.ForeColor;
-            view.Font = _DefaultView.CellFont;
+            view.BackColor = defaultView.BackColor;
+            view.ForeColor = defaultView.ForeColor;
+            view.Font = defaultView.CellFont;
             View = view;
 
             EventOverloadsReferenceCell eventOverload = new EventOverloadsReferenceCell();
@@ -123,21 +123,21 @@ namespace SelleNo
     /// </summary>
     public class SolroFen_GridDisplayReferenceCell : SolroFen_GridDisplayItem
     {
-        public SolroFen_GridDisplayReferenceCell(SolroFen_GridCell gridCell, ColumnDescription columnDisc)
+        public SolroFen_GridDisplayReferenceCell(SolroFen_GridCell gridCell, ColumnDescription columnDesc)
             : base(gridCell.Value.DisplayName, gridCell)
         {
-            ColumnDesc = columnDisc;
+            ColumnDesc = columnDesc;
 
             SourceGrid.Cells.Views.Cell view;
-            if (!columnDisc.Readonly)
+            if (!columnDesc.Readonly)
                 view = new ReferenceControlView();
             else
                 view = new SourceGrid.Cells.Views.Cell();
-            view.BackColor = columnDisc.DefaultDataItemView.BackColor;
-            if (columnDisc.Needed && String.IsNullOrEmpty(gridCell.Value.DisplayName))
+            view.BackColor = columnDesc.DefaultDataItemView.BackColor;
+            if (columnDesc.Needed && String.IsNullOrEmpty(gridCell.Value.DisplayName))
                 view.BackColor = NeededColor;
-            view.ForeColor = columnDisc.DefaultDataItemView.ForeColor;
-            view.Font = columnDisc.DefaultDataItemView.CellFont;
+            view.ForeColor = columnDesc.DefaultDataItemView.ForeColor;
+            view.Font = columnDesc.DefaultDataItemView.CellFont;
             View = view;
 
             EventOverloadsReferenceCell eventOverload = new EventOverloadsReferenceCell();
@@ -156,29 +156,29 @@ namespace SelleNo
     /// </summary>
     public class SolroFen_GridDisplayTextCell : SolroFen_GridDisplayItem
     {
-        public SolroFen_GridDisplayTextCell(SolroFen_GridCell gridCell, ColumnDescription columnDisc)
+        public SolroFen_GridDisplayTextCell(SolroFen_GridCell gridCell, ColumnDescription columnDesc)
             : base(gridCell.Value.DisplayName, gridCell)
         {
-            ColumnDesc = columnDisc;
+            ColumnDesc = columnDesc;
 
             SourceGrid.Cells.Editors.TextBox editor = new SourceGrid.Cells.Editors.TextBox(typeof(string));
-            editor.Control.Multiline = columnDisc.MultilineText || columnDisc.PitAttributeType == PitAttributeType.MULTILINETEXT;
+            editor.Control.Multiline = columnDesc.MultilineText || columnDesc.PitAttributeType == PitAttributeType.MULTILINETEXT;
             editor.EditableMode = SourceGrid.EditableMode.DoubleClick;
-            editor.EnableEdit = !columnDisc.Readonly;
+            editor.EnableEdit = !columnDesc.Readonly;
             Editor = editor;
 
             SourceGrid.Cells.Views.Cell view = new SourceGrid.Cells.Views.Cell();
-            view.WordWrap = columnDisc.ContentWordWrap;
-            if (columnDisc.PitAttributeType == PitAttributeType.INT || columnDisc.PitAttributeType == PitAttributeType.DOUBLE)
+            view.WordWrap = columnDesc.ContentWordWrap;
+            if (columnDesc.PitAttributeType == PitAttributeType.INT || columnDesc.PitAttributeType == PitAttributeType.DOUBLE)
             {
                 view.TextAlignment = DevAge.Drawing.ContentAlignment.MiddleRight;
             }
-            view.BackColor = columnDisc.DefaultDataItemView.BackColor;
+            view.BackColor = columnDesc.DefaultDataItemView.BackColor;
             // Pflichtfeld ohne Wert markieren
-            if (columnDisc.Needed && String.IsNullOrEmpty(gridCell.Value.DisplayName))
+            if (columnDesc.Needed && String.IsNullOrEmpty(gridCell.Value.DisplayName))
                 view.BackColor = NeededColor;
-            view.ForeColor = columnDisc.DefaultDataItemView.ForeColor;
-            view.Font = columnDisc.DefaultDataItemView.CellFont;
+            view.ForeColor = columnDesc.DefaultDataItemView.ForeColor;
+            view.Font = columnDesc.DefaultDataItemView.CellFont;
             View = view;
 
             EventOverloadsTextboxCell eventOverload = new EventOverloadsTextboxCell();
@@ -197,23 +197,23 @@ namespace SelleNo
     /// </summary>
     public class SolroFen_GridDisplayComboboxCell : SolroFen_GridDisplayItem
     {
-        public SolroFen_GridDisplayComboboxCell(SolroFen_GridCell gridCell, ColumnDescription columnDisc)
+        public SolroFen_GridDisplayComboboxCell(SolroFen_GridCell gridCell, ColumnDescription columnDesc)
             : base(gridCell.Value.DisplayName, gridCell)
         {
-            ColumnDesc = columnDisc;
+            ColumnDesc = columnDesc;
 
             SourceGrid.Cells.Editors.ComboBox editor =
-                new SourceGrid.Cells.Editors.ComboBox(typeof(string), columnDisc.ComboBoxItems ?? new string[0], true);
+                new SourceGrid.Cells.Editors.ComboBox(typeof(string), columnDesc.ComboBoxItems ?? new string[0], true);
             editor.EditableMode = SourceGrid.EditableMode.DoubleClick;
-            editor.EnableEdit = !columnDisc.Readonly;
+            editor.EnableEdit = !columnDesc.Readonly;
             Editor = editor;
 
             SourceGrid.Cells.Views.Cell view = new SourceGrid.Cells.Views.Cell();
-            view.BackColor = columnDisc.DefaultDataItemView.BackColor;
-            if (columnDisc.Needed && String.IsNullOrEmpty(gridCell.Value.DisplayName))
+            view.BackColor = columnDesc.DefaultDataItemView.BackColor;
+            if (columnDesc.Needed && String.IsNullOrEmpty(gridCell.Value.DisplayName))
                 view.BackColor = NeededColor;
-            view.ForeColor = columnDisc.DefaultDataItemView.ForeColor;
-            view.Font = columnDisc.DefaultDataItemView.CellFont;
+            view.ForeColor = columnDesc.DefaultDataItemView.ForeColor;
+            view.Font = columnDesc.DefaultDataItemView.CellFont;
             View = view;
 
             EventOverloadsComboboxCell eventOverload = new EventOverloadsComboboxCell();
@@ -232,17 +232,17 @@ namespace SelleNo
     /// </summary>
     public class SolroFen_GridDisplayCheckboxCell : SolroFen_GridDisplayItem
     {
-        public SolroFen_GridDisplayCheckboxCell(SolroFen_GridCell gridCell, ColumnDescription columnDisc)
+        public SolroFen_GridDisplayCheckboxCell(SolroFen_GridCell gridCell, ColumnDescription columnDesc)
             : base(gridCell.Value.Value is bool ? gridCell.Value.Value : false, gridCell)
         {
-            ColumnDesc = columnDisc;
+            ColumnDesc = columnDesc;
 
             CheckboxControlView view = new CheckboxControlView();
-            view.BackColor = columnDisc.DefaultDataItemView.BackColor;
-            view.ForeColor = columnDisc.DefaultDataItemView.ForeColor;
+            view.BackColor = columnDesc.DefaultDataItemView.BackColor;
+            view.ForeColor = columnDesc.DefaultDataItemView.ForeColor;
             View = view;
 
-            if (!columnDisc.Readonly)
+            if (!columnDesc.Readonly)
             {
                 EventOverloadsCheckboxCell eventOverload = new EventOverloadsCheckboxCell();
                 eventOverload.EvtDelegateGridDisplayItemValueChanged += new DelegateGridDisplayItemValueChanged(eventOverload_EvtDelegateGridDisplayItemValueChanged);
@@ -281,10 +281,10 @@ namespace SelleNo
         /// <summary>
         /// col ist der Spaltenindex im Grid inklusive der Objektspalten.
         /// </summary>
-        public SolroFen_GridDisplayCalandarItemCell(SolroFen_GridCell gridCell, ColumnDescription columnDisc, int col)
+        public SolroFen_GridDisplayCalandarItemCell(SolroFen_GridCell gridCell, ColumnDescription columnDesc, int col)
             : base("", gridCell)
         {
-            ColumnDesc = columnDisc;
+            ColumnDesc = columnDesc;
             _ColumnIdx = col;
             Init();
         }
@@ -297,8 +297,8 @@ namespace SelleNo
             GridDescription gd = GridCell.PidGridRow.RowGroup.Handler.GridDescription;
             string displayName = GridCell.Value.DisplayName ?? "";
 
-            Color _backColor = ColumnDesc.DefaultDataItemView.BackColor;
-            Color _foreColor = ColumnDesc.DefaultDataItemView.ForeColor;
+            Color backColor = ColumnDesc.DefaultDataItemView.BackColor;
+            Color foreColor = ColumnDesc.DefaultDataItemView.ForeColor;
             _OverloadView = null;
             IsOverloadedView = false;
 
@@ -307,7 +307,7 @@ namespace SelleNo
             {
                 if (displayName != "" && item.Item == displayName)
                 {
-                    _backColor = item.BackColor;
+                    backColor = item.BackColor;
                     break;
                 }
             }
@@ -321,8 +321,8 @@ namespace SelleNo
                     {
                         _OverloadView = classView;
                         IsOverloadedView = true;
-                        _backColor = classView.BackColor;
-                        _foreColor = classView.ForeColor;
+                        backColor = classView.BackColor;
+                        foreColor = classView.ForeColor;
                         if (!String.IsNullOrEmpty(classView.Value))
                             displayName = classView.Value;
                         break;
@@ -330,21 +330,21 @@ namespace SelleNo
                 }
             }
 
-            bool _isDisabled = false;
+            bool isDisabled = false;
             // Vergangene Elemente sollen deaktiviert werden
             if (gd.DisablePassedItems)
             {
                 object start = GetDateTimeValue();
                 if (start == null || DateTime.Now > (DateTime)start)
                 {
-                    _isDisabled = true;
-                    _backColor = GetDisableColor(_backColor);
+                    isDisabled = true;
+                    backColor = GetDisableColor(backColor);
                 }
             }
 
             SourceGrid.Cells.Views.Cell view = new SourceGrid.Cells.Views.Cell();
-            view.BackColor = _backColor;
-            view.ForeColor = _foreColor;
+            view.BackColor = backColor;
+            view.ForeColor = foreColor;
             view.Font = ColumnDesc.DefaultDataItemView.CellFont;
             view.TextAlignment = DevAge.Drawing.ContentAlignment.MiddleCenter;
             View = view;
@@ -352,7 +352,7 @@ namespace SelleNo
 
             if (_eventOverload == null)
             {
-                _eventOverload = new EventOverloadsTimeScaleCell(ColumnDesc, _isDisabled);
+                _eventOverload = new EventOverloadsTimeScaleCell(ColumnDesc, isDisabled);
                 _eventOverload.EvtDelegateGridDisplayItemValueChanged += new DelegateGridDisplayItemValueChanged(eventOverload_EvtDelegateGridDisplayItemValueChanged);
                 AddController(_eventOverload);
             }

@@ -42,9 +42,9 @@ namespace SelleNo
         /// col is the grid column index, object columns included; Init subtracts their count to
         /// find the time slot.
         /// </summary>
-        public SolroFen_GridDisplayGroupCalandarItemCell(SolroFen_GridCell gridCell, ColumnDescription columnDisc, int col) : base("", gridCell)
+        public SolroFen_GridDisplayGroupCalandarItemCell(SolroFen_GridCell gridCell, ColumnDescription columnDesc, int col) : base("", gridCell)
         {
-            ColumnDesc = columnDisc;
+            ColumnDesc = columnDesc;
             _ColumnIdx = col;
             Init();
         }
@@ -55,65 +55,65 @@ namespace SelleNo
 
         public void Init()
         {
-            PitItemView[] _GroupViewList = GridCell.PidGridRow.RowGroup.Handler.GridDescription.GroupViewList;
-            PitItemView _DefaultView = ColumnDesc.DefaultDataItemView;
+            PitItemView[] groupViewList = GridCell.PidGridRow.RowGroup.Handler.GridDescription.GroupViewList;
+            PitItemView defaultView = ColumnDesc.DefaultDataItemView;
 
-            if (_GroupViewList.Length > 0)
+            if (groupViewList.Length > 0)
             {
-                _DefaultView = _GroupViewList[0];
+                defaultView = groupViewList[0];
             }
 
-            bool _isDisabled = false;
-            Color _color = _DefaultView.ForeColor;
-            Color _backColor = _DefaultView.BackColor;
-            Font _Font = _DefaultView.CellFont;
+            bool isDisabled = false;
+            Color foreColor = defaultView.ForeColor;
+            Color backColor = defaultView.BackColor;
+            Font font = defaultView.CellFont;
             // Init resets the overload state, so calling it again clears any overload view set
             // before.
             _OverloadView = null;
             IsOverloadedView = false;
-            SourceGrid.Cells.Views.Cell View1 = new SourceGrid.Cells.Views.Cell();
-            View1.BackColor = _backColor;
-            View1.ForeColor = _color;
-            View1.Font = _Font;
+            SourceGrid.Cells.Views.Cell view = new SourceGrid.Cells.Views.Cell();
+            view.BackColor = backColor;
+            view.ForeColor = foreColor;
+            view.Font = font;
             // Vergangene Elemente sollen deaktiviert werden
             if (GridCell.PidGridRow.RowGroup.Handler.GridDescription.DisablePassedItems)
             {
                 // Example: with 3 object columns, grid column 5 maps to time slot 2.
-                int tmpColIdx = _ColumnIdx - GridCell.PidGridRow.RowGroup.Handler.GridDescription.ObjectColumnDescriptionList.Count;
+                int timeSlot = _ColumnIdx - GridCell.PidGridRow.RowGroup.Handler.GridDescription.ObjectColumnDescriptionList.Count;
                 // An index outside the time scale keeps DateTime.MinValue, which is always before
                 // now, so such a cell is always locked when past slots are disabled.
-                DateTime _Start = new DateTime();
+                DateTime start = new DateTime();
 
-                if (tmpColIdx >= 0 && tmpColIdx < GridCell.PidGridRow.RowGroup.Handler.GridDescription.TimeScale._DateTimeList.Count)
+                if (timeSlot >= 0 && timeSlot < GridCell.PidGridRow.RowGroup.Handler.GridDescription.TimeScale._DateTimeList.Count)
                 {
-                    _Start = GridCell.PidGridRow.RowGroup.Handler.GridDescription.TimeScale._DateTimeList[tmpColIdx];
+                    start = GridCell.PidGridRow.RowGroup.Handler.GridDescription.TimeScale._DateTimeList[timeSlot];
                 }
 
                 // A slot counts as past once its start time is reached, even if the slot has not
                 // yet ended.
-                if (DateTime.Now > _Start)
+                if (DateTime.Now > start)
                 {
-                    _isDisabled = true;
+                    isDisabled = true;
                 }
             }
 
-            View = View1;
+            View = view;
 
             // if it is disabled of the CellGroup, then is has not to become enabled
-            if (!_isDisabled)
+            if (!isDisabled)
             {
-                _isDisabled = !ColumnDesc.SetGroupHeaderEditable;
+                isDisabled = !ColumnDesc.SetGroupHeaderEditable;
             }
-            // If the cell shoul be readonly cell will get a readonly view
+            // If the cell should be readonly cell will get a readonly view
             if (ColumnDesc.Readonly == true)
             {
-                _isDisabled = true;
+                isDisabled = true;
             }
             // The controller is created only once; a later Init does not update the locked state
             // it was given.
             if (_eventOverload == null)
             {
-                _eventOverload = new EventOverloadsTimeScaleCell(ColumnDesc, _isDisabled);
+                _eventOverload = new EventOverloadsTimeScaleCell(ColumnDesc, isDisabled);
                 _eventOverload.EvtDelegateGridDisplayItemValueChanged += new DelegateGridDisplayItemValueChanged(eventOverload_EvtDelegateGridDisplayItemValueChanged);
                 AddController(_eventOverload);	
             }
@@ -128,11 +128,11 @@ namespace SelleNo
         {
             // Example: a color of (200, 100, 50) becomes (180, 90, 45); the result is fully
             // opaque.
-            double _r = (double)color.R * 0.9;
-            double _g = (double)color.G * 0.9;
-            double _b = (double)color.B * 0.9;
+            double red = color.R * 0.9;
+            double green = color.G * 0.9;
+            double blue = color.B * 0.9;
 
-            return Color.FromArgb((int)_r, (int)_g, (int)_b);
+            return Color.FromArgb((int)red, (int)green, (int)blue);
         }
         #endregion
     }

@@ -20,22 +20,22 @@ namespace SelleNo
         /// Sets GridCell directly instead of passing it to a base constructor; Init reads GridCell,
         /// so it must be assigned first.
         /// </summary>
-        public SolroFen_GridDisplayGroupCheckboxCell(SolroFen_GridCell gridCell, ColumnDescription columnDisc)
+        public SolroFen_GridDisplayGroupCheckboxCell(SolroFen_GridCell gridCell, ColumnDescription columnDesc)
         {
             GridCell = gridCell;
-            ColumnDesc = columnDisc;
+            ColumnDesc = columnDesc;
 
             Init();
         }
 
         private void Init()
         {
-            PitItemView[] _GroupViewList = GridCell.PidGridRow.RowGroup.Handler.GridDescription.GroupViewList;
-            PitItemView _DefaultView = ColumnDesc.DefaultDataItemView;
+            PitItemView[] groupViewList = GridCell.PidGridRow.RowGroup.Handler.GridDescription.GroupViewList;
+            PitItemView defaultView = ColumnDesc.DefaultDataItemView;
 
-            if (_GroupViewList.Length > 0)
+            if (groupViewList.Length > 0)
             {
-                _DefaultView = _GroupViewList[0];
+                defaultView = groupViewList[0];
             }
 
             if (ColumnDesc.SetGroupHeaderEditable)
@@ -43,14 +43,14 @@ namespace SelleNo
                 // The checkbox view takes only the back color; fore color and font are set only
                 // for the plain text view.
                 View = new CheckboxControlView();
-                View.BackColor = _DefaultView.BackColor;
+                View.BackColor = defaultView.BackColor;
             }
             else
             {
                 View = new SourceGrid.Cells.Views.Cell();
-                View.BackColor = _DefaultView.BackColor;
-                View.ForeColor = _DefaultView.ForeColor;
-                View.Font = _DefaultView.CellFont;
+                View.BackColor = defaultView.BackColor;
+                View.ForeColor = defaultView.ForeColor;
+                View.Font = defaultView.CellFont;
             }
 
             EventOverloadsCheckboxCell eventOverload = new EventOverloadsCheckboxCell();

@@ -16,11 +16,11 @@ namespace SelleNo
             Init();
         }
 
-        public SolroFen_GridDisplayGroupComboboxCell(SolroFen_GridCell gridCell, ColumnDescription columnDisc)
+        public SolroFen_GridDisplayGroupComboboxCell(SolroFen_GridCell gridCell, ColumnDescription columnDesc)
             :
             base("", gridCell)
         {
-            ColumnDesc = columnDisc;
+            ColumnDesc = columnDesc;
             Init();
         }
 
@@ -28,32 +28,32 @@ namespace SelleNo
         {
             // The first group view, if any, overrides the column's default data view, so every
             // group header row gets the same style.
-            PitItemView[] _GroupViewList = GridCell.PidGridRow.RowGroup.Handler.GridDescription.GroupViewList;
-            PitItemView _DefaultView = ColumnDesc.DefaultDataItemView;
+            PitItemView[] groupViewList = GridCell.PidGridRow.RowGroup.Handler.GridDescription.GroupViewList;
+            PitItemView defaultView = ColumnDesc.DefaultDataItemView;
 
-            if (_GroupViewList.Length > 0)
+            if (groupViewList.Length > 0)
             {
-                _DefaultView = _GroupViewList[0];
+                defaultView = groupViewList[0];
             }
 
             // Shows the group value's display name rather than the value object itself.
             Value = GridCell.Value.DisplayName;
 
             
-            SourceGrid.Cells.Views.Cell View1 = new SourceGrid.Cells.Views.Cell();
+            SourceGrid.Cells.Views.Cell view = new SourceGrid.Cells.Views.Cell();
             if (ColumnDesc.SetGroupHeaderEditable)
             {
-                SourceGrid.Cells.Editors.ComboBox srcGridComboBox =
+                SourceGrid.Cells.Editors.ComboBox editor =
                            new SourceGrid.Cells.Editors.ComboBox(typeof(string), ColumnDesc.ComboBoxItems, true); //true == limit item to list, turn it off, ur can manual input anythings not follow the list
                 // Editing starts only on double click, so a single click can select the header
                 // without opening the dropdown.
-                srcGridComboBox.EditableMode = SourceGrid.EditableMode.DoubleClick;
-                Editor = srcGridComboBox;
+                editor.EditableMode = SourceGrid.EditableMode.DoubleClick;
+                Editor = editor;
             }
-            View1.BackColor = _DefaultView.BackColor;
-            View1.ForeColor = _DefaultView.ForeColor;
-            View1.Font = _DefaultView.CellFont;
-            View = View1;
+            view.BackColor = defaultView.BackColor;
+            view.ForeColor = defaultView.ForeColor;
+            view.Font = defaultView.CellFont;
+            View = view;
 
             EventOverloadsComboboxCell eventOverload = new EventOverloadsComboboxCell();
             eventOverload.EvtDelegateGridDisplayItemValueChanged += new DelegateGridDisplayItemValueChanged(eventOverload_EvtDelegateGridDisplayItemValueChanged);
