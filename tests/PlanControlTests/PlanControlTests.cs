@@ -275,7 +275,7 @@ public unsafe class PlanControlTests
         Raise(handler, "EvtDeleteRowSolroFen", Row(handler, "Berta"));
         handler.NewRow();
 
-        handler.ReloadGridA();
+        handler.RollbackData();
 
         Assert.Equal("38", Value(pAnton, "Stunden"));
         Assert.Equal(0, PlusLoader_BasisModule.HasChanges(Context()));

@@ -264,12 +264,7 @@ namespace SelleNo
             {
                 DialogResult dr = MessageBox.Show("Wollen Sie alle Zeilen dieser Spalte mit dem Gruppenwert füllen?",
                     "Gruppeneditierung", MessageBoxButtons.YesNo);
-                bool b = false;
                 if (dr == System.Windows.Forms.DialogResult.Yes)
-                {
-                    b = true;
-                }
-                if (b == true)
                 {
                     // The group cell carries the new value only while the event runs. It is
                     // blanked afterwards, so the group row shows empty again and the member rows
@@ -291,12 +286,7 @@ namespace SelleNo
             {
                 DialogResult dr = MessageBox.Show("Wollen Sie alle Zeilen dieser Spalte mit dem Gruppenwert füllen?",
                     "Gruppeneditierung", MessageBoxButtons.YesNo);
-                bool b = false;
                 if (dr == System.Windows.Forms.DialogResult.Yes)
-                {
-                    b = true;
-                }
-                if( b == true )
                 {
                     item.GridCell.Value.Value = Convert.ToString(value);
                     item.GridCell.Value.DisplayName = Convert.ToString(value);
@@ -315,12 +305,7 @@ namespace SelleNo
             {
                 DialogResult dr = MessageBox.Show("Wollen Sie alle Zeilen dieser Spalte mit dem Gruppenwert füllen?",
                     "Gruppeneditierung", MessageBoxButtons.YesNo);
-                bool b = false;
                 if (dr == System.Windows.Forms.DialogResult.Yes)
-                {
-                    b = true;
-                }
-                if (b == true)
                 {
                     item.GridCell.Value.Value = value;
                     if (EvtMultiEditSolroFen != null)
@@ -334,12 +319,7 @@ namespace SelleNo
             {
                 DialogResult dr = MessageBox.Show("Wollen Sie alle Zeilen dieser Spalte mit dem Gruppenwert füllen?",
                     "Gruppeneditierung", MessageBoxButtons.YesNo);
-                bool b = false;
                 if (dr == System.Windows.Forms.DialogResult.Yes)
-                {
-                    b = true;
-                }
-                if (b == true)
                 {
                     // For calendar group cells the value is not taken from the display cell. Only
                     // the display name is trimmed before it goes to the host.
@@ -530,9 +510,9 @@ namespace SelleNo
 
             // The range ends at the column count of object plus data columns. Example: 4 object
             // and 6 data columns give a range from column 0 to column 10 in this one grid row.
-            int InvalidatedEndRow = _GridDescription.ObjectColumnDescriptionList.Count + _GridDescription.DataColumnDescriptionList.Count;
+            int InvalidatedEndColumn = _GridDescription.ObjectColumnDescriptionList.Count + _GridDescription.DataColumnDescriptionList.Count;
             Position p1 = new Position(InvalidatedStartRow, 0);
-            Position p2 = new Position(InvalidatedStartRow, InvalidatedEndRow);
+            Position p2 = new Position(InvalidatedStartRow, InvalidatedEndColumn);
 
             _mainForm.GetGridControl().InvalidateRange(new Range(p1, p2));
             _mainForm.GetGridControl().UpdateRowSelection(InvalidatedStartRow, InvalidatedRowCount);
@@ -559,13 +539,13 @@ namespace SelleNo
                     }
                     else if (row.CellList[j].Cell.GetType() == typeof(SolroFen_GridDisplayCalandarItemCell))
                     {
-                        SolroFen_GridDisplayCalandarItemCell t = (SolroFen_GridDisplayCalandarItemCell)row.CellList[j].Cell;
+                        SolroFen_GridDisplayCalandarItemCell calendarCell = (SolroFen_GridDisplayCalandarItemCell)row.CellList[j].Cell;
                         // The notify flag is off during Init, so redrawing a calendar cell from
                         // its model value does not report a change back to the core. It is
                         // switched on again right after.
-                        t.NotifySolroFenCore = false;
-                        t.Init();
-                        t.NotifySolroFenCore = true;
+                        calendarCell.NotifySolroFenCore = false;
+                        calendarCell.Init();
+                        calendarCell.NotifySolroFenCore = true;
                     }
                     else
                     {
@@ -597,17 +577,16 @@ namespace SelleNo
             if (InvalidatedStartRow == -1)
                 return;
 
-            int i;
-            for (i = 0; i < group.GridRows.Count; i++)
+            for (int i = 0; i < group.GridRows.Count; i++)
             {
                 GetInvalidatedRow(group.GridRows[i]);
             }
 
-            int InvalidatedEndRow = _GridDescription.ObjectColumnDescriptionList.Count + _GridDescription.DataColumnDescriptionList.Count;
+            int InvalidatedEndColumn = _GridDescription.ObjectColumnDescriptionList.Count + _GridDescription.DataColumnDescriptionList.Count;
             Position p1 = new Position(InvalidatedStartRow, 0);
             // The range spans from the first row of the group down GridRows.Count rows further.
             // Example: start row 12 with 3 rows covers rows 12 to 15.
-            Position p2 = new Position(InvalidatedStartRow + group.GridRows.Count, InvalidatedEndRow);
+            Position p2 = new Position(InvalidatedStartRow + group.GridRows.Count, InvalidatedEndColumn);
 
             _mainForm.GetGridControl().InvalidateRange(new Range(p1, p2));
             _mainForm.GetGridControl().DeselectLastselectetRows();
@@ -615,7 +594,7 @@ namespace SelleNo
 
         #endregion
 
-        #region ElteNixer Methoden
+        #region Private Methoden
 
         /// <summary>
         /// Gruppiert die Zeilen.
@@ -628,12 +607,12 @@ namespace SelleNo
             _RowGroups.Clear();
 
             // default group column is first
-            int gColumn = 1;
+            int groupColumn = 1;
             bool sortAsk = true;
             if (_GridDescription.GroupColumns.Length > 0)
             {
 
-                gColumn = Convert.ToInt32(_GridDescription.GroupColumns[0].ItemID);
+                groupColumn = Convert.ToInt32(_GridDescription.GroupColumns[0].ItemID);
                 sortAsk = _GridDescription.GroupColumns[0].SortAsk;
             }
 
@@ -641,28 +620,28 @@ namespace SelleNo
 
             // Grouping is limited to object columns. A group column index at or beyond
             // ObjectColumnDescriptionList.Count leaves RowGroups empty.
-            if (Convert.ToInt32(gColumn) >= _GridDescription.ObjectColumnDescriptionList.Count) return;
+            if (groupColumn >= _GridDescription.ObjectColumnDescriptionList.Count) return;
 
             IOrderedEnumerable<SolroFen_GridRow> query = null;
 
             // Reference columns are ordered by ReferenceSortAttributeValue, but the grouping below
             // always uses Value.Value. So the sort key and the group key differ for references.
-            if (_GridDescription.GetColumnDescription(gColumn).PitAttributeType == PitAttributeType.REFERENCE)
+            if (_GridDescription.GetColumnDescription(groupColumn).PitAttributeType == PitAttributeType.REFERENCE)
             {
-                query = sortAsk ? _Rows.OrderBy(ir => ir.CellList[gColumn].Value.ReferenceSortAttributeValue)
-                                : _Rows.OrderByDescending(ir => ir.CellList[gColumn].Value.ReferenceSortAttributeValue);
+                query = sortAsk ? _Rows.OrderBy(ir => ir.CellList[groupColumn].Value.ReferenceSortAttributeValue)
+                                : _Rows.OrderByDescending(ir => ir.CellList[groupColumn].Value.ReferenceSortAttributeValue);
             }
             else
             {
-                query = sortAsk ? _Rows.OrderBy(ir => ir.CellList[gColumn].Value.Value)
-                                : _Rows.OrderByDescending(ir => ir.CellList[gColumn].Value.Value);
+                query = sortAsk ? _Rows.OrderBy(ir => ir.CellList[groupColumn].Value.Value)
+                                : _Rows.OrderByDescending(ir => ir.CellList[groupColumn].Value.Value);
             }
 
             // GroupBy keeps the order in which each key first appears in the sorted sequence. That
             // is how the groups come out ascending or descending by the group column.
-            var qgroup = query.GroupBy(row => row.CellList[gColumn].Value.Value);
+            var groups = query.GroupBy(row => row.CellList[groupColumn].Value.Value);
 
-            foreach (var group in qgroup)
+            foreach (var group in groups)
             {
                 SolroFen_GridRowGroup displayGroup = new SolroFen_GridRowGroup();
 
@@ -707,7 +686,7 @@ namespace SelleNo
                                 groupCell.PidGridRow = gridRow;
                                 groupCell.Value = new PitAttributeValue("", "");
 
-                                if (j == gColumn)
+                                if (j == groupColumn)
                                 {
                                     groupCell.Value.DisplayName = group.Key.ToString();
                                     groupCell.Value.Value = group.Key.ToString();
@@ -727,62 +706,62 @@ namespace SelleNo
                 // build sub groups
                 for (int j = 0; j < _GridDescription.SortColumns.Length; j++)
                 {
-                    // c is declared inside the loop body, so each lambda captures its own sort
+                    // sortItem is declared inside the loop body, so each lambda captures its own sort
                     // column. LINQ runs the lambdas lazily, only when orderSubGroup is enumerated
                     // below.
-                    SortGroupItem c = _GridDescription.SortColumns[j];
+                    SortGroupItem sortItem = _GridDescription.SortColumns[j];
                     // Sort columns outside the object columns are skipped, like the group column
                     // above.
-                    if (Convert.ToInt32(c.ItemID) >= _GridDescription.ObjectColumnDescriptionList.Count) continue;
+                    if (Convert.ToInt32(sortItem.ItemID) >= _GridDescription.ObjectColumnDescriptionList.Count) continue;
 
                     // the first one sort (the first column not skipped above)
                     if (orderSubGroup == null)
                     {
-                        if (c.SortAsk)
+                        if (sortItem.SortAsk)
                         {
-                            if (_GridDescription.GetColumnDescription(Convert.ToInt32(c.ItemID)).PitAttributeType == PitAttributeType.REFERENCE)
+                            if (_GridDescription.GetColumnDescription(Convert.ToInt32(sortItem.ItemID)).PitAttributeType == PitAttributeType.REFERENCE)
                             {
-                                orderSubGroup = lastAdded.OrderBy(ir => ir.CellList[Convert.ToInt32(c.ItemID)].Value.ReferenceSortAttributeValue);
+                                orderSubGroup = lastAdded.OrderBy(ir => ir.CellList[Convert.ToInt32(sortItem.ItemID)].Value.ReferenceSortAttributeValue);
                             }
                             else
                             {
-                                orderSubGroup = lastAdded.OrderBy(ir => ir.CellList[Convert.ToInt32(c.ItemID)].Value.Value);
+                                orderSubGroup = lastAdded.OrderBy(ir => ir.CellList[Convert.ToInt32(sortItem.ItemID)].Value.Value);
                             }
                         }
                         else
                         {
-                            if (_GridDescription.GetColumnDescription(Convert.ToInt32(c.ItemID)).PitAttributeType == PitAttributeType.REFERENCE)
+                            if (_GridDescription.GetColumnDescription(Convert.ToInt32(sortItem.ItemID)).PitAttributeType == PitAttributeType.REFERENCE)
                             {
-                                orderSubGroup = lastAdded.OrderByDescending(ir => ir.CellList[Convert.ToInt32(c.ItemID)].Value.ReferenceSortAttributeValue);
+                                orderSubGroup = lastAdded.OrderByDescending(ir => ir.CellList[Convert.ToInt32(sortItem.ItemID)].Value.ReferenceSortAttributeValue);
                             }
                             else
                             {
-                                orderSubGroup = lastAdded.OrderByDescending(ir => ir.CellList[Convert.ToInt32(c.ItemID)].Value.Value);
+                                orderSubGroup = lastAdded.OrderByDescending(ir => ir.CellList[Convert.ToInt32(sortItem.ItemID)].Value.Value);
                             }
                         }
                     }
                     else // the others ThenSort
                     {
-                        if (c.SortAsk)
+                        if (sortItem.SortAsk)
                         {
-                            if (_GridDescription.GetColumnDescription(Convert.ToInt32(c.ItemID)).PitAttributeType == PitAttributeType.REFERENCE)
+                            if (_GridDescription.GetColumnDescription(Convert.ToInt32(sortItem.ItemID)).PitAttributeType == PitAttributeType.REFERENCE)
                             {
-                                orderSubGroup = orderSubGroup.ThenBy(ir => ir.CellList[Convert.ToInt32(c.ItemID)].Value.ReferenceSortAttributeValue);
+                                orderSubGroup = orderSubGroup.ThenBy(ir => ir.CellList[Convert.ToInt32(sortItem.ItemID)].Value.ReferenceSortAttributeValue);
                             }
                             else
                             {
-                                orderSubGroup = orderSubGroup.ThenBy(ir => ir.CellList[Convert.ToInt32(c.ItemID)].Value.Value);
+                                orderSubGroup = orderSubGroup.ThenBy(ir => ir.CellList[Convert.ToInt32(sortItem.ItemID)].Value.Value);
                             }
                         }
                         else
                         {
-                            if (_GridDescription.GetColumnDescription(Convert.ToInt32(c.ItemID)).PitAttributeType == PitAttributeType.REFERENCE)
+                            if (_GridDescription.GetColumnDescription(Convert.ToInt32(sortItem.ItemID)).PitAttributeType == PitAttributeType.REFERENCE)
                             {
-                                orderSubGroup = orderSubGroup.ThenByDescending(ir => ir.CellList[Convert.ToInt32(c.ItemID)].Value.ReferenceSortAttributeValue);
+                                orderSubGroup = orderSubGroup.ThenByDescending(ir => ir.CellList[Convert.ToInt32(sortItem.ItemID)].Value.ReferenceSortAttributeValue);
                             }
                             else
                             {
-                                orderSubGroup = orderSubGroup.ThenByDescending(ir => ir.CellList[Convert.ToInt32(c.ItemID)].Value.Value);
+                                orderSubGroup = orderSubGroup.ThenByDescending(ir => ir.CellList[Convert.ToInt32(sortItem.ItemID)].Value.Value);
                             }
                         }
                     }
@@ -790,24 +769,22 @@ namespace SelleNo
 
                 if (orderSubGroup != null)
                 {
-                    foreach (var x in orderSubGroup)
+                    foreach (SolroFen_GridRow row in orderSubGroup)
                     {
-                        SolroFen_GridRow tmpRow = x;
-                        displayGroup.GridRows.Add(tmpRow);
+                        displayGroup.GridRows.Add(row);
                         // Every grouped row points back to its group. InvalidateGridRowGroup and
                         // multi-edit use this back reference through PidGridRow.RowGroup.
-                        tmpRow.RowGroup = displayGroup;
+                        row.RowGroup = displayGroup;
                     }
                 }
                 else
                 {
                     if (lastAdded != null)
                     {
-                        foreach (var x in lastAdded)
+                        foreach (SolroFen_GridRow row in lastAdded)
                         {
-                            SolroFen_GridRow tmpRow = x;
-                            displayGroup.GridRows.Add(tmpRow);
-                            tmpRow.RowGroup = displayGroup;
+                            displayGroup.GridRows.Add(row);
+                            row.RowGroup = displayGroup;
                         }
                     }
                 }
@@ -958,7 +935,7 @@ namespace SelleNo
         /// <summary>
         /// Führt die Aktualisierung bestimmter Daten aus der SolroFen-Core
         /// </summary>
-        public void ReloadGridA()
+        public void RollbackData()
         {
             if (EvtRollbackDataSolroFen != null)
             {
@@ -1149,14 +1126,14 @@ namespace SelleNo
 
                 if (SaveAs)
                 {
-                    SaveFileDialog sd = new SaveFileDialog();
-                    sd.FileName = "PlancontrolExcelExport.xlsx";
-                    sd.Filter = "Excel files (*.xlsx)|*.xlsx|All files (*.*)|*.*";
-                    if (sd.ShowDialog() == DialogResult.OK)
+                    SaveFileDialog saveDialog = new SaveFileDialog();
+                    saveDialog.FileName = "PlancontrolExcelExport.xlsx";
+                    saveDialog.Filter = "Excel files (*.xlsx)|*.xlsx|All files (*.*)|*.*";
+                    if (saveDialog.ShowDialog() == DialogResult.OK)
                     {
-                        if (sd.FileName != "")
+                        if (saveDialog.FileName != "")
                         {
-                            fname = sd.FileName;
+                            fname = saveDialog.FileName;
                         }
                         else
                             return;
@@ -1177,7 +1154,7 @@ namespace SelleNo
 
         internal void ExcelWorkerFunc(object fName)
         {
-            SolroFen_Plancontrol_Excel_XLSX engine = new SolroFen_Plancontrol_Excel_XLSX((string)fName, this);
+            new SolroFen_Plancontrol_Excel_XLSX((string)fName, this);
             // The file is opened with the application the system associates with .xlsx, after the
             // engine has been constructed for this path.
             System.Diagnostics.Process.Start((string)fName);

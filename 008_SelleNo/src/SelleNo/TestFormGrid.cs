@@ -348,7 +348,7 @@ namespace SelleNo
             switch (index)
             {
                 case 0:
-                    _Handler.ReloadGridA();
+                    _Handler.RollbackData();
                     break;
                 case 1:
                     _Handler.NewRow();
