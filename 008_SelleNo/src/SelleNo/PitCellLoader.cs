@@ -38,7 +38,7 @@ namespace SelleNo
                     // The text is turned upright, so its measured width runs along the cell
                     // height. Half of the spare height moves the centre down, e.g. with area 100
                     // high and text 60 wide the centre shifts by 20.
-                    float margin = area.Height - sizeText.Width; ;
+                    float margin = area.Height - sizeText.Width;
 
                     margin = margin / 2f;
 
@@ -235,7 +235,7 @@ namespace SelleNo
                     if (_cd.PitAttributeType == PitAttributeType.INT || _cd.PitAttributeType == PitAttributeType.DOUBLE)
                     {
                         // Numeric columns are cleaned here, before the host sees the value.
-                        string value = (string)sender.Value.ToString();
+                        string value = sender.Value.ToString();
                         StringBuilder valBuilder = new StringBuilder();
 
                         char[] chars = value.ToCharArray();
@@ -254,34 +254,34 @@ namespace SelleNo
                                 valBuilder.Append(chars[i]);
                         }
 
-                        string resultTye = valBuilder.ToString();
+                        string filteredValue = valBuilder.ToString();
 
                         // A value that held stripped characters is written back and the method
                         // returns. Writing it raises this handler again, and the cleaned value
                         // then reaches the host. If nothing remains after stripping, the raw value
                         // is reported unchanged.
-                        if (!string.IsNullOrEmpty(resultTye) && resultTye != (string)sender.Value.ToString())
+                        if (!string.IsNullOrEmpty(filteredValue) && filteredValue != sender.Value.ToString())
                         {
-                            sender.Value = resultTye;
+                            sender.Value = filteredValue;
                             return;
                         }
                         else
                         {
                             //InvokeEvent
                             if (EvtOnValueChanged != null)
-                                EvtOnValueChanged(sender, _row, _col, (sender.Value != null) ? (string)sender.Value.ToString() : "");
+                                EvtOnValueChanged(sender, _row, _col, (sender.Value != null) ? sender.Value.ToString() : "");
                         }
                     }
                     else
                     {
                         if (EvtOnValueChanged != null)
-                            EvtOnValueChanged(sender, _row, _col, (sender.Value != null) ? (string)sender.Value.ToString() : "");
+                            EvtOnValueChanged(sender, _row, _col, (sender.Value != null) ? sender.Value.ToString() : "");
                     }
                 }
                 else{
                     //InvokeEvent
                     if (EvtOnValueChanged != null)
-                        EvtOnValueChanged(sender, _row, _col, (sender.Value != null) ? (string)sender.Value.ToString() : "");
+                        EvtOnValueChanged(sender, _row, _col, (sender.Value != null) ? sender.Value.ToString() : "");
                 }
             }
 
@@ -364,10 +364,9 @@ namespace SelleNo
             }
             _IsFirst = false;
 
-            int column_idx = 0;
             int rowcount = 0;
 
-            column_idx = _GridDescription.ObjectColumnDescriptionList.Count +
+            int columnCount = _GridDescription.ObjectColumnDescriptionList.Count +
                                 _GridDescription.DataColumnDescriptionList.Count;
 
             // Header row count: MONTH_YEAR needs 2 rows, YEAR_MONTH_WEEK needs 3, and no timescale
@@ -390,7 +389,7 @@ namespace SelleNo
             // Columns before the first TIMESCALE column are frozen. If column 0 is already a
             // timescale column, or there is none, idxFixedColumns stays at the last non-timescale
             // index, which can be 0, so at least one column is always frozen.
-            for (int col = 0; col < column_idx; col++)
+            for (int col = 0; col < columnCount; col++)
             {
                 if (_GridDescription.GetColumnDescription(col).PitAttributeType == PitAttributeType.TIMESCALE)
                 {
@@ -402,31 +401,31 @@ namespace SelleNo
             _pGrid.FixedColumns = idxFixedColumns + 1;
 
             rowcount += _pitData._RowList.Count;
-            _pGrid.Redim(rowcount, column_idx);
+            _pGrid.Redim(rowcount, columnCount);
 
             //-----------------------------
             //Erste Zeile wird hier gesetzt
-            int col_idx = 0;
-            int col_idx2 = -1;
+            int headerRow = 0;
+            int column = -1;
 
             //ObjectColumns
             for (int i = 0; i < _GridDescription.ObjectColumnDescriptionList.Count; i++)
             {
-                col_idx2++;
+                column++;
 
-                // The Grid indexer takes [row, column]; col_idx is the header row and col_idx2
+                // The Grid indexer takes [row, column]; headerRow is the header row and column
                 // walks the columns.
-                _pGrid[col_idx, col_idx2] = GetColumnHeader(_GridDescription.ObjectColumnDescriptionList[i]);
+                _pGrid[headerRow, column] = GetColumnHeader(_GridDescription.ObjectColumnDescriptionList[i]);
 
                 if (_GridDescription.TimeScale != null)
                 {
                     if (_GridDescription.TimeScale.ScaleFormat == TimeScaleFormat.YEAR_MONTH_WEEK)
                     {
-                        _pGrid[col_idx, col_idx2].RowSpan = 3;
+                        _pGrid[headerRow, column].RowSpan = 3;
                     }
                     else if (_GridDescription.TimeScale.ScaleFormat == TimeScaleFormat.MONTH_YEAR)
                     {
-                        _pGrid[col_idx, col_idx2].RowSpan = 2;
+                        _pGrid[headerRow, column].RowSpan = 2;
                     }
                 }
             }
@@ -435,7 +434,7 @@ namespace SelleNo
             int year_column_span = 0;
             int week_column_span = 0;
 
-            string act_year = "";
+            string headerText = "";
             SourceGrid.Cells.Cell prev_column_year = null;
             SourceGrid.Cells.Cell prev_column_week = null;
 
@@ -446,29 +445,29 @@ namespace SelleNo
 
                     for (int i = 0; i < _GridDescription.DataColumnDescriptionList.Count; i++)
                     {
-                        col_idx2++;
+                        column++;
 
                         if (_GridDescription.DataColumnDescriptionList[i].PitAttributeType == PitAttributeType.TIMESCALE)
                         {
                             //YEAR
-                            act_year = _GridDescription.TimeScale.GetTimeLineItemFromLine(0,
+                            headerText = _GridDescription.TimeScale.GetTimeLineItemFromLine(0,
                                Convert.ToInt32(_GridDescription.DataColumnDescriptionList[i].Ident));
 
 
                             // A new year cell starts whenever the label differs from the previous
                             // one. The span of the closed group is written when the next group
                             // opens; the last group's span is set after the loop.
-                            if ((prev_column_year == null) || (act_year != prev_column_year.Value.ToString()))
+                            if ((prev_column_year == null) || (headerText != prev_column_year.Value.ToString()))
                             {
                                 if (prev_column_year != null)
                                 {
                                     prev_column_year.ColumnSpan = year_column_span;
                                 }
-                                _pGrid[col_idx, col_idx2] = GetColumnHeader(
-                                _GridDescription.DataColumnDescriptionList[i], act_year);
+                                _pGrid[headerRow, column] = GetColumnHeader(
+                                _GridDescription.DataColumnDescriptionList[i], headerText);
                                 year_column_span = 1;
-                                prev_column_year = (Cell)_pGrid[col_idx, col_idx2];
-                                prev_column_year.Value = act_year;
+                                prev_column_year = (Cell)_pGrid[headerRow, column];
+                                prev_column_year.Value = headerText;
                             }
                             else
                             {
@@ -477,20 +476,20 @@ namespace SelleNo
 
 
                             //WEEK
-                            act_year = _GridDescription.TimeScale.GetTimeLineItemFromLine(1,
+                            headerText = _GridDescription.TimeScale.GetTimeLineItemFromLine(1,
                                Convert.ToInt32(_GridDescription.DataColumnDescriptionList[i].Ident));
 
-                            if ((prev_column_week == null) || (act_year != prev_column_week.Value.ToString()))
+                            if ((prev_column_week == null) || (headerText != prev_column_week.Value.ToString()))
                             {
                                 if (prev_column_week != null)
                                 {
                                     prev_column_week.ColumnSpan = week_column_span;
                                 }
-                                _pGrid[col_idx + 1, col_idx2] = GetColumnHeader(
-                                _GridDescription.DataColumnDescriptionList[i], act_year);
+                                _pGrid[headerRow + 1, column] = GetColumnHeader(
+                                _GridDescription.DataColumnDescriptionList[i], headerText);
                                 week_column_span = 1;
-                                prev_column_week = (Cell)_pGrid[col_idx + 1, col_idx2];
-                                prev_column_week.Value = act_year;
+                                prev_column_week = (Cell)_pGrid[headerRow + 1, column];
+                                prev_column_week.Value = headerText;
                             }
                             else
                             {
@@ -498,13 +497,13 @@ namespace SelleNo
                             }
 
                             //Einzelne Spalte
-                            _pGrid[col_idx + 2, col_idx2] = GetColumnHeader(_GridDescription.DataColumnDescriptionList[i]);
+                            _pGrid[headerRow + 2, column] = GetColumnHeader(_GridDescription.DataColumnDescriptionList[i]);
 
                         }
                         else
                         {
-                            _pGrid[col_idx, col_idx2] = GetColumnHeader(_GridDescription.DataColumnDescriptionList[i]);
-                            _pGrid[col_idx, col_idx2].RowSpan = 3;
+                            _pGrid[headerRow, column] = GetColumnHeader(_GridDescription.DataColumnDescriptionList[i]);
+                            _pGrid[headerRow, column].RowSpan = 3;
                         }
                     }
 
@@ -518,9 +517,9 @@ namespace SelleNo
                     {
                         prev_column_week.ColumnSpan = week_column_span;
                     }
-                    // After the header pass col_idx points at the first data row. It is set but
+                    // After the header pass headerRow points at the first data row. It is set but
                     // not read later in this method.
-                    col_idx = 3;
+                    headerRow = 3;
                 }
 
 
@@ -531,37 +530,37 @@ namespace SelleNo
                 {
                     for (int i = 0; i < _GridDescription.DataColumnDescriptionList.Count; i++)
                     {
-                        col_idx2++;
+                        column++;
 
                         if (_GridDescription.DataColumnDescriptionList[i].PitAttributeType == PitAttributeType.TIMESCALE)
                         {
                             //WEEK
-                            act_year = _GridDescription.TimeScale.GetTimeLineItemFromLine(1,
+                            headerText = _GridDescription.TimeScale.GetTimeLineItemFromLine(1,
                                 Convert.ToInt32(_GridDescription.DataColumnDescriptionList[i].Ident));
 
-                            if ((prev_column_week == null) || (act_year != prev_column_week.Value.ToString()))
+                            if ((prev_column_week == null) || (headerText != prev_column_week.Value.ToString()))
                             {
                                 if (prev_column_week != null)
                                 {
                                     prev_column_week.ColumnSpan = week_column_span;
                                 }
-                                _pGrid[col_idx, col_idx2] = GetColumnHeader(
-                                _GridDescription.DataColumnDescriptionList[i], act_year);
+                                _pGrid[headerRow, column] = GetColumnHeader(
+                                _GridDescription.DataColumnDescriptionList[i], headerText);
                                 week_column_span = 1;
-                                prev_column_week = (Cell)_pGrid[col_idx, col_idx2];
-                                prev_column_week.Value = act_year;
+                                prev_column_week = (Cell)_pGrid[headerRow, column];
+                                prev_column_week.Value = headerText;
                             }
                             else
                             {
                                 week_column_span++;
                             }
 
-                            _pGrid[col_idx + 1, col_idx2] = GetColumnHeader(_GridDescription.DataColumnDescriptionList[i]);
+                            _pGrid[headerRow + 1, column] = GetColumnHeader(_GridDescription.DataColumnDescriptionList[i]);
                         }
                         else
                         {
-                            _pGrid[col_idx, col_idx2] = GetColumnHeader(_GridDescription.DataColumnDescriptionList[i]);
-                            _pGrid[col_idx, col_idx2].RowSpan = 2;
+                            _pGrid[headerRow, column] = GetColumnHeader(_GridDescription.DataColumnDescriptionList[i]);
+                            _pGrid[headerRow, column].RowSpan = 2;
                         }
                     }
 
@@ -569,7 +568,7 @@ namespace SelleNo
                     {
                         prev_column_week.ColumnSpan = week_column_span;
                     }
-                    col_idx = 2;
+                    headerRow = 2;
                 }
 
             }
@@ -578,8 +577,8 @@ namespace SelleNo
 
                 for (int i = 0; i < _GridDescription.DataColumnDescriptionList.Count; i++)
                 {
-                    col_idx2++;
-                    _pGrid[col_idx, col_idx2] = GetColumnHeader(_GridDescription.DataColumnDescriptionList[i]);
+                    column++;
+                    _pGrid[headerRow, column] = GetColumnHeader(_GridDescription.DataColumnDescriptionList[i]);
                 }
             }
 
@@ -589,7 +588,7 @@ namespace SelleNo
         public void LoadNew()
         {
             // LoadNew always reserves 3 header rows, whatever the scale format.
-            int cntFixedRows = 3; //FixierteSpalten werden bei der Grid-Erstellung fest erstellt, jetzt muss es bis zur ersten Zeile gesucht werden
+            int gridRow = 3; //FixierteSpalten werden bei der Grid-Erstellung fest erstellt, jetzt muss es bis zur ersten Zeile gesucht werden
 
             if (_gridHandler == null)
             {
@@ -598,11 +597,11 @@ namespace SelleNo
 
             // Rows are the header rows plus what the handler counts with false; collapsed groups
             // must not be counted, or rows are left empty at the end.
-            int rowcount = _gridHandler.GetRowsCount(false) + cntFixedRows; //Header
-            int column_idx = _GridDescription.ObjectColumnDescriptionList.Count +
+            int rowcount = _gridHandler.GetRowsCount(false) + gridRow; //Header
+            int columnCount = _GridDescription.ObjectColumnDescriptionList.Count +
                                 _GridDescription.DataColumnDescriptionList.Count;
 
-            _pGrid.Redim(rowcount, column_idx); //Fixierung der Spalten ist nie gegeben, ist aber auch nicht notwendig.
+            _pGrid.Redim(rowcount, columnCount); //Fixierung der Spalten ist nie gegeben, ist aber auch nicht notwendig.
 
             for (int rowgroup = 0; rowgroup < _gridHandler.RowGroups.Count; rowgroup++)
             {
@@ -616,7 +615,7 @@ namespace SelleNo
                     // type with no case here leaves the grid cell as it was.
                     if (col_idx == 0)
                     {
-                        _pGrid[cntFixedRows, col_idx] = new SolroFen_GridDisplayGroupCellCollapsed(
+                        _pGrid[gridRow, col_idx] = new SolroFen_GridDisplayGroupCellCollapsed(
                                 _gridHandler.RowGroups[rowgroup].Row.CellList[col_idx].Value.DisplayName,
                                 _gridHandler.RowGroups[rowgroup].Row.CellList[col_idx]);
 
@@ -627,42 +626,42 @@ namespace SelleNo
                     switch (cd.PitAttributeType)
                     {
                         case PitAttributeType.TEXT:
-                            _pGrid[cntFixedRows, col_idx] =
+                            _pGrid[gridRow, col_idx] =
                                 new SolroFen_GridDisplayGroupTextCell(_gridHandler.RowGroups[rowgroup].Row.CellList[col_idx], cd);
                             break;
 
                         case PitAttributeType.INT:
-                            _pGrid[cntFixedRows, col_idx] =
+                            _pGrid[gridRow, col_idx] =
                                 new SolroFen_GridDisplayGroupTextCell(_gridHandler.RowGroups[rowgroup].Row.CellList[col_idx], cd);
                             break;
 
                         case PitAttributeType.DOUBLE:
-                            _pGrid[cntFixedRows, col_idx] =
+                            _pGrid[gridRow, col_idx] =
                                 new SolroFen_GridDisplayGroupTextCell(_gridHandler.RowGroups[rowgroup].Row.CellList[col_idx], cd);
                             break;
 
                         case PitAttributeType.MULTILINETEXT:
-                            _pGrid[cntFixedRows, col_idx] =
+                            _pGrid[gridRow, col_idx] =
                                 new SolroFen_GridDisplayGroupTextCell(_gridHandler.RowGroups[rowgroup].Row.CellList[col_idx], cd);
                             break;
 
                         case PitAttributeType.BOOL:
-                            _pGrid[cntFixedRows, col_idx] =
+                            _pGrid[gridRow, col_idx] =
                                 new SolroFen_GridDisplayGroupCheckboxCell(_gridHandler.RowGroups[rowgroup].Row.CellList[col_idx], cd);
                             break;
 
                         case PitAttributeType.REFERENCE:
-                            _pGrid[cntFixedRows, col_idx] =
+                            _pGrid[gridRow, col_idx] =
                                 new SolroFen_GridDisplayGroupReferenceCell(_gridHandler.RowGroups[rowgroup].Row.CellList[col_idx], cd);
                             break;
 
                         case PitAttributeType.TIMESCALE:
-                            _pGrid[cntFixedRows, col_idx] =
+                            _pGrid[gridRow, col_idx] =
                                 new SolroFen_GridDisplayGroupCalandarItemCell(_gridHandler.RowGroups[rowgroup].Row.CellList[col_idx], cd, col_idx);
                             break;
                     }
                 }
-                cntFixedRows++;
+                gridRow++;
 
                 // Collapsed groups show only their group row; their data rows are skipped and take
                 // no grid rows.
@@ -677,49 +676,49 @@ namespace SelleNo
                             switch (cd.PitAttributeType)
                             {
                                 case PitAttributeType.TEXT:
-                                    _pGrid[cntFixedRows, col_idx] =
+                                    _pGrid[gridRow, col_idx] =
                                         new SolroFen_GridDisplayTextCell(_gridHandler.RowGroups[rowgroup].GridRows[row_idx].CellList[col_idx], _GridDescription.GetColumnDescription(col_idx));
 
                                     break;
 
                                 case PitAttributeType.INT:
-                                    _pGrid[cntFixedRows, col_idx] =
+                                    _pGrid[gridRow, col_idx] =
                                         new SolroFen_GridDisplayTextCell(_gridHandler.RowGroups[rowgroup].GridRows[row_idx].CellList[col_idx], _GridDescription.GetColumnDescription(col_idx));
 
                                     break;
 
                                 case PitAttributeType.DOUBLE:
-                                    _pGrid[cntFixedRows, col_idx] =
+                                    _pGrid[gridRow, col_idx] =
                                         new SolroFen_GridDisplayTextCell(_gridHandler.RowGroups[rowgroup].GridRows[row_idx].CellList[col_idx], _GridDescription.GetColumnDescription(col_idx));
                                     break;
 
                                 case PitAttributeType.MULTILINETEXT:
-                                    _pGrid[cntFixedRows, col_idx] =
+                                    _pGrid[gridRow, col_idx] =
                                         new SolroFen_GridDisplayTextCell(_gridHandler.RowGroups[rowgroup].GridRows[row_idx].CellList[col_idx], _GridDescription.GetColumnDescription(col_idx));
                                     break;
 
                                 case PitAttributeType.REFERENCE:
-                                    _pGrid[cntFixedRows, col_idx] =
+                                    _pGrid[gridRow, col_idx] =
                                         new SolroFen_GridDisplayReferenceCell(_gridHandler.RowGroups[rowgroup].GridRows[row_idx].CellList[col_idx], _GridDescription.GetColumnDescription(col_idx));
                                     break;
 
                                 case PitAttributeType.COMBOBOX:
-                                    _pGrid[cntFixedRows, col_idx] =
+                                    _pGrid[gridRow, col_idx] =
                                         new SolroFen_GridDisplayComboboxCell(_gridHandler.RowGroups[rowgroup].GridRows[row_idx].CellList[col_idx], _GridDescription.GetColumnDescription(col_idx));
                                     break;
 
                                 case PitAttributeType.BOOL:
-                                    _pGrid[cntFixedRows, col_idx] =
+                                    _pGrid[gridRow, col_idx] =
                                         new SolroFen_GridDisplayCheckboxCell(_gridHandler.RowGroups[rowgroup].GridRows[row_idx].CellList[col_idx], _GridDescription.GetColumnDescription(col_idx));
                                     break;
 
                                 case PitAttributeType.TIMESCALE:
-                                    _pGrid[cntFixedRows, col_idx] =
+                                    _pGrid[gridRow, col_idx] =
                                         new SolroFen_GridDisplayCalandarItemCell(_gridHandler.RowGroups[rowgroup].GridRows[row_idx].CellList[col_idx], _GridDescription.GetColumnDescription(col_idx), col_idx);
                                     break;
                             }
                         }
-                        cntFixedRows++;
+                        gridRow++;
                     }
                 }
             }
@@ -728,10 +727,9 @@ namespace SelleNo
 
         public void ClearCells()
         {
-            int column_idx = 0;
             int cntFixedRows = 0;
 
-            column_idx = _GridDescription.ObjectColumnDescriptionList.Count +
+            int columnCount = _GridDescription.ObjectColumnDescriptionList.Count +
                                 _GridDescription.DataColumnDescriptionList.Count;
 
             if (_GridDescription.TimeScale != null)
@@ -746,7 +744,7 @@ namespace SelleNo
 
             // Redim down to the header rows drops all data rows but keeps the headers and column
             // setup.
-            _pGrid.Redim(cntFixedRows, column_idx);
+            _pGrid.Redim(cntFixedRows, columnCount);
             _pGrid.Refresh();
         }
 
@@ -821,13 +819,13 @@ namespace SelleNo
 
             // On the first run, a column with a set initial width keeps that width; the measured
             // width comes back as -1 so FitCells leaves the width alone.
-            bool useHeightofMinSzie = true;
+            bool keepMeasuredWidth = true;
             string text = cell.Value.ToString();
 
 
             if (cd.InitialColumnWidth > 0 && _IsFirstRun)
             {
-                useHeightofMinSzie = false;
+                keepMeasuredWidth = false;
             }
             Graphics gr = this._pGrid.CreateGraphics();
             minSize = gr.MeasureString(text, cd.DefaultDataItemView.CellFont);
@@ -841,7 +839,7 @@ namespace SelleNo
             }
             gr.Dispose();
 
-            if (useHeightofMinSzie == false)
+            if (keepMeasuredWidth == false)
             {
                 minSize.Width = -1;
             }
@@ -984,42 +982,42 @@ namespace SelleNo
 
         private void AddGridCell(int gridRowPosition, int colPosition, PitDataRow row)
         {
-            ColumnDescription gd = _GridDescription.GetColumnDescription(colPosition);
+            ColumnDescription cd = _GridDescription.GetColumnDescription(colPosition);
             // The data row index comes from the row's position in the data list, so the row must
             // already be in _RowList. IndexOf returns -1 otherwise.
             int dataRowPosition = _pitData._RowList.IndexOf(row);
 
             //editor für a.Type erzeugen.
-            switch (gd.PitAttributeType)
+            switch (cd.PitAttributeType)
             {
                 case PitAttributeType.REFERENCE:
                     _pGrid[gridRowPosition, colPosition] =
-                        GetReferenceControl(dataRowPosition, colPosition, gd, row._ColList[colPosition]);
+                        GetReferenceControl(dataRowPosition, colPosition, cd, row._ColList[colPosition]);
                     break;
 
                 case PitAttributeType.TEXT:
                     _pGrid[gridRowPosition, colPosition] =
-                        GetTextEditControl(dataRowPosition, colPosition, gd, row._ColList[colPosition]);
+                        GetTextEditControl(dataRowPosition, colPosition, cd, row._ColList[colPosition]);
                     break;
                 case PitAttributeType.INT:
                     _pGrid[gridRowPosition, colPosition] =
-                        GetTextEditControl(dataRowPosition, colPosition, gd, row._ColList[colPosition]);
+                        GetTextEditControl(dataRowPosition, colPosition, cd, row._ColList[colPosition]);
                     break;
                 case PitAttributeType.DOUBLE:
                     _pGrid[gridRowPosition, colPosition] =
-                        GetTextEditControl(dataRowPosition, colPosition, gd, row._ColList[colPosition]);
+                        GetTextEditControl(dataRowPosition, colPosition, cd, row._ColList[colPosition]);
                     break;
                 case PitAttributeType.BOOL:
                     _pGrid[gridRowPosition, colPosition] =
-                        GetCheckBoxControl(dataRowPosition, colPosition, gd, row._ColList[colPosition]);
+                        GetCheckBoxControl(dataRowPosition, colPosition, cd, row._ColList[colPosition]);
                     break;
                 case PitAttributeType.COMBOBOX:
                     _pGrid[gridRowPosition, colPosition] =
-                        GetComboBoxControl(dataRowPosition, colPosition, gd, row._ColList[colPosition]);
+                        GetComboBoxControl(dataRowPosition, colPosition, cd, row._ColList[colPosition]);
                     break;
                 case PitAttributeType.TIMESCALE:
                     _pGrid[gridRowPosition, colPosition] =
-                        GetTimeScaleControl(dataRowPosition, colPosition, gd, row._ColList[colPosition]);
+                        GetTimeScaleControl(dataRowPosition, colPosition, cd, row._ColList[colPosition]);
                     break;
 
                 default:
@@ -1030,7 +1028,7 @@ namespace SelleNo
                     break;
             }
 
-            FitCells((Cell)_pGrid[gridRowPosition, colPosition], gd);
+            FitCells((Cell)_pGrid[gridRowPosition, colPosition], cd);
         }
         private void AddOrUpdateGridRow(int gridRowPosition, int dataRowPosition, bool update = false)
         {
@@ -1052,20 +1050,20 @@ namespace SelleNo
             for (int colpos = 0; colpos < _pitData._RowList[dataRowPosition]._ColList.Count; colpos++)
             {
                 col_idx++;
-                ColumnDescription gd = _GridDescription.GetColumnDescription(col_idx);
+                ColumnDescription cd = _GridDescription.GetColumnDescription(col_idx);
                 //RowHeader
 
                 if (col_idx == 0)
                 {
                     // Column 0 always holds the row header numbered from 1, with a fixed 30 px
                     // width, so no editor is made for column 0.
-                    _pGrid[gridRowPosition, col_idx] = GetRowHeader(gd,
+                    _pGrid[gridRowPosition, col_idx] = GetRowHeader(cd,
                         _pitData._RowList[dataRowPosition], (dataRowPosition + 1).ToString());
                     _pGrid[gridRowPosition, col_idx].Column.Width = 30;
                     continue;
                 }
 
-                if (gd != null)
+                if (cd != null)
                 {
                     AddGridCell(gridRowPosition, col_idx, _pitData._RowList[dataRowPosition]);
                 }
@@ -1109,7 +1107,7 @@ namespace SelleNo
             _pGrid.Rows.Remove(rowGridPosition);
         }
 
-        public Cell GetComboBoxControl(int dataRow, int dataCol, ColumnDescription gd, object value)
+        public Cell GetComboBoxControl(int dataRow, int dataCol, ColumnDescription cd, object value)
         {
 
             PitAttributeValue pav = (PitAttributeValue)value;
@@ -1118,23 +1116,23 @@ namespace SelleNo
             SourceGrid.Cells.Views.Cell view = (SourceGrid.Cells.Views.Cell)c.View;
 
             SourceGrid.Cells.Editors.ComboBox editComboBox =
-                new SourceGrid.Cells.Editors.ComboBox(typeof(string), gd.ComboBoxItems, true);
+                new SourceGrid.Cells.Editors.ComboBox(typeof(string), cd.ComboBoxItems, true);
             editComboBox.EditableMode = EditableMode.DoubleClick;
             c.Editor = editComboBox;
 
-            view.BackColor = gd.DefaultDataItemView.BackColor;
-            view.ForeColor = gd.DefaultDataItemView.ForeColor;
+            view.BackColor = cd.DefaultDataItemView.BackColor;
+            view.ForeColor = cd.DefaultDataItemView.ForeColor;
             c.View = view;
 
-            EventOverloadsControl_OnDataChanged EventOverloads =
-                new EventOverloadsControl_OnDataChanged(dataRow, dataCol, gd);
-            EventOverloads.EvtOnValueChanged += new DelegateCellValueChanged(evtValueChanged_EvtOnValueChanged);
-            EventOverloads.EvtShowEntityDialog += new DelegateNativeWrapperShowEntityDialog(evtValueChanged_EvtShowEntityDialog);
-            c.AddController(EventOverloads);
+            EventOverloadsControl_OnDataChanged eventOverloads =
+                new EventOverloadsControl_OnDataChanged(dataRow, dataCol, cd);
+            eventOverloads.EvtOnValueChanged += new DelegateCellValueChanged(evtValueChanged_EvtOnValueChanged);
+            eventOverloads.EvtShowEntityDialog += new DelegateNativeWrapperShowEntityDialog(evtValueChanged_EvtShowEntityDialog);
+            c.AddController(eventOverloads);
             return c;
         }
 
-        public Cell GetCheckBoxControl(int dataRow, int dataCol, ColumnDescription gd, object value)
+        public Cell GetCheckBoxControl(int dataRow, int dataCol, ColumnDescription cd, object value)
         {
             bool checked_value = false;
             PitAttributeValue pav = (PitAttributeValue)value;
@@ -1145,19 +1143,19 @@ namespace SelleNo
             SourceGrid.Cells.CheckBox c = new SourceGrid.Cells.CheckBox("", checked_value);
             SourceGrid.Cells.Views.CheckBox view = (SourceGrid.Cells.Views.CheckBox)c.View;
 
-            view.BackColor = gd.DefaultDataItemView.BackColor;
-            view.ForeColor = gd.DefaultDataItemView.ForeColor;
+            view.BackColor = cd.DefaultDataItemView.BackColor;
+            view.ForeColor = cd.DefaultDataItemView.ForeColor;
             c.View = view;
 
-            EventOverloadsControl_OnDataChanged EventOverloads =
-                new EventOverloadsControl_OnDataChanged(dataRow, dataCol, gd);
-            EventOverloads.EvtOnValueChanged += new DelegateCellValueChanged(evtValueChanged_EvtOnValueChanged);
-            EventOverloads.EvtShowEntityDialog += new DelegateNativeWrapperShowEntityDialog(evtValueChanged_EvtShowEntityDialog);
-            c.AddController(EventOverloads);
+            EventOverloadsControl_OnDataChanged eventOverloads =
+                new EventOverloadsControl_OnDataChanged(dataRow, dataCol, cd);
+            eventOverloads.EvtOnValueChanged += new DelegateCellValueChanged(evtValueChanged_EvtOnValueChanged);
+            eventOverloads.EvtShowEntityDialog += new DelegateNativeWrapperShowEntityDialog(evtValueChanged_EvtShowEntityDialog);
+            c.AddController(eventOverloads);
             return c;
         }
 
-        public Cell GetDateTimePickerControl(int dataRow, int dataCol, ColumnDescription gd, object value)
+        public Cell GetDateTimePickerControl(int dataRow, int dataCol, ColumnDescription cd, object value)
         {
             Cell c = new Cell();
             PitAttributeValue pav = (PitAttributeValue)value;
@@ -1172,21 +1170,21 @@ namespace SelleNo
             SourceGrid.Cells.Views.Cell view = (SourceGrid.Cells.Views.Cell)c.View;
 
 
-            view.BackColor = gd.DefaultDataItemView.BackColor;
-            view.ForeColor = gd.DefaultDataItemView.ForeColor;
+            view.BackColor = cd.DefaultDataItemView.BackColor;
+            view.ForeColor = cd.DefaultDataItemView.ForeColor;
             c.View = view;
 
-            EventOverloadsControl_OnDataChanged EventOverloads =
-                new EventOverloadsControl_OnDataChanged(dataRow, dataCol, gd);
-            EventOverloads.EvtShowEntityDialog += new DelegateNativeWrapperShowEntityDialog(evtValueChanged_EvtShowEntityDialog);
-            EventOverloads.EvtOnValueChanged += new DelegateCellValueChanged(evtValueChanged_EvtOnValueChanged);
-            c.AddController(EventOverloads);
+            EventOverloadsControl_OnDataChanged eventOverloads =
+                new EventOverloadsControl_OnDataChanged(dataRow, dataCol, cd);
+            eventOverloads.EvtShowEntityDialog += new DelegateNativeWrapperShowEntityDialog(evtValueChanged_EvtShowEntityDialog);
+            eventOverloads.EvtOnValueChanged += new DelegateCellValueChanged(evtValueChanged_EvtOnValueChanged);
+            c.AddController(eventOverloads);
 
             return c;
         }
 
 
-        public Cell GetTextEditControl(int dataRow, int dataCol, ColumnDescription gd, object value)
+        public Cell GetTextEditControl(int dataRow, int dataCol, ColumnDescription cd, object value)
         {
             string cell_value = "";
             PitAttributeValue pav = (PitAttributeValue)value;
@@ -1196,47 +1194,45 @@ namespace SelleNo
 
             Cell c = new Cell(cell_value);
             SourceGrid.Cells.Editors.TextBox editControl = new SourceGrid.Cells.Editors.TextBox(typeof(string));
-            editControl.Control.Multiline = gd.MultilineText;
+            editControl.Control.Multiline = cd.MultilineText;
             editControl.EditableMode = EditableMode.DoubleClick;
 
             // A read-only column keeps its editor, but editing is switched off.
-            editControl.EnableEdit = !gd.Readonly;
+            editControl.EnableEdit = !cd.Readonly;
 
             c.Editor = editControl;
             SourceGrid.Cells.Views.Cell view = new SourceGrid.Cells.Views.Cell();
-            view.WordWrap = gd.ContentWordWrap;
+            view.WordWrap = cd.ContentWordWrap;
 
-            if (gd.PitAttributeType == PitAttributeType.INT || gd.PitAttributeType == PitAttributeType.DOUBLE)
+            if (cd.PitAttributeType == PitAttributeType.INT || cd.PitAttributeType == PitAttributeType.DOUBLE)
             {
                 view.TextAlignment = DevAge.Drawing.ContentAlignment.MiddleRight;
             }
 
-            view.BackColor = gd.DefaultDataItemView.BackColor;
+            view.BackColor = cd.DefaultDataItemView.BackColor;
             // A required field is marked only when empty at creation. Later changes are recoloured
             // in evtValueChanged_EvtOnValueChanged.
-            if (gd.Needed)
+            if (cd.Needed)
             {
                 if (cell_value == "")
                     view.BackColor = _NeededColor;
             }
 
-            view.ForeColor = gd.DefaultDataItemView.ForeColor;
+            view.ForeColor = cd.DefaultDataItemView.ForeColor;
             c.View = view;
 
-            EventOverloadsControl_OnDataChanged EventOverloads =
-                new EventOverloadsControl_OnDataChanged(dataRow, dataCol, gd);
-            EventOverloads.EvtOnValueChanged += new DelegateCellValueChanged(evtValueChanged_EvtOnValueChanged);
-            EventOverloads.EvtShowEntityDialog += new DelegateNativeWrapperShowEntityDialog(evtValueChanged_EvtShowEntityDialog);
-            c.AddController(EventOverloads);
+            EventOverloadsControl_OnDataChanged eventOverloads =
+                new EventOverloadsControl_OnDataChanged(dataRow, dataCol, cd);
+            eventOverloads.EvtOnValueChanged += new DelegateCellValueChanged(evtValueChanged_EvtOnValueChanged);
+            eventOverloads.EvtShowEntityDialog += new DelegateNativeWrapperShowEntityDialog(evtValueChanged_EvtShowEntityDialog);
+            c.AddController(eventOverloads);
 
             return c;
         }
 
         public Cell GetRowGroupCell(int groupIdx, GridDescription gridDescription, string value = "")
         {
-            string tmpValue = value;
-
-            Cell c = new Cell(tmpValue);
+            Cell c = new Cell(value);
             SourceGrid.Cells.Views.Cell view = new SourceGrid.Cells.Views.Cell();
 
             PitItemView gridDescriptionDefaultDataItemView = new PitItemView(Color.Black, Color.White, new Font("Arial", 9.0f)); 
@@ -1289,7 +1285,7 @@ namespace SelleNo
             return columnHeader;
         }
 
-        public Cell GetReferenceControl(int dataRow, int dataCol, ColumnDescription gd, object value)
+        public Cell GetReferenceControl(int dataRow, int dataCol, ColumnDescription cd, object value)
         {
             PitAttributeValue pav = (PitAttributeValue)value;
 
@@ -1301,7 +1297,7 @@ namespace SelleNo
             Cell c = new Cell(pav.DisplayName);
 
             ReferenceControlView refControlview = new ReferenceControlView();
-            if (gd.Needed)
+            if (cd.Needed)
             {
                 // The required-field colour for reference cells is based on DisplayName, not
                 // Value.
@@ -1339,7 +1335,7 @@ namespace SelleNo
             return Color.FromArgb((int)red, (int)green, (int)blue);
         }
 
-        public Cell GetTimeScaleControl(int dataRow, int dataCol, ColumnDescription gd, object value)
+        public Cell GetTimeScaleControl(int dataRow, int dataCol, ColumnDescription cd, object value)
         {
             string cell_value = "";
 
@@ -1352,10 +1348,10 @@ namespace SelleNo
 
             SourceGrid.Cells.Views.Cell view = new SourceGrid.Cells.Views.Cell();
 
-            view.BackColor = gd.DefaultDataItemView.BackColor;
-            if (gd.AppointItemContextMenu != null)
+            view.BackColor = cd.DefaultDataItemView.BackColor;
+            if (cd.AppointItemContextMenu != null)
             {
-                foreach (AppointmentContextMenuItem dmi in gd.AppointItemContextMenu)
+                foreach (AppointmentContextMenuItem dmi in cd.AppointItemContextMenu)
                 {
                     // Every matching menu item is checked, so if several items share the same Item
                     // text, the last one decides the colour.
@@ -1366,8 +1362,8 @@ namespace SelleNo
                 }
             }
 
-            view.ForeColor = gd.DefaultDataItemView.ForeColor;
-            view.Font = gd.DefaultDataItemView.CellFont;
+            view.ForeColor = cd.DefaultDataItemView.ForeColor;
+            view.Font = cd.DefaultDataItemView.CellFont;
 
             view.TextAlignment = DevAge.Drawing.ContentAlignment.MiddleCenter;
 
@@ -1393,8 +1389,7 @@ namespace SelleNo
                     isDisabled = true;
                     // Disabled cells are darkened from their resolved colour, so an appointment
                     // colour stays recognisable, only dimmer.
-                    Color col = GetDisableColor(view.BackColor);
-                    view.BackColor = col;
+                    view.BackColor = GetDisableColor(view.BackColor);
                 }
             }
             c.View = view;
@@ -1402,15 +1397,15 @@ namespace SelleNo
             // The timescale controller is added before the value-changed controller, so a
             // context-menu pick sets the cell value first and the change is then reported through
             // the second controller.
-            EventOverloadsTimeScaleControl TimeScaleControl = new EventOverloadsTimeScaleControl(gd, c, _pitData._RowList[dataRow], isDisabled);
-            c.AddController(TimeScaleControl);
+            EventOverloadsTimeScaleControl timeScaleControl = new EventOverloadsTimeScaleControl(cd, c, _pitData._RowList[dataRow], isDisabled);
+            c.AddController(timeScaleControl);
 
-            EventOverloadsControl_OnDataChanged EventOverloads =
-                new EventOverloadsControl_OnDataChanged(dataRow, dataCol, gd);
+            EventOverloadsControl_OnDataChanged eventOverloads =
+                new EventOverloadsControl_OnDataChanged(dataRow, dataCol, cd);
 
-            EventOverloads.EvtOnValueChanged += new DelegateCellValueChanged(evtValueChanged_EvtOnValueChanged);
-            EventOverloads.EvtShowEntityDialog += new DelegateNativeWrapperShowEntityDialog(evtValueChanged_EvtShowEntityDialog);
-            c.AddController(EventOverloads);
+            eventOverloads.EvtOnValueChanged += new DelegateCellValueChanged(evtValueChanged_EvtOnValueChanged);
+            eventOverloads.EvtShowEntityDialog += new DelegateNativeWrapperShowEntityDialog(evtValueChanged_EvtShowEntityDialog);
+            c.AddController(eventOverloads);
 
             return c;
         }
@@ -1505,8 +1500,7 @@ namespace SelleNo
                 int lastColSpan = 0;
                 for (int i = 0; i < _GridDescription.GroupDisplayColumns.Length; i++)
                 {
-                    string cellText = "";
-                    cellText = GetCellTextFromDataColumn(this._pitData._RowList[dataRowPosition]._ColList[this._GridDescription.GroupDisplayColumns[i]],
+                    string cellText = GetCellTextFromDataColumn(this._pitData._RowList[dataRowPosition]._ColList[this._GridDescription.GroupDisplayColumns[i]],
                         this._GridDescription.GetColumnDescription(this._GridDescription.GroupDisplayColumns[i]).PitAttributeType);
 
                     _pGrid[gridPosition, i+1] = GetRowGroupCell(groupIndex, this._GridDescription, cellText);
