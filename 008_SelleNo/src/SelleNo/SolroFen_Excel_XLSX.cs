@@ -77,9 +77,9 @@ namespace SelleNo
             X.Worksheet worksheet1 = new X.Worksheet();
             worksheet1.AddNamespaceDeclaration("r", "http://schemas.openxmlformats.org/officeDocument/2006/relationships");
             X.SheetViews sheetViews1 = new X.SheetViews();
-            X.SheetView sheetView1 = new X.SheetView() { TabSelected = true, WorkbookViewId = (UInt32)0U };
+            X.SheetView sheetView1 = new X.SheetView() { TabSelected = true, WorkbookViewId = 0U };
             sheetViews1.Append(sheetView1);
-            X.SheetFormatProperties sheetFormatProperties1 = new X.SheetFormatProperties() { BaseColumnWidth = (UInt32)10U, DefaultRowHeight = 15D };
+            X.SheetFormatProperties sheetFormatProperties1 = new X.SheetFormatProperties() { BaseColumnWidth = 10U, DefaultRowHeight = 15D };
             X.SheetData sheetData1 = new X.SheetData();
             X.Columns cols = new X.Columns();
             // Excel column indices are 1-based. Each Column element covers exactly one column (Min
@@ -88,7 +88,7 @@ namespace SelleNo
 
             foreach (SolroFen_ExcelColumn column in _Columns)
             {
-                X.Column col = new X.Column() { Min = loopIndex, Max = loopIndex, Width = (double)column.Width, CustomWidth = true };
+                X.Column col = new X.Column() { Min = loopIndex, Max = loopIndex, Width = column.Width, CustomWidth = true };
                 cols.Append(col);
                 loopIndex++;
             }
@@ -102,37 +102,37 @@ namespace SelleNo
 
             foreach (SolroFen_ExcelRow row in _Rows)
             {
-                X.Row partRow2 = null;
+                X.Row excelRow = null;
                 if (row.IsGroupRow)
                 {
-                    partRow2 = new X.Row() { RowIndex = rowIndex, CustomHeight = true };
+                    excelRow = new X.Row() { RowIndex = rowIndex, CustomHeight = true };
                     foundSubRow = true;
                 }
                 else
                 {
                     if (foundSubRow)
                     {
-                        partRow2 = new X.Row() { RowIndex = rowIndex, OutlineLevel = 1, CustomHeight = true };
+                        excelRow = new X.Row() { RowIndex = rowIndex, OutlineLevel = 1, CustomHeight = true };
                     }
                     else
                     {
-                        partRow2 = new X.Row() { RowIndex = rowIndex, CustomHeight = true };
+                        excelRow = new X.Row() { RowIndex = rowIndex, CustomHeight = true };
                     }
                 }
                 // Every row starts at a fixed 15 points. Only the first row can be changed below.
-                partRow2.Height = (double)15D;
+                excelRow.Height = 15D;
                 foreach (SolroFen_ExcelCell cell in row.Cells)
                 {
-                    X.Cell cell2 = new X.Cell();
-                    cell2.CellReference = cell.CellReference;
-                    cell2.StyleIndex = cell.Style.StyleIndex;
-                    cell2.DataType = X.CellValues.SharedString;
-                    X.CellValue cellValue2 = new X.CellValue();
+                    X.Cell excelCell = new X.Cell();
+                    excelCell.CellReference = cell.CellReference;
+                    excelCell.StyleIndex = cell.Style.StyleIndex;
+                    excelCell.DataType = X.CellValues.SharedString;
+                    X.CellValue excelCellValue = new X.CellValue();
                     // The cell stores the position of its text in the shared string table, not the
                     // text itself.
-                    cellValue2.Text = GetSharedStringId(cell.CellValue).ToString();
-                    cell2.Append(cellValue2);
-                    partRow2.Append(cell2);
+                    excelCellValue.Text = GetSharedStringId(cell.CellValue).ToString();
+                    excelCell.Append(excelCellValue);
+                    excelRow.Append(excelCell);
                     if (cell.Style.VerticalOrientation)
                     {
                         // Only row 1 holding vertically drawn header text is resized, to the grid
@@ -140,7 +140,7 @@ namespace SelleNo
                         // less gives zero or a negative height.
                         if (rowIndex == 1)
                         {
-                            partRow2.Height = row.Height - 30;
+                            excelRow.Height = row.Height - 30;
                         }
                     }
                     // A span end that differs from the cell's own reference means the cell covers
@@ -152,7 +152,7 @@ namespace SelleNo
                         mergeCells.Append(mergeCell);
                     }
                 }
-                sheetData1.Append(partRow2);
+                sheetData1.Append(excelRow);
                 rowIndex++;
             }
            
@@ -160,7 +160,7 @@ namespace SelleNo
             // Margin values are in inches.
             X.PageMargins pageMargins1 = new X.PageMargins() { Left = 0.7D, Right = 0.7D, Top = 0.787401575D, Bottom = 0.787401575D, Header = 0.3D, Footer = 0.3D };
             // "rId1" must name a relationship that exists on this worksheet part.
-            X.PageSetup pageSetup1 = new X.PageSetup() { PaperSize = (UInt32)9U, Orientation = X.OrientationValues.Portrait, HorizontalDpi = (UInt32)300U, VerticalDpi = (UInt32)300U, Id = "rId1" };
+            X.PageSetup pageSetup1 = new X.PageSetup() { PaperSize = 9U, Orientation = X.OrientationValues.Portrait, HorizontalDpi = 300U, VerticalDpi = 300U, Id = "rId1" };
 
             // The children are appended in the sequence the worksheet schema requires: views,
             // format properties, columns, data, merges, margins and page setup. Reordering them
@@ -198,7 +198,6 @@ namespace SelleNo
             // Returns the zero-based position of the first item whose inner text equals cellText.
             // The scan is linear on every call, so the cost grows with table size times cell
             // count.
-            int sharedStringID = 0;
             // Set up a counter to keep track of where in the loop we are.
             int currentID = 0;
             foreach (X.SharedStringItem s in _SharedStringTablePart1.SharedStringTable.Elements<X.SharedStringItem>())
@@ -206,10 +205,8 @@ namespace SelleNo
                 
                 if (s.InnerText == cellText)
                 {
-                    // Set the sharedStringId to the 
-                    // counter we've built up so far.
-                    sharedStringID = currentID;
-                    return sharedStringID;
+                    // Return the counter we've built up so far.
+                    return currentID;
                 }
                 currentID++;
             }
@@ -222,16 +219,16 @@ namespace SelleNo
         /// </summary>
         protected void AddStringToTable(string text)
         {
-            bool _Match = false;
-            foreach (string dt in _StringTable)
+            bool match = false;
+            foreach (string existing in _StringTable)
             {
-                if (dt == text)
+                if (existing == text)
                 {
-                    _Match = true;
+                    match = true;
                     break;
                 }
             }
-            if (!_Match)
+            if (!match)
             {
                 _StringTable.Add(text);
             }

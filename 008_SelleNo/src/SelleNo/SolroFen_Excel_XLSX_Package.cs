@@ -52,7 +52,7 @@ namespace SelleNo
             X.Workbook workbook1 = new X.Workbook();
             workbook1.AddNamespaceDeclaration("r", "http://schemas.openxmlformats.org/officeDocument/2006/relationships");
             X.Sheets sheets1 = new X.Sheets();
-            sheets1.Append(new X.Sheet() { Name = "Plancontrol", SheetId = (UInt32)1U, Id = "rId1" });
+            sheets1.Append(new X.Sheet() { Name = "Plancontrol", SheetId = 1U, Id = "rId1" });
             workbook1.Append(sheets1);
             workbookPart1.Workbook = workbook1;
         }
@@ -86,17 +86,17 @@ namespace SelleNo
             X.Borders borders1 = new X.Borders();
             borders1.Append(new X.Border(new X.LeftBorder(), new X.RightBorder(), new X.TopBorder(), new X.BottomBorder(), new X.DiagonalBorder()));
             borders1.Append(new X.Border(
-                new X.LeftBorder(new X.Color() { Indexed = (UInt32)64U }) { Style = X.BorderStyleValues.Thin },
-                new X.RightBorder(new X.Color() { Indexed = (UInt32)64U }) { Style = X.BorderStyleValues.Thin },
-                new X.TopBorder(new X.Color() { Indexed = (UInt32)64U }) { Style = X.BorderStyleValues.Thin },
-                new X.BottomBorder(new X.Color() { Indexed = (UInt32)64U }) { Style = X.BorderStyleValues.Thin },
+                new X.LeftBorder(new X.Color() { Indexed = 64U }) { Style = X.BorderStyleValues.Thin },
+                new X.RightBorder(new X.Color() { Indexed = 64U }) { Style = X.BorderStyleValues.Thin },
+                new X.TopBorder(new X.Color() { Indexed = 64U }) { Style = X.BorderStyleValues.Thin },
+                new X.BottomBorder(new X.Color() { Indexed = 64U }) { Style = X.BorderStyleValues.Thin },
                 new X.DiagonalBorder()));
 
             X.CellStyleFormats cellStyleFormats1 = new X.CellStyleFormats();
-            cellStyleFormats1.Append(new X.CellFormat() { NumberFormatId = (UInt32)0U, FontId = (UInt32)0U, FillId = (UInt32)0U, BorderId = (UInt32)0U });
+            cellStyleFormats1.Append(new X.CellFormat() { NumberFormatId = 0U, FontId = 0U, FillId = 0U, BorderId = 0U });
 
             X.CellFormats cellFormats1 = new X.CellFormats();
-            cellFormats1.Append(new X.CellFormat() { NumberFormatId = (UInt32)0U, FontId = (UInt32)0U, FillId = (UInt32)0U, BorderId = (UInt32)0U, FormatId = (UInt32)0U });
+            cellFormats1.Append(new X.CellFormat() { NumberFormatId = 0U, FontId = 0U, FillId = 0U, BorderId = 0U, FormatId = 0U });
 
             uint index = 1;
             foreach (SolroFen_ExcelStyle style in _CellStyles)
@@ -113,20 +113,20 @@ namespace SelleNo
 
                 X.PatternFill patternFill = new X.PatternFill() { PatternType = X.PatternValues.Solid };
                 patternFill.Append(TranslateForeground(style.BackgroundColor));
-                patternFill.Append(new X.BackgroundColor() { Indexed = (UInt32)64U });
+                patternFill.Append(new X.BackgroundColor() { Indexed = 64U });
                 fills1.Append(new X.Fill(patternFill));
 
                 X.Alignment alignment = new X.Alignment() { Horizontal = style.HAlign, Vertical = style.VAlign, WrapText = true };
                 if (style.VerticalOrientation)
-                    alignment.TextRotation = (UInt32)90U;
+                    alignment.TextRotation = 90U;
 
                 X.CellFormat cellFormat = new X.CellFormat()
                 {
-                    NumberFormatId = (UInt32)0U,
+                    NumberFormatId = 0U,
                     FontId = (UInt32)(fonts1.ChildElements.Count - 1),
                     FillId = (UInt32)(fills1.ChildElements.Count - 1),
-                    BorderId = (UInt32)1U,
-                    FormatId = (UInt32)0U,
+                    BorderId = 1U,
+                    FormatId = 0U,
                     ApplyFont = true,
                     ApplyFill = true,
                     ApplyBorder = true,
@@ -144,8 +144,8 @@ namespace SelleNo
             cellStyleFormats1.Count = (UInt32)cellStyleFormats1.ChildElements.Count;
             cellFormats1.Count = (UInt32)cellFormats1.ChildElements.Count;
 
-            X.CellStyles cellStyles1 = new X.CellStyles() { Count = (UInt32)1U };
-            cellStyles1.Append(new X.CellStyle() { Name = "Standard", FormatId = (UInt32)0U, BuiltinId = (UInt32)0U });
+            X.CellStyles cellStyles1 = new X.CellStyles() { Count = 1U };
+            cellStyles1.Append(new X.CellStyle() { Name = "Standard", FormatId = 0U, BuiltinId = 0U });
 
             stylesheet1.Append(fonts1);
             stylesheet1.Append(fills1);

@@ -35,12 +35,12 @@ namespace SelleNo
         }
         protected override void InsertContent()
         {
-            for (int columnCount = 0; columnCount < _Grid.ColumnsCount; columnCount++)
+            for (int columnIndex = 0; columnIndex < _Grid.ColumnsCount; columnIndex++)
             {
                 SolroFen_ExcelColumn solrofenColumn = new SolroFen_ExcelColumn();
                 // Calculate Width in Number of Characters
-                double width = _Grid[0, columnCount].Column.Width / _Grid.Font.Size;
-                if (_Grid[0, columnCount].Column.Width > 0)
+                double width = _Grid[0, columnIndex].Column.Width / _Grid.Font.Size;
+                if (_Grid[0, columnIndex].Column.Width > 0)
                 {
                     width++;
                 }
@@ -49,22 +49,22 @@ namespace SelleNo
             }
             // Builds column letters A to Z, then AA to ZZ. After each full run of 26 letters, the
             // prefix advances by one letter.
-            char[] al = new char[] { 'A', 'B', 'C', 'D', 'E', 'F', 'G', 'H', 'I', 'J', 'K', 'L', 'M', 'N', 'O', 'P', 'Q', 'R', 'S', 'T', 'U', 'V', 'W', 'X', 'Y', 'Z' };
+            char[] letters = new char[] { 'A', 'B', 'C', 'D', 'E', 'F', 'G', 'H', 'I', 'J', 'K', 'L', 'M', 'N', 'O', 'P', 'Q', 'R', 'S', 'T', 'U', 'V', 'W', 'X', 'Y', 'Z' };
             string alpha = "";
-            int a = 0;
-            int b = 0;
-            for (int columnCount = 0; columnCount < _Grid.ColumnsCount; columnCount++)
+            int letterIndex = 0;
+            int prefixIndex = 0;
+            for (int columnIndex = 0; columnIndex < _Grid.ColumnsCount; columnIndex++)
             {
-                _AlphaList.Add(alpha + al[a]);
-                a++;
-                if (a == al.Length)
+                _AlphaList.Add(alpha + letters[letterIndex]);
+                letterIndex++;
+                if (letterIndex == letters.Length)
                 {
-                    a = 0;
-                    // b counts the prefixes already used. The wrap after ZZ throws, so the column
+                    letterIndex = 0;
+                    // prefixIndex counts the prefixes already used. The wrap after ZZ throws, so the column
                     // count must stay below 702 (26 + 26 × 26).
-                    if (b < 26)
+                    if (prefixIndex < 26)
                     {
-                        alpha = al[b++].ToString();
+                        alpha = letters[prefixIndex++].ToString();
                     }
                     else
                     {
@@ -74,12 +74,12 @@ namespace SelleNo
             }
             int startRow = 0;
             // Every grid row is exported, the last one included.
-            for (int rowCount = startRow; rowCount < _Grid.RowsCount; rowCount++)
+            for (int rowIndex = startRow; rowIndex < _Grid.RowsCount; rowIndex++)
             {
                 SolroFen_ExcelRow solrofenRow = new SolroFen_ExcelRow();
                 // This is an exact type test, so subclasses of the collapsed group cell do not
                 // count.
-                if (_Grid[rowCount, 0].GetType() == typeof(SolroFen_GridDisplayGroupCellCollapsed))
+                if (_Grid[rowIndex, 0].GetType() == typeof(SolroFen_GridDisplayGroupCellCollapsed))
                 {
                     solrofenRow.IsGroupRow = true;
                 }
@@ -87,26 +87,26 @@ namespace SelleNo
                 {
                     solrofenRow.IsGroupRow = false;
                 }
-                solrofenRow.Height = _Grid[rowCount, 0].Row.Height;
+                solrofenRow.Height = _Grid[rowIndex, 0].Row.Height;
 
-                for (int columnCount = 0; columnCount < _Grid.ColumnsCount; columnCount++)
+                for (int columnIndex = 0; columnIndex < _Grid.ColumnsCount; columnIndex++)
                 {
-                    SourceGrid.Cells.ICell cell = _Grid[rowCount, columnCount];
+                    SourceGrid.Cells.ICell cell = _Grid[rowIndex, columnIndex];
                     string rangeRef = "";
                     // Only the top-left position of a spanned range carries the value and the
                     // merge range. The other positions it covers fall through to empty
                     // placeholders, so every grid position still gets a cell.
-                    if (cell.Range.Start.Row == rowCount)
+                    if (cell.Range.Start.Row == rowIndex)
                     {
-                        if (cell.Range.Start.Column == columnCount)
+                        if (cell.Range.Start.Column == columnIndex)
                         {
                             
                             SolroFen_ExcelCell solrofenCell = new SolroFen_ExcelCell();
                             SolroFen_ExcelStyle style = GetStyle(cell);
                             string cellValue = System.Convert.ToString(cell.Value);
-                            if (columnCount == 0)
+                            if (columnIndex == 0)
                             {
-                                if (_Grid[rowCount, columnCount].GetType() == typeof(SolroFen_GridDisplayGroupCellCollapsed))
+                                if (_Grid[rowIndex, columnIndex].GetType() == typeof(SolroFen_GridDisplayGroupCellCollapsed))
                                 {
                                     // A collapsed group cell in column 0 is exported with blank
                                     // text.
@@ -119,24 +119,24 @@ namespace SelleNo
                                 // The span end is the last column letter plus the last 1-based row
                                 // number. For example, column index 2 (C), row index 4, ColumnSpan
                                 // 3 and RowSpan 2 give E6, and the merge range C5:E6.
-                                rangeRef = _AlphaList[columnCount + cell.ColumnSpan - 1];
+                                rangeRef = _AlphaList[columnIndex + cell.ColumnSpan - 1];
                             }
                             else
                             {
-                                rangeRef = _AlphaList[columnCount];
+                                rangeRef = _AlphaList[columnIndex];
                             }
                             if (cell.RowSpan > 1)
                             {
-                                rangeRef = rangeRef + (rowCount + cell.RowSpan).ToString();
+                                rangeRef = rangeRef + (rowIndex + cell.RowSpan).ToString();
                             }
                             else
                             {
-                                rangeRef = rangeRef + (rowCount + 1).ToString();
+                                rangeRef = rangeRef + (rowIndex + 1).ToString();
                             }
                             solrofenCell.Style = style;
                             solrofenCell.RangeSpan = rangeRef;
                             solrofenCell.CellValue = cellValue;
-                            solrofenCell.CellReference = _AlphaList[columnCount] + (rowCount + 1).ToString();
+                            solrofenCell.CellReference = _AlphaList[columnIndex] + (rowIndex + 1).ToString();
                             solrofenRow.Cells.Add(solrofenCell);
                             continue;
                         }
@@ -144,10 +144,10 @@ namespace SelleNo
                     
                     SolroFen_ExcelCell solrofenEmptyCell = new SolroFen_ExcelCell();
                     solrofenEmptyCell.Style = GetStyle(cell);
-                    solrofenEmptyCell.RangeSpan = _AlphaList[columnCount] + (rowCount + 1).ToString();
+                    solrofenEmptyCell.RangeSpan = _AlphaList[columnIndex] + (rowIndex + 1).ToString();
 
                     solrofenEmptyCell.CellValue = "";
-                    solrofenEmptyCell.CellReference = _AlphaList[columnCount] + (rowCount + 1).ToString();
+                    solrofenEmptyCell.CellReference = _AlphaList[columnIndex] + (rowIndex + 1).ToString();
                     solrofenRow.Cells.Add(solrofenEmptyCell);
                 }
                 _Rows.Add(solrofenRow);
@@ -210,41 +210,41 @@ namespace SelleNo
                 }
             }
             // Nothing found, create and register a new style
-            SolroFen_ExcelStyle _newStyle = new SolroFen_ExcelStyle();
-            _newStyle.BackgroundColor = backColor;
-            _newStyle.FontColor = fontColor;
-            _newStyle.CellFont = font;
-            _newStyle.HAlign = hAlign;
-            _newStyle.VAlign = vAlign;
-            _newStyle.VerticalOrientation = verticalOrientation;
+            SolroFen_ExcelStyle newStyle = new SolroFen_ExcelStyle();
+            newStyle.BackgroundColor = backColor;
+            newStyle.FontColor = fontColor;
+            newStyle.CellFont = font;
+            newStyle.HAlign = hAlign;
+            newStyle.VAlign = vAlign;
+            newStyle.VerticalOrientation = verticalOrientation;
 
-            _CellStyles.Add(_newStyle);
+            _CellStyles.Add(newStyle);
 
-            return _newStyle;
+            return newStyle;
         }
 
         private SolroFen_ExcelStyle GetStyle(SourceGrid.Cells.ICell cell)
         {
             string cellValue = System.Convert.ToString(cell.Value);
-            SolroFen_ExcelStyle _SolroFen_Excel_XLSXStyles = null;
+            SolroFen_ExcelStyle style = null;
             if (cell.GetType() == typeof(SolroFen_GridDisplayCalandarItemCell))
             {
                 if (cellValue.Trim() == "")
                 {
-                    _SolroFen_Excel_XLSXStyles = FindRegisteredStyle(cell);
+                    style = FindRegisteredStyle(cell);
                 }
                 else
                 {
-                    _SolroFen_Excel_XLSXStyles = FindRegisteredStyle(cell);
+                    style = FindRegisteredStyle(cell);
                 }
             }
             else
             {
-                _SolroFen_Excel_XLSXStyles = FindRegisteredStyle(cell);
+                style = FindRegisteredStyle(cell);
             }
-            if (_SolroFen_Excel_XLSXStyles == null)
+            if (style == null)
                 throw new NullReferenceException();
-            return _SolroFen_Excel_XLSXStyles;
+            return style;
         }
     }
 }
