@@ -89,7 +89,7 @@ namespace SelleNo
             // layout back to it.
             _xmlDescription = absPath;
 			_ConfigurationForm = new ConfigurationForm();	
-			_ConfigurationForm.EvtConfigurationFormClosed += new DelegateFormClosed(f1_EvtConfigurationFormClosed);
+			_ConfigurationForm.EvtConfigurationFormClosed += new DelegateFormClosed(_ConfigurationForm_EvtConfigurationFormClosed);
 
 			// load xml file
 			if (File.Exists(absPath) && LoadConfiguration(File.ReadAllText(absPath, System.Text.Encoding.Default), true))
@@ -111,7 +111,7 @@ namespace SelleNo
 		/// Writes the layout only when the form reports a new configuration; otherwise the file on
 		/// disk stays unchanged.
 		/// </summary>
-		void f1_EvtConfigurationFormClosed(bool bWriteConfigFile)
+		void _ConfigurationForm_EvtConfigurationFormClosed(bool bWriteConfigFile)
 		{
 			// close form
             if (_ConfigurationForm != null)

@@ -17,23 +17,22 @@ namespace SelleNo
             // The range spans every row and column, so header cells are exported too; for a 10x4
             // grid it is (0,0)-(9,3).
             Bitmap bitmap = gridImage.Export(grid, new SourceGrid.Range(0, 0, grid.Rows.Count - 1, grid.Columns.Count - 1));
-            System.Drawing.Image image = bitmap;
-            ImageFormat imfmt = ImageFormat.Bmp;
+            ImageFormat format = ImageFormat.Bmp;
             // Only the exact strings "JPEG" and "PNG" pick those formats; any other value,
             // including lowercase or null, saves as BMP.
             switch(imageFormat)
             {
                 case "JPEG":
-                    imfmt = ImageFormat.Jpeg;
+                    format = ImageFormat.Jpeg;
                     break;
                 case "PNG":
-                    imfmt = ImageFormat.Png;
+                    format = ImageFormat.Png;
                     break;
                 default:
-                    imfmt = ImageFormat.Bmp;
+                    format = ImageFormat.Bmp;
                     break;
             }
-            image.Save(absPath,imfmt);
+            bitmap.Save(absPath,format);
             bitmap.Dispose();
         }
 
