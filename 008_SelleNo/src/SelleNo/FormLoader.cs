@@ -367,19 +367,19 @@ namespace SelleNo
             if (row == null)
                 return "emptyrow";
 
-			foreach( PitDataRow _row in _SolroFenEntityData._RowList)
+			foreach( PitDataRow dataRow in _SolroFenEntityData._RowList)
 			{
-                if (_row._pitEntityID == row._pitEntityID)
+                if (dataRow._pitEntityID == row._pitEntityID)
                 {
 					// update row in grid data structure					
 					for (int j = 0; j < row._ColList.Count; j++) 
 					{
-						_row._ColList[j] = row._ColList[j];
+						dataRow._ColList[j] = row._ColList[j];
 					}
 
                     // Zeile in SourceGrid aktualisieren
-					_cellLoader.UpdateGridRow(_row, _row._GridRow);
-                    return _row.ToString();
+					_cellLoader.UpdateGridRow(dataRow, dataRow._GridRow);
+                    return dataRow.ToString();
 				}
 			}
             return "emptyrow";
@@ -507,34 +507,34 @@ namespace SelleNo
 		public void CopyRow()
 		{
 			// Taken as its base type, so the row selection mode's selection works too.
-			SelectionBase fSel = _grid.Selection;
-			List<int> iSel = new List<int>();	
+			SelectionBase selection = _grid.Selection;
+			List<int> selectedRows = new List<int>();	
 			// Selected rows are collected before the selection is reset, since resetting clears
 			// what IsSelectedRow reports.
 			for (int j=0; j < _grid.RowsCount;j++)
 			{
-				if (fSel.IsSelectedRow(j) == true)
+				if (selection.IsSelectedRow(j) == true)
 				{
-					iSel.Add(j);
+					selectedRows.Add(j);
 				}
 			}
 
 			// reset selection
-			fSel.ResetSelection(true);			
+			selection.ResetSelection(true);			
 
-			foreach(int i in iSel)
+			foreach(int i in selectedRows)
 			{
-                int listI = 0;
+                int listIndex = 0;
                 // Only data rows raise a copy request; header and group rows in the grid are
                 // skipped.
                 if(_grid[i, 0] != null && _grid[i, 0].GetType() == typeof(SolroFen_Row))
                 {
-                    SolroFen_Row rowI = (SolroFen_Row)_grid[i, 0];
-                    listI = _SolroFenEntityData._RowList.IndexOf(rowI.DataRow);
+                    SolroFen_Row rowHeader = (SolroFen_Row)_grid[i, 0];
+                    listIndex = _SolroFenEntityData._RowList.IndexOf(rowHeader.DataRow);
 
                     if (EvtCopyRow != null)
                         // invoke
-                        EvtCopyRow(_SolroFenEntityData._RowList[listI]._pitEntityID);
+                        EvtCopyRow(_SolroFenEntityData._RowList[listIndex]._pitEntityID);
                 }
 			}
 		}
@@ -549,40 +549,40 @@ namespace SelleNo
 		public void DeleteRow()
 		{
 			// show menu and delete the selected rows
-            SelectionBase fSel;
+            SelectionBase selection;
             // The selection object has a different type in row selection mode, so the cast is
             // chosen from the mode.
             if (_grid.SelectionMode == GridSelectionMode.Row)
-                fSel = (RowSelection)_grid.Selection;
+                selection = (RowSelection)_grid.Selection;
             else
-                fSel = (FreeSelection)_grid.Selection;
-			List<int> iSel = new List<int>();	
+                selection = (FreeSelection)_grid.Selection;
+			List<int> selectedRows = new List<int>();	
 			for (int j=0; j < _grid.RowsCount;j++)
 			{
-				if (fSel.IsSelectedRow(j) == true)
+				if (selection.IsSelectedRow(j) == true)
 				{
-					iSel.Add(j);
+					selectedRows.Add(j);
 				}
 			}			
 			// The offset stays at zero, so rows are looked up by their original grid index; the
 			// host does the deleting through the event.
 			int i_SelIndex = 0;
-            int listI = 0;
+            int listIndex = 0;
 
 			// reset selection
-			fSel.ResetSelection(true);			
+			selection.ResetSelection(true);			
 
 			// delete rows
-			foreach(int i in iSel)
+			foreach(int i in selectedRows)
 			{
                 if (_grid[i - i_SelIndex, 0] != null && _grid[i - i_SelIndex, 0].GetType() == typeof(SolroFen_Row))
                 {
-                    SolroFen_Row rowI = (SolroFen_Row)_grid[i - i_SelIndex, 0];
-                    listI = _SolroFenEntityData._RowList.IndexOf(rowI.DataRow);
+                    SolroFen_Row rowHeader = (SolroFen_Row)_grid[i - i_SelIndex, 0];
+                    listIndex = _SolroFenEntityData._RowList.IndexOf(rowHeader.DataRow);
 
                     if (EvtDeleteRow != null)
                         // invoke
-                        EvtDeleteRow(_SolroFenEntityData._RowList[listI]._pitEntityID);
+                        EvtDeleteRow(_SolroFenEntityData._RowList[listIndex]._pitEntityID);
                   
                 }
 			}

@@ -107,27 +107,27 @@ namespace SelleNo
                 // gives it one.
                 if (id == -1)
                 {
-                    AppointmentContextMenuItem dmi = new AppointmentContextMenuItem();
-                    dmi.ID = -1;
-                    dmi.BackColor = _columnDesc.DefaultDataItemView.BackColor;
-                    ChangeValueAndCell(dmi);
+                    AppointmentContextMenuItem menuItem = new AppointmentContextMenuItem();
+                    menuItem.ID = -1;
+                    menuItem.BackColor = _columnDesc.DefaultDataItemView.BackColor;
+                    ChangeValueAndCell(menuItem);
                 }
 
-                foreach (AppointmentContextMenuItem dmi in _columnDesc.AppointItemContextMenu)
+                foreach (AppointmentContextMenuItem menuItem in _columnDesc.AppointItemContextMenu)
                 {
-                    if (dmi.ID == id)
-                        ChangeValueAndCell(dmi);
+                    if (menuItem.ID == id)
+                        ChangeValueAndCell(menuItem);
                 }
             }
 
-            private void ChangeValueAndCell(AppointmentContextMenuItem dmi)
+            private void ChangeValueAndCell(AppointmentContextMenuItem menuItem)
             {
                 if (_disabled)
                     return;
                 SourceGrid.Cells.Views.Cell tmpView = (SourceGrid.Cells.Views.Cell)_Cell.View;
-                tmpView.BackColor = dmi.BackColor;
+                tmpView.BackColor = menuItem.BackColor;
                 _Cell.View = tmpView;
-                _Cell.Value = dmi.Item;
+                _Cell.Value = menuItem.Item;
             }
 
             public override void OnMouseUp(SourceGrid.CellContext sender, System.Windows.Forms.MouseEventArgs e)
@@ -154,11 +154,11 @@ namespace SelleNo
                     //Default setzen
                     if (_columnDesc.AppointItemContextMenu != null && _columnDesc.AppointItemContextMenu.Length > 0)
                     {
-                        foreach (AppointmentContextMenuItem dmi in _columnDesc.AppointItemContextMenu)
+                        foreach (AppointmentContextMenuItem menuItem in _columnDesc.AppointItemContextMenu)
                         {
-                            if (dmi.IsDefault)
+                            if (menuItem.IsDefault)
                             {
-                                ChangeValueAndCell(dmi);
+                                ChangeValueAndCell(menuItem);
                                 return;
                             }
                         }
@@ -1351,13 +1351,13 @@ namespace SelleNo
             view.BackColor = cd.DefaultDataItemView.BackColor;
             if (cd.AppointItemContextMenu != null)
             {
-                foreach (AppointmentContextMenuItem dmi in cd.AppointItemContextMenu)
+                foreach (AppointmentContextMenuItem menuItem in cd.AppointItemContextMenu)
                 {
                     // Every matching menu item is checked, so if several items share the same Item
                     // text, the last one decides the colour.
-                    if (cell_value == dmi.Item)
+                    if (cell_value == menuItem.Item)
                     {
-                        view.BackColor = dmi.BackColor;
+                        view.BackColor = menuItem.BackColor;
                     }
                 }
             }
