@@ -106,7 +106,7 @@ namespace SelleNo
                     font.Append(new X.Bold());
                 if (style.CellFont != null && style.CellFont.Italic)
                     font.Append(new X.Italic());
-                font.Append(new X.FontSize() { Val = style.CellFont != null ? (double)style.CellFont.SizeInPoints : 9D });
+                font.Append(new X.FontSize() { Val = style.CellFont != null ? style.CellFont.SizeInPoints : 9D });
                 font.Append(TranslateColor(style.FontColor));
                 font.Append(new X.FontName() { Val = style.CellFont != null ? style.CellFont.Name : "Arial" });
                 fonts1.Append(font);
