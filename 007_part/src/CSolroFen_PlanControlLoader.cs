@@ -23,15 +23,15 @@ partial class CSolroFen_PlanControlLoader : CSolroFen_PlanControlLoaderBase
     unsafe CSolroFen_ComplexAttributeDescriptor* m_pAppointmentStatusShortAttribute;
     unsafe CSolroFen_ComplexAttributeDescriptor* m_pAppointmentDateAttribute;
     unsafe CSolroFen_ComplexAttributeDescriptor* m_pAppointmentReferenceAttribute;
-    unsafe CSolroFen_EntityDescriptor* m_pAppointmentStatusclassEntityDescriptor;
+    unsafe CSolroFen_EntityDescriptor* m_pAppointmentStatusClassEntityDescriptor;
     unsafe CSolroFen_EntityDescriptor* m_pAppointmentClassEntityDescriptor;
     /// <summary>
     /// These descriptors are handed to each resource wrapper. The constructor needs the appointment
     /// descriptor.
     /// </summary>
     public override unsafe CSolroFen_ComplexAttributeDescriptor* GetAppointmentStatusShortAttribute() { return m_pAppointmentStatusShortAttribute;  }
-    public override unsafe CSolroFen_EntityDescriptor* GetAppointmentStatusEntityDescriptor() { return m_pAppointmentStatusclassEntityDescriptor; }
-    public override unsafe CSolroFen_EntityDescriptor* GetAppointmentEntityyDescriptor() { return m_pAppointmentClassEntityDescriptor; }
+    public override unsafe CSolroFen_EntityDescriptor* GetAppointmentStatusEntityDescriptor() { return m_pAppointmentStatusClassEntityDescriptor; }
+    public override unsafe CSolroFen_EntityDescriptor* GetAppointmentEntityDescriptor() { return m_pAppointmentClassEntityDescriptor; }
 
     void UpdateGrid(SolroFen_GridRow row, int col)
     {

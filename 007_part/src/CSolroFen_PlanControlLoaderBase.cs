@@ -8,6 +8,6 @@ namespace PlanningBoard
     {
         public abstract unsafe CSolroFen_ComplexAttributeDescriptor* GetAppointmentStatusShortAttribute();
         public abstract unsafe CSolroFen_EntityDescriptor* GetAppointmentStatusEntityDescriptor();
-        public abstract unsafe CSolroFen_EntityDescriptor* GetAppointmentEntityyDescriptor();
+        public abstract unsafe CSolroFen_EntityDescriptor* GetAppointmentEntityDescriptor();
     }
 }

@@ -28,8 +28,8 @@ public partial class CSolroFen_PlanControlLoader
             m_pAppointmentDateAttribute = PlusLoader_BasisModule.FindComplexAttribute(m_pAppointmentClassEntityDescriptor, pTimeScaleColumn.AppointDateAttribute);
             m_pAppointmentReferenceAttribute = PlusLoader_BasisModule.FindComplexAttribute(m_pAppointmentClassEntityDescriptor, m_description.AppointRessourceReferenceName);
             m_pAppointmentStatusReferenceAttribute = PlusLoader_BasisModule.FindComplexAttribute(m_pAppointmentClassEntityDescriptor, pTimeScaleColumn.AppointItemContextMenuReferenceAttribute);
-            m_pAppointmentStatusclassEntityDescriptor = PlusLoader_BasisModule.FindEntityDescriptor(pTimeScaleColumn.AppointmentContextMenuClass);
-            m_pAppointmentStatusShortAttribute = PlusLoader_BasisModule.FindComplexAttribute(m_pAppointmentStatusclassEntityDescriptor, pTimeScaleColumn.AppointItemContextMenuDisplaynameShortAttribute);
+            m_pAppointmentStatusClassEntityDescriptor = PlusLoader_BasisModule.FindEntityDescriptor(pTimeScaleColumn.AppointmentContextMenuClass);
+            m_pAppointmentStatusShortAttribute = PlusLoader_BasisModule.FindComplexAttribute(m_pAppointmentStatusClassEntityDescriptor, pTimeScaleColumn.AppointItemContextMenuDisplaynameShortAttribute);
 
             AddAppointmentTypes(pTimeScaleColumn);
         }
@@ -69,12 +69,12 @@ public partial class CSolroFen_PlanControlLoader
     /// </summary>
     unsafe void AddAppointmentTypes(ColumnDescription pTimeScaleColumn)
     {
-        if (m_pAppointmentStatusclassEntityDescriptor == null)
+        if (m_pAppointmentStatusClassEntityDescriptor == null)
             return;
 
-        CSolroFen_ComplexAttributeDescriptor* pLongAttribute = PlusLoader_BasisModule.FindComplexAttribute(m_pAppointmentStatusclassEntityDescriptor, pTimeScaleColumn.AppointItemContextMenuDisplaynameLongAttribute);
-        CSolroFen_ComplexAttributeDescriptor* pColorAttribute = PlusLoader_BasisModule.FindComplexAttribute(m_pAppointmentStatusclassEntityDescriptor, pTimeScaleColumn.AppointItemContextMenuColorAttribute);
-        CSolroFen_EntityList* pStatusList = PlusLoader_BasisModule.GetCache(m_pAppointmentStatusclassEntityDescriptor);
+        CSolroFen_ComplexAttributeDescriptor* pLongAttribute = PlusLoader_BasisModule.FindComplexAttribute(m_pAppointmentStatusClassEntityDescriptor, pTimeScaleColumn.AppointItemContextMenuDisplaynameLongAttribute);
+        CSolroFen_ComplexAttributeDescriptor* pColorAttribute = PlusLoader_BasisModule.FindComplexAttribute(m_pAppointmentStatusClassEntityDescriptor, pTimeScaleColumn.AppointItemContextMenuColorAttribute);
+        CSolroFen_EntityList* pStatusList = PlusLoader_BasisModule.GetCache(m_pAppointmentStatusClassEntityDescriptor);
         int nStatus;
 
         for (nStatus = 0; nStatus < PlusLoader_BasisModule.GetCount(pStatusList); ++nStatus)

@@ -23,7 +23,7 @@ partial class CSolroFen_PlanControlRessource : IDisposable
         // The appointment list is created here, before any resource is attached. Its type comes
         // from the loader's appointment entity descriptor. FreeRessource releases it, and
         // AddReference adds references to it.
-        m_pAppointmentList = (CSolroFen_AppointEntityList*)PlusLoader_BasisModule.CreateAppointmentList((CSolroFen_Referenced*)PlusLoader_BasisModule.GetApplicationContext((CSolroFen_TemporalBase*)PlusLoader_BasisModule.GetApplication()), planControlLoader.GetAppointmentEntityyDescriptor());
+        m_pAppointmentList = (CSolroFen_AppointEntityList*)PlusLoader_BasisModule.CreateAppointmentList((CSolroFen_Referenced*)PlusLoader_BasisModule.GetApplicationContext((CSolroFen_TemporalBase*)PlusLoader_BasisModule.GetApplication()), planControlLoader.GetAppointmentEntityDescriptor());
         m_description = controlDescription;
         m_pLoader = pLoader;
 

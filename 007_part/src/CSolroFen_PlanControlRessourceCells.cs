@@ -35,7 +35,7 @@ public partial class CSolroFen_PlanControlRessource
 
         if (pAppEntity != null)
         {
-            CSolroFen_EntityDescriptor* pAppDescriptor = m_PlancontrolLoader.GetAppointmentEntityyDescriptor();
+            CSolroFen_EntityDescriptor* pAppDescriptor = m_PlancontrolLoader.GetAppointmentEntityDescriptor();
 
             // The grid puts the date of the new slot into the new cell's value.
             PlusLoader_BasisModule.SetString(pAppEntity, PlusLoader_BasisModule.FindComplexAttribute(pAppDescriptor, m_description.GetColumnDescription(newCol).AppointDateAttribute),
@@ -67,7 +67,7 @@ public partial class CSolroFen_PlanControlRessource
     /// </summary>
     unsafe void AddCachedAppointmentsToList()
     {
-        CSolroFen_EntityDescriptor* pAppDescriptor = m_PlancontrolLoader.GetAppointmentEntityyDescriptor();
+        CSolroFen_EntityDescriptor* pAppDescriptor = m_PlancontrolLoader.GetAppointmentEntityDescriptor();
 
         if (pAppDescriptor == null || PlusLoader_BasisModule.IsNullEntity(m_pRessourceEntity) != 0)
             return;
@@ -209,7 +209,7 @@ public partial class CSolroFen_PlanControlRessource
     {
         CSolroFen_Entity* pAppEntity = FindAppointment(col);
         ColumnDescription cd = m_description.GetColumnDescription(col);
-        CSolroFen_EntityDescriptor* pAppDescriptor = m_PlancontrolLoader.GetAppointmentEntityyDescriptor();
+        CSolroFen_EntityDescriptor* pAppDescriptor = m_PlancontrolLoader.GetAppointmentEntityDescriptor();
         CSolroFen_ComplexAttributeDescriptor* pStatusReference = PlusLoader_BasisModule.FindComplexAttribute(pAppDescriptor, cd.AppointItemContextMenuReferenceAttribute);
         PitAttributeValue GridValue = new PitAttributeValue();
 
@@ -261,7 +261,7 @@ public partial class CSolroFen_PlanControlRessource
         int nSlot = Convert.ToInt32(cd.Ident);
         DateTime dtStart = GetSlotStart(col);
         DateTime dtEnd = (nSlot + 1 < m_description.TimeScale._DateTimeList.Count) ? m_description.TimeScale._DateTimeList[nSlot + 1].Date : m_description.TimeScale.EndDate;
-        CSolroFen_ComplexAttributeDescriptor* pDateAttribute = PlusLoader_BasisModule.FindComplexAttribute(m_PlancontrolLoader.GetAppointmentEntityyDescriptor(), cd.AppointDateAttribute);
+        CSolroFen_ComplexAttributeDescriptor* pDateAttribute = PlusLoader_BasisModule.FindComplexAttribute(m_PlancontrolLoader.GetAppointmentEntityDescriptor(), cd.AppointDateAttribute);
         int nAppointments;
 
         for (nAppointments = 0; nAppointments < PlusLoader_BasisModule.GetCount((CSolroFen_EntityList*)m_pAppointmentList); ++nAppointments)
