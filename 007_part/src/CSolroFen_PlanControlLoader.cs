@@ -77,16 +77,15 @@ partial class CSolroFen_PlanControlLoader : CSolroFen_PlanControlLoaderBase
 
     unsafe void EvtHandlerCopyRow(SolroFen_GridRow row)
     {
-        CSolroFen_Entity* pRessourceEntity1 = ((CSolroFen_PlanControlRessource)row.SolroFenWrapperRessource).GetEntity();
+        CSolroFen_Entity* pSourceEntity = ((CSolroFen_PlanControlRessource)row.SolroFenWrapperRessource).GetEntity();
 
         // The copy is made only for a non-null entity that allows copying.
-        if (PlusLoader_BasisModule.IsNullEntity(pRessourceEntity1) == 0)
+        if (PlusLoader_BasisModule.IsNullEntity(pSourceEntity) == 0)
         {
-            if (PlusLoader_BasisModule.CanCopy(pRessourceEntity1) != 0)
+            if (PlusLoader_BasisModule.CanCopy(pSourceEntity) != 0)
             {
-                CSolroFen_Entity* pRessourceEntity = PlusLoader_BasisModule.CopyEntity(pRessourceEntity1);
-                CSolroFen_PlanControlRessource pSolroFen_PlanControlRessourceWrapper;
-                pSolroFen_PlanControlRessourceWrapper = new CSolroFen_PlanControlRessource(this, m_description, m_pLoader);
+                CSolroFen_Entity* pRessourceEntity = PlusLoader_BasisModule.CopyEntity(pSourceEntity);
+                CSolroFen_PlanControlRessource pSolroFen_PlanControlRessourceWrapper = new CSolroFen_PlanControlRessource(this, m_description, m_pLoader);
 
                 // AddRessource takes a reference on the copy and adds its row to the grid.
                 pSolroFen_PlanControlRessourceWrapper.AddRessource(pRessourceEntity, m_csAppointmentFilterFile, true);
@@ -95,7 +94,7 @@ partial class CSolroFen_PlanControlLoader : CSolroFen_PlanControlLoaderBase
 
 
                 // The copied entity also joins the resource entity list.
-                PlusLoader_BasisModule.AddEntity((CSolroFen_EntityList*)m_pRessourceEntityList, (CSolroFen_Entity*)pRessourceEntity);
+                PlusLoader_BasisModule.AddEntity(m_pRessourceEntityList, pRessourceEntity);
                 m_pLoader.GridHandler.ReloadGrid();
             }
         }
@@ -184,11 +183,11 @@ partial class CSolroFen_PlanControlLoader : CSolroFen_PlanControlLoaderBase
 
     void FreeRessources()
     {
-        int num;
+        int nRessources;
 
-        for (num = 0; num < m_RessourceList.Count; ++num)
+        for (nRessources = 0; nRessources < m_RessourceList.Count; ++nRessources)
         {
-            IDisposable disposable = m_RessourceList[num];
+            IDisposable disposable = m_RessourceList[nRessources];
             // Null entries are skipped. The list is emptied only after every wrapper has been
             // disposed.
             if (disposable != null) disposable.Dispose();
@@ -196,4 +195,4 @@ partial class CSolroFen_PlanControlLoader : CSolroFen_PlanControlLoaderBase
 
         m_RessourceList.Clear();
     }
-};
+}

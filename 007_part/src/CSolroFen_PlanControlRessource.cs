@@ -264,11 +264,9 @@ partial class CSolroFen_PlanControlRessource : IDisposable
             // and the grid handlers index cells this way.
             for (nCols = 0; nCols < nTotalCols; ++nCols)
             {
-                CSolroFen_Entity* pRessourceEntity = m_pRessourceEntity;
-
                 SolroFen_GridCell pCell = new SolroFen_GridCell();
                 pCell.PidGridRow = pRow;
-                pCell.Value = AddOrUpdateCell(pRessourceEntity, nCols, null, true);
+                pCell.Value = AddOrUpdateCell(m_pRessourceEntity, nCols, null, true);
 
                 pRow.CellList.Add(pCell);
             }
@@ -298,4 +296,4 @@ partial class CSolroFen_PlanControlRessource : IDisposable
         GC.SuppressFinalize(this);
     }
 
-};
+}
