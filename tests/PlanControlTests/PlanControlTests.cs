@@ -170,7 +170,7 @@ public unsafe class PlanControlTests
     #endregion
 
     [Fact]
-    public void PB1_Board_HasARowPerResourceEntity_WithItsAttributesAndAppointments()
+    public void Board_HasARowPerResourceEntity_WithItsAttributesAndAppointments()
     {
         CSolroFen_Entity* pAnton = NewRessource("Anton", "Montage");
         CSolroFen_Entity* pBerta = NewRessource("Berta", "Lager");
@@ -196,7 +196,7 @@ public unsafe class PlanControlTests
     }
 
     [Fact]
-    public void PB2_NewCopyAndDelete_ChangeTheResourceListAndTheRows()
+    public void NewCopyAndDelete_ChangeTheResourceListAndTheRows()
     {
         CSolroFen_Entity* pAnton = NewRessource("Anton", "Montage");
         CSolroFen_EntityList* pList = List((IntPtr)pAnton);
@@ -222,7 +222,7 @@ public unsafe class PlanControlTests
     }
 
     [Fact]
-    public void PB2_Delete_WithoutTheDeletePrivilege_KeepsEntityAndRow()
+    public void Delete_WithoutTheDeletePrivilege_KeepsEntityAndRow()
     {
         CSolroFen_Entity* pAnton = NewRessource("Anton", "Montage");
         pAnton->m_Privileges.nPrivileges = ~(1 << 1);
@@ -236,7 +236,7 @@ public unsafe class PlanControlTests
     }
 
     [Fact]
-    public void PB2_Save_StoresAndReloads_ButKeepsTheEditsWhileANeededValueIsMissing()
+    public void Save_StoresAndReloads_ButKeepsTheEditsWhileANeededValueIsMissing()
     {
         CSolroFen_Entity* pAnton = NewRessource("Anton", "Montage");
         CSolroFen_EntityList* pList = List((IntPtr)pAnton);
@@ -264,7 +264,7 @@ public unsafe class PlanControlTests
     }
 
     [Fact]
-    public void PB2_Rollback_DiscardsThePendingEdits_AndReloadsTheRows()
+    public void Rollback_DiscardsThePendingEdits_AndReloadsTheRows()
     {
         CSolroFen_Entity* pAnton = NewRessource("Anton", "Montage");
         CSolroFen_Entity* pBerta = NewRessource("Berta", "Lager");
@@ -286,7 +286,7 @@ public unsafe class PlanControlTests
     }
 
     [Fact]
-    public void PB3_EditedCells_ReachTheEntity()
+    public void EditedCells_ReachTheEntity()
     {
         CSolroFen_Entity* pAnton = NewRessource("Anton", "Montage");
         SolroFen_GridHandler handler = Open(List((IntPtr)pAnton));
@@ -322,7 +322,7 @@ public unsafe class PlanControlTests
     }
 
     [Fact]
-    public void PB3_MultiRowEdit_WritesEveryRow_AndRegroups()
+    public void MultiRowEdit_WritesEveryRow_AndRegroups()
     {
         CSolroFen_Entity* pAnton = NewRessource("Anton", "Montage");
         CSolroFen_Entity* pBerta = NewRessource("Berta", "Lager");
@@ -337,7 +337,7 @@ public unsafe class PlanControlTests
     }
 
     [Fact]
-    public void PB3_GroupReferenceEdit_WritesTheChosenEntityIntoEveryRow_AndCancelWritesNothing()
+    public void GroupReferenceEdit_WritesTheChosenEntityIntoEveryRow_AndCancelWritesNothing()
     {
         CSolroFen_Entity* pAnton = NewRessource("Anton", "Montage");
         CSolroFen_Entity* pBerta = NewRessource("Berta", "Montage");
@@ -358,7 +358,7 @@ public unsafe class PlanControlTests
     }
 
     [Fact]
-    public void PB3_MovedAppointment_ReachesTheEntity()
+    public void MovedAppointment_ReachesTheEntity()
     {
         CSolroFen_Entity* pAnton = NewRessource("Anton", "Montage");
         CSolroFen_Entity* pBerta = NewRessource("Berta", "Montage");
@@ -375,7 +375,7 @@ public unsafe class PlanControlTests
     }
 
     [Fact]
-    public void PB9_PitDataRow_AddedThroughFormLoader_AppearsInTheMainFormGrid()
+    public void PitDataRow_AddedThroughFormLoader_AppearsInTheMainFormGrid()
     {
         var loader = new FormLoader();
         loader.LoadForm(Layout);
