@@ -119,9 +119,9 @@ public static unsafe class PlusLoader_BasisModule
     /// </summary>
     public static int Store(CSolroFen_ApplicationContext* pContext)
     {
-        foreach (IntPtr x in m_Changes)
+        foreach (IntPtr changed in m_Changes)
         {
-            CSolroFen_Entity* p = (CSolroFen_Entity*)x;
+            CSolroFen_Entity* p = (CSolroFen_Entity*)changed;
             if (p->bDeleted != 0)
                 continue;
             SolroFen.Internal.Native.EntityDescriptor* pClass = Kernel.Metadata.GetEntityDescriptor(p->pDescriptor);
@@ -129,16 +129,16 @@ public static unsafe class PlusLoader_BasisModule
             {
                 CSolroFen_AttributeDescriptor* pAttribute = pClass->ppAttributes[i];
                 object value;
-                if (pAttribute->bNeeded != 0 && (!m_Values[x].TryGetValue((IntPtr)pAttribute, out value) || value == null || value.ToString() == ""))
+                if (pAttribute->bNeeded != 0 && (!m_Values[changed].TryGetValue((IntPtr)pAttribute, out value) || value == null || value.ToString() == ""))
                     return 0;
             }
         }
-        foreach (IntPtr x in m_Changes)
+        foreach (IntPtr changed in m_Changes)
         {
-            CSolroFen_Entity* p = (CSolroFen_Entity*)x;
+            CSolroFen_Entity* p = (CSolroFen_Entity*)changed;
             p->bNew = 0;
             if (p->bDeleted != 0)
-                m_Values.Remove(x);
+                m_Values.Remove(changed);
         }
         m_Changes.Clear();
         m_Kept.Clear();
@@ -152,23 +152,23 @@ public static unsafe class PlusLoader_BasisModule
     /// </summary>
     public static void Rollback(CSolroFen_ApplicationContext* pContext)
     {
-        foreach (IntPtr x in m_Changes)
+        foreach (IntPtr changed in m_Changes)
         {
-            CSolroFen_Entity* p = (CSolroFen_Entity*)x;
+            CSolroFen_Entity* p = (CSolroFen_Entity*)changed;
             if (p->bNew != 0)
             {
                 DeleteEntity(p);
-                m_Values.Remove(x);
+                m_Values.Remove(changed);
                 continue;
             }
-            if (m_Kept.ContainsKey(x))
-                m_Values[x] = m_Kept[x];
+            if (m_Kept.ContainsKey(changed))
+                m_Values[changed] = m_Kept[changed];
             if (p->bDeleted != 0)
             {
                 p->bDeleted = 0;
-                foreach (IntPtr list in m_DeletedFrom[x])
+                foreach (IntPtr list in m_DeletedFrom[changed])
                     if (m_Lists.ContainsKey(list))
-                        m_Lists[list].Add(x);
+                        m_Lists[list].Add(changed);
             }
         }
         m_Changes.Clear();
