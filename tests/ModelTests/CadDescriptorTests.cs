@@ -4,7 +4,7 @@ using SolroFen.Internal.Frontend.Interfaces;
 using SolroFen.Internal.Model.Descriptor;
 using Xunit;
 
-// MD2: CAD attribute, entity and control descriptors read through to the native core.
+// CAD attribute, entity and control descriptors read through to the native core.
 public unsafe class CadDescriptorTests
 {
     [Fact]

@@ -7,7 +7,7 @@ using Meta = SolroFen.Model.Metadata;
 using Native = SolroFen.Internal.Native;
 using FLAG = SolroFen.Model.Metadata.EntityDescriptor.FLAGVALUE;
 
-// MD3: the data contracts filled from the native records, their flags, Locale.Format.
+// The data contracts filled from the native records, their flags, Locale.Format.
 public unsafe class DataContractTests
 {
     [Fact]

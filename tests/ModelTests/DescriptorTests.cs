@@ -2,7 +2,7 @@ using System;
 using SolroFen.Internal.Model.Descriptor;
 using Xunit;
 
-// MD1: attribute, complex attribute, entity and unit descriptors with their pooled factories.
+// Attribute, complex attribute, entity and unit descriptors with their pooled factories.
 public unsafe class DescriptorTests
 {
     [Fact]

@@ -52,7 +52,7 @@ namespace WebServiceTests
         }
 
         [Fact]
-        public void WS1_HostOpensPublishesWsdlRunsSinksAndStops()
+        public void HostOpensPublishesWsdlRunsSinksAndStops()
         {
             int nPort = FreePort();
             TextWriter console = Console.Out;
@@ -81,7 +81,7 @@ namespace WebServiceTests
         }
 
         [Fact]
-        public void WS2_DuplexAnswersOverNetTcp_WebScriptOverJson_SslAddresses()
+        public void DuplexAnswersOverNetTcp_WebScriptOverJson_SslAddresses()
         {
             int nPort = FreePort(), nWsdlPort = FreePort();
             using (Host host = Program.Start(Settings(nPort, nWsdlPort, false, true, "")))
@@ -124,7 +124,7 @@ namespace WebServiceTests
         }
 
         [Fact]
-        public void WS3_CallLeavesRequestAndReplyInLogFile()
+        public void CallLeavesRequestAndReplyInLogFile()
         {
             int nPort = FreePort();
             string sLogFile = Path.Combine(Path.GetTempPath(), "WebServiceTests_" + nPort + ".log");
@@ -218,7 +218,7 @@ namespace WebServiceTests
         }
 
         [Fact]
-        public void WS4_ClientOpensReadsAndClosesSession_UnknownIdFaults()
+        public void ClientOpensReadsAndClosesSession_UnknownIdFaults()
         {
             int nPort = FreePort();
             using (Host host = Program.Start(Settings(nPort, nPort, false, false, "")))
