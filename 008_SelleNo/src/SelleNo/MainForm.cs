@@ -47,7 +47,7 @@ namespace SelleNo
 
             // The toolbar must exist before topdelta is computed from its height and before
             // EnableToolButton is called.
-            this.CreateDnamicToolbar();
+            this.CreateDynamicToolbar();
 
             System.Drawing.Size size = new Size(_loader.GridUserDescription_.MainFormSizeWidth, 
                 _loader.GridUserDescription_.MainFormSizeHeight);
@@ -95,8 +95,8 @@ namespace SelleNo
             this.Name = "Form2";
             this.Text = "SelleNo [Beta]";
 
-            // Index 4 is the save button. It stays disabled until something enables it again.
-            this.EnableToolButton(4, false); // Disable the save button
+            // The save button stays disabled until something enables it again.
+            this.EnableToolButton((int)ToolBarButtons.SAVE, false); // Disable the save button
             this.grid.AutoScroll = false;
 
             this.Text = loader.GridDescription.FormCaption;
@@ -192,7 +192,7 @@ namespace SelleNo
         /// <summary>
         /// Toolbar erstellen.
         /// </summary>
-        public void CreateDnamicToolbar()
+        public void CreateDynamicToolbar()
         {
             // create the toolbar
             mainToolBar = new ToolBar();
@@ -208,15 +208,15 @@ namespace SelleNo
             mainToolBar.ButtonClick += new ToolBarButtonClickEventHandler(mainToolBarClicked);
             
             // add buttons to the toolbar
-            System.Windows.Forms.ToolBarButton toolBarButton1 = new ToolBarButton();
-            System.Windows.Forms.ToolBarButton toolBarButton2 = new ToolBarButton();
-            System.Windows.Forms.ToolBarButton toolBarButton3 = new ToolBarButton();
-            System.Windows.Forms.ToolBarButton toolBarButton4 = new ToolBarButton();
-            System.Windows.Forms.ToolBarButton toolBarButton5 = new ToolBarButton();
+            System.Windows.Forms.ToolBarButton buttonRefresh = new ToolBarButton();
+            System.Windows.Forms.ToolBarButton buttonNew = new ToolBarButton();
+            System.Windows.Forms.ToolBarButton buttonCopy = new ToolBarButton();
+            System.Windows.Forms.ToolBarButton buttonDelete = new ToolBarButton();
+            System.Windows.Forms.ToolBarButton buttonSave = new ToolBarButton();
             System.Windows.Forms.ToolBarButton sep = new ToolBarButton();
-            System.Windows.Forms.ToolBarButton toolBarButton7 = new ToolBarButton();
-            System.Windows.Forms.ToolBarButton toolBarButton8 = new ToolBarButton();
-            System.Windows.Forms.ToolBarButton toolBarButton9 = new ToolBarButton();
+            System.Windows.Forms.ToolBarButton buttonGroup = new ToolBarButton();
+            System.Windows.Forms.ToolBarButton buttonSort = new ToolBarButton();
+            System.Windows.Forms.ToolBarButton buttonPrint = new ToolBarButton();
             // Clearing first keeps the indices below starting at 0 if the toolbar is built again
             // on the same form.
             imageList1.Images.Clear();
@@ -251,44 +251,44 @@ namespace SelleNo
             // Image indices follow the order of the Add calls above: 0 new, 1 delete, 2 copy, 3
             // save, 4 refresh, 5 print, 6 Sort, 7 row. Inserting or reordering an image shifts
             // every index after it.
-            toolBarButton1.ImageIndex = 4;
-            toolBarButton2.ImageIndex = 0;
-            toolBarButton3.ImageIndex = 2;
-            toolBarButton4.ImageIndex = 1;
-            toolBarButton5.ImageIndex = 3;
-            toolBarButton8.ImageIndex = 6;
-            toolBarButton7.ImageIndex = 7;
-            toolBarButton9.ImageIndex = 5;
+            buttonRefresh.ImageIndex = 4;
+            buttonNew.ImageIndex = 0;
+            buttonCopy.ImageIndex = 2;
+            buttonDelete.ImageIndex = 1;
+            buttonSave.ImageIndex = 3;
+            buttonSort.ImageIndex = 6;
+            buttonGroup.ImageIndex = 7;
+            buttonPrint.ImageIndex = 5;
 
-            toolBarButton1.ToolTipText = "Ansicht aktualisieren";
-            toolBarButton2.ToolTipText = "Neue Zeile";
-            toolBarButton3.ToolTipText = "Selektierte Zeile kopieren";
-            toolBarButton4.ToolTipText = "Selektierte Zeile löschen";
-            toolBarButton5.ToolTipText = "Änderungen speichern";
-            toolBarButton8.ToolTipText = "Ansicht sortieren ...";
-            toolBarButton7.ToolTipText = "Ansicht gruppieren ...";
-            toolBarButton9.ToolTipText = "Drucken ...";
+            buttonRefresh.ToolTipText = "Ansicht aktualisieren";
+            buttonNew.ToolTipText = "Neue Zeile";
+            buttonCopy.ToolTipText = "Selektierte Zeile kopieren";
+            buttonDelete.ToolTipText = "Selektierte Zeile löschen";
+            buttonSave.ToolTipText = "Änderungen speichern";
+            buttonSort.ToolTipText = "Ansicht sortieren ...";
+            buttonGroup.ToolTipText = "Ansicht gruppieren ...";
+            buttonPrint.ToolTipText = "Drucken ...";
 
             sep.Style = System.Windows.Forms.ToolBarButtonStyle.Separator;
 
-            toolBarButton1.Style = System.Windows.Forms.ToolBarButtonStyle.PushButton;
+            buttonRefresh.Style = System.Windows.Forms.ToolBarButtonStyle.PushButton;
             mainToolBar.ButtonSize = new System.Drawing.Size(18, 18);
 
-            mainToolBar.Buttons.Add(toolBarButton1);
-            mainToolBar.Buttons.Add(toolBarButton2);
-            mainToolBar.Buttons.Add(toolBarButton3);
-            mainToolBar.Buttons.Add(toolBarButton4);
-            mainToolBar.Buttons.Add(toolBarButton5);
+            mainToolBar.Buttons.Add(buttonRefresh);
+            mainToolBar.Buttons.Add(buttonNew);
+            mainToolBar.Buttons.Add(buttonCopy);
+            mainToolBar.Buttons.Add(buttonDelete);
+            mainToolBar.Buttons.Add(buttonSave);
             mainToolBar.Buttons.Add(sep);
             // With these buttons present, print moves from position 6 to 9. mainToolBarClicked
             // relies on both layouts.
             if (_showSortGroupButton)
             {
-                mainToolBar.Buttons.Add(toolBarButton8);
-                mainToolBar.Buttons.Add(toolBarButton7);
+                mainToolBar.Buttons.Add(buttonSort);
+                mainToolBar.Buttons.Add(buttonGroup);
                 mainToolBar.Buttons.Add(sep);
             }
-            mainToolBar.Buttons.Add(toolBarButton9);
+            mainToolBar.Buttons.Add(buttonPrint);
             this.Controls.Add(mainToolBar);
         }
 
@@ -306,7 +306,7 @@ namespace SelleNo
                 index = 9;
             }
 
-            // Case numbers are positions in mainToolBar.Buttons in the order CreateDnamicToolbar
+            // Case numbers are positions in mainToolBar.Buttons in the order CreateDynamicToolbar
             // adds them: 0 refresh, 1 new, 2 copy, 3 delete, 4 save, 5 separator, then 6 sort, 7
             // group, 8 separator, 9 print. Separator positions fall through to default. Reordering
             // the Add calls means changing these cases and the index passed to EnableToolButton.

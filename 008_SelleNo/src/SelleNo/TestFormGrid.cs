@@ -17,7 +17,6 @@ namespace SelleNo
         private SolroFen_GridHandler _Handler;
         private IContainer components;
         private Grid grid1;
-        private Grid grid2;
 
         public TestFormGrid(SolroFen_GridHandler handler)
         {
@@ -29,7 +28,7 @@ namespace SelleNo
             int formHeight = 600;
 
             components = new System.ComponentModel.Container();
-            // The image list must exist before CreateDnamicToolbar, which clears and fills it.
+            // The image list must exist before CreateDynamicToolbar, which clears and fills it.
             // Registering it with components lets Dispose release it.
             this.imageList1 = new System.Windows.Forms.ImageList(this.components);
             this.grid1 = new SourceGrid.Grid();
@@ -42,20 +41,19 @@ namespace SelleNo
             this.imageList1.ImageSize = new System.Drawing.Size(16, 16);
             this.imageList1.TransparentColor = System.Drawing.Color.Transparent;
 
-            // This must be set before CreateDnamicToolbar, because it decides whether the sort and
+            // This must be set before CreateDynamicToolbar, because it decides whether the sort and
             // group buttons and their separator are added.
             _showSortGroupButton = _Handler.ShowRowGroupDialog;
 
             this.AddIcon();
 
-            this.CreateDnamicToolbar();
+            this.CreateDynamicToolbar();
             
             // The grid is placed 4 pixels below the toolbar and shortened by the same amount. For
             // example, a toolbar 22 high puts the grid at y = 26 with a height of 600 - 26 = 574.
-            int ToolbarHeight = mainToolBar.Height + 4;
+            int gridTop = mainToolBar.Height + 4;
             
-            Size sizeForm = new Size(formWidth, formHeight - ToolbarHeight);
-            Size gridSize = new Size(sizeForm.Width, sizeForm.Height);
+            Size gridSize = new Size(formWidth, formHeight - gridTop);
 
             // Grid 1
 
@@ -63,7 +61,7 @@ namespace SelleNo
             this.grid1.Columns.ColumnWidthChanged += new SourceGrid.ColumnInfoEventHandler(this.Columns_ColumnWidthChanged);
             this.grid1.Rows.RowHeightChanged += new SourceGrid.RowInfoEventHandler(this.Rows_RowHeightChanged);
             this.grid1.EnableSort = false;
-            this.grid1.Location = new System.Drawing.Point(0, ToolbarHeight);
+            this.grid1.Location = new System.Drawing.Point(0, gridTop);
             this.grid1.Name = "grid2";
             this.grid1.OptimizeMode = SourceGrid.CellOptimizeMode.ForRows;
             this.grid1.SelectionMode = SourceGrid.GridSelectionMode.Cell;
@@ -195,7 +193,7 @@ namespace SelleNo
         }
 
 
-        public void CreateDnamicToolbar()
+        public void CreateDynamicToolbar()
         {
             //Toolbar
             mainToolBar = new ToolBar();
@@ -208,50 +206,50 @@ namespace SelleNo
             mainToolBar.ButtonClick += new System.Windows.Forms.ToolBarButtonClickEventHandler(this.mainToolBarClicked);
 
             //Toolbar Buttons
-            ToolBarButton tb_buttun_Refresh = new ToolBarButton();
-            ToolBarButton tb_buttun_New = new ToolBarButton();
-            ToolBarButton tb_buttun_Copy = new ToolBarButton();
-            ToolBarButton tb_buttun_Delete = new ToolBarButton();
-            ToolBarButton tb_buttun_Save = new ToolBarButton();
-            ToolBarButton tb_buttun_spr1 = new ToolBarButton();
-            ToolBarButton tb_buttun_Sort = new ToolBarButton();
-            ToolBarButton tb_buttun_Group = new ToolBarButton();
-            ToolBarButton tb_buttun_Print = new ToolBarButton();
-            ToolBarButton tb_buttun_LoadDefault = new ToolBarButton();
-            ToolBarButton tb_buttun_PrintExcel = new ToolBarButton();
+            ToolBarButton buttonRefresh = new ToolBarButton();
+            ToolBarButton buttonNew = new ToolBarButton();
+            ToolBarButton buttonCopy = new ToolBarButton();
+            ToolBarButton buttonDelete = new ToolBarButton();
+            ToolBarButton buttonSave = new ToolBarButton();
+            ToolBarButton separator = new ToolBarButton();
+            ToolBarButton buttonSort = new ToolBarButton();
+            ToolBarButton buttonGroup = new ToolBarButton();
+            ToolBarButton buttonPrint = new ToolBarButton();
+            ToolBarButton buttonLoadDefault = new ToolBarButton();
+            ToolBarButton buttonExcel = new ToolBarButton();
            
             //Toolbar Images 
             imageList1.Images.Clear();
 
-            System.Drawing.Bitmap refresh = Resources._new;
+            System.Drawing.Bitmap newBmp = Resources._new;
             // The colour of this corner pixel becomes transparent, so the icon's background does
             // not show on the toolbar.
-            refresh.MakeTransparent(refresh.GetPixel(1, 1));
-            this.imageList1.Images.Add(refresh);
+            newBmp.MakeTransparent(newBmp.GetPixel(1, 1));
+            this.imageList1.Images.Add(newBmp);
 
-            System.Drawing.Bitmap delete = Resources.delete;
-            delete.MakeTransparent(delete.GetPixel(1, 1));
-            this.imageList1.Images.Add(delete);
+            System.Drawing.Bitmap deleteBmp = Resources.delete;
+            deleteBmp.MakeTransparent(deleteBmp.GetPixel(1, 1));
+            this.imageList1.Images.Add(deleteBmp);
 
-            System.Drawing.Bitmap documents_new = Resources.documents_new;
-            documents_new.MakeTransparent(documents_new.GetPixel(0, 0));
-            this.imageList1.Images.Add(documents_new);
+            System.Drawing.Bitmap copyBmp = Resources.documents_new;
+            copyBmp.MakeTransparent(copyBmp.GetPixel(0, 0));
+            this.imageList1.Images.Add(copyBmp);
 
-            System.Drawing.Bitmap save = Resources.save;
-            save.MakeTransparent(save.GetPixel(0, 0));
-            this.imageList1.Images.Add(save);
+            System.Drawing.Bitmap saveBmp = Resources.save;
+            saveBmp.MakeTransparent(saveBmp.GetPixel(0, 0));
+            this.imageList1.Images.Add(saveBmp);
 
-            System.Drawing.Bitmap view_refresh = Resources.refresh;
-            view_refresh.MakeTransparent(view_refresh.GetPixel(0, 0));
-            this.imageList1.Images.Add(view_refresh);
+            System.Drawing.Bitmap refreshBmp = Resources.refresh;
+            refreshBmp.MakeTransparent(refreshBmp.GetPixel(0, 0));
+            this.imageList1.Images.Add(refreshBmp);
 
-            System.Drawing.Bitmap print = Resources.print;
-            print.MakeTransparent(print.GetPixel(0, 0));
-            this.imageList1.Images.Add(print);
+            System.Drawing.Bitmap printBmp = Resources.print;
+            printBmp.MakeTransparent(printBmp.GetPixel(0, 0));
+            this.imageList1.Images.Add(printBmp);
 
-            System.Drawing.Bitmap Sort = Resources.Sort;
-            Sort.MakeTransparent(Sort.GetPixel(0, 0));
-            this.imageList1.Images.Add(Sort);
+            System.Drawing.Bitmap sortBmp = Resources.Sort;
+            sortBmp.MakeTransparent(sortBmp.GetPixel(0, 0));
+            this.imageList1.Images.Add(sortBmp);
 
             // These three images are added without transparency processing.
             this.imageList1.Images.Add(Resources.row);
@@ -264,52 +262,52 @@ namespace SelleNo
             // Image indices are positions in the order the images were added above: 0 _new, 1
             // delete, 2 documents_new, 3 save, 4 refresh, 5 print, 6 Sort, 7 row, 8 form_green, 9
             // file_excel. Reordering the Add calls moves every icon.
-            tb_buttun_Refresh.ImageIndex = 4;
-            tb_buttun_New.ImageIndex = 0;
-            tb_buttun_Copy.ImageIndex = 2;
-            tb_buttun_Delete.ImageIndex = 1;
-            tb_buttun_Save.ImageIndex = 3;
-            tb_buttun_Sort.ImageIndex = 6;
-            tb_buttun_Group.ImageIndex = 7;
-            tb_buttun_Print.ImageIndex = 5;
-            tb_buttun_LoadDefault.ImageIndex = 8;
-            tb_buttun_PrintExcel.ImageIndex = 9;
+            buttonRefresh.ImageIndex = 4;
+            buttonNew.ImageIndex = 0;
+            buttonCopy.ImageIndex = 2;
+            buttonDelete.ImageIndex = 1;
+            buttonSave.ImageIndex = 3;
+            buttonSort.ImageIndex = 6;
+            buttonGroup.ImageIndex = 7;
+            buttonPrint.ImageIndex = 5;
+            buttonLoadDefault.ImageIndex = 8;
+            buttonExcel.ImageIndex = 9;
 
-            tb_buttun_Refresh.ToolTipText = "Ansicht aktualisieren";
-            tb_buttun_New.ToolTipText = "Neue Zeile";
-            tb_buttun_Copy.ToolTipText = "Selektierte Zeile kopieren";
-            tb_buttun_Delete.ToolTipText = "Selektierte Zeile löschen";
-            tb_buttun_Save.ToolTipText = "Änderungen speichern";
-            tb_buttun_Sort.ToolTipText = "Ansicht sortieren ...";
-            tb_buttun_Group.ToolTipText = "Ansicht gruppieren ...";
-            tb_buttun_Print.ToolTipText = "Drucken ...";
-            tb_buttun_LoadDefault.ToolTipText = "Lade Standardeinstellungen aus Konfiguration.";
-            tb_buttun_PrintExcel.ToolTipText = "Exportiert die Ansicht nach Excel ...";
+            buttonRefresh.ToolTipText = "Ansicht aktualisieren";
+            buttonNew.ToolTipText = "Neue Zeile";
+            buttonCopy.ToolTipText = "Selektierte Zeile kopieren";
+            buttonDelete.ToolTipText = "Selektierte Zeile löschen";
+            buttonSave.ToolTipText = "Änderungen speichern";
+            buttonSort.ToolTipText = "Ansicht sortieren ...";
+            buttonGroup.ToolTipText = "Ansicht gruppieren ...";
+            buttonPrint.ToolTipText = "Drucken ...";
+            buttonLoadDefault.ToolTipText = "Lade Standardeinstellungen aus Konfiguration.";
+            buttonExcel.ToolTipText = "Exportiert die Ansicht nach Excel ...";
             
-            tb_buttun_spr1.Style = ToolBarButtonStyle.Separator;
-            tb_buttun_Refresh.Style = ToolBarButtonStyle.PushButton;
+            separator.Style = ToolBarButtonStyle.Separator;
+            buttonRefresh.Style = ToolBarButtonStyle.PushButton;
 
             mainToolBar.ButtonSize = new Size(18, 18);
 
             //Toolbar Buttons assign
-            mainToolBar.Buttons.Add(tb_buttun_Refresh);
-            mainToolBar.Buttons.Add(tb_buttun_New);
-            mainToolBar.Buttons.Add(tb_buttun_Copy);
-            mainToolBar.Buttons.Add(tb_buttun_Delete);
-            mainToolBar.Buttons.Add(tb_buttun_Save);
-            mainToolBar.Buttons.Add(tb_buttun_spr1);
+            mainToolBar.Buttons.Add(buttonRefresh);
+            mainToolBar.Buttons.Add(buttonNew);
+            mainToolBar.Buttons.Add(buttonCopy);
+            mainToolBar.Buttons.Add(buttonDelete);
+            mainToolBar.Buttons.Add(buttonSave);
+            mainToolBar.Buttons.Add(separator);
 
             if (_showSortGroupButton)
             {
-                mainToolBar.Buttons.Add(tb_buttun_Sort);
-                mainToolBar.Buttons.Add(tb_buttun_Group);
-                mainToolBar.Buttons.Add(tb_buttun_spr1);
+                mainToolBar.Buttons.Add(buttonSort);
+                mainToolBar.Buttons.Add(buttonGroup);
+                mainToolBar.Buttons.Add(separator);
             }
 
-            mainToolBar.Buttons.Add(tb_buttun_PrintExcel);
-            mainToolBar.Buttons.Add(tb_buttun_Print);
-            mainToolBar.Buttons.Add(tb_buttun_spr1);
-            mainToolBar.Buttons.Add(tb_buttun_LoadDefault);
+            mainToolBar.Buttons.Add(buttonExcel);
+            mainToolBar.Buttons.Add(buttonPrint);
+            mainToolBar.Buttons.Add(separator);
+            mainToolBar.Buttons.Add(buttonLoadDefault);
 
             //Toolbar to Control
             Controls.Add(mainToolBar);
@@ -334,10 +332,10 @@ namespace SelleNo
         }
 
         /// <summary>
-        /// The case numbers are positions in the button collection as laid out when the sort and
+        /// The cases are positions in the button collection as laid out when the sort and
         /// group buttons are shown: 0 refresh, 1 new, 2 copy, 3 delete, 4 save, 5 separator, 6
         /// sort, 7 group, 8 separator, 9 Excel, 10 print, 11 separator, 12 load defaults. Changing
-        /// the add order in CreateDnamicToolbar shifts these positions.
+        /// the add order in CreateDynamicToolbar shifts these positions.
         /// </summary>
         private void mainToolBarClicked(object sender, ToolBarButtonClickEventArgs e)
         {
@@ -345,56 +343,56 @@ namespace SelleNo
             // Without the sort and group buttons, Excel, print and load defaults sit three places
             // earlier (6, 7, 9); they are moved back to the positions of the full layout.
             if (!_showSortGroupButton && index > 5) index += 3;
-            switch (index)
+            switch ((ToolBarButtons)index)
             {
-                case 0:
+                case ToolBarButtons.REFRESH:
                     _Handler.RollbackData();
                     break;
-                case 1:
+                case ToolBarButtons.NEW:
                     _Handler.NewRow();
                     break;
-                case 2:
+                case ToolBarButtons.COPY:
                     _Handler.CopyRow();
                     break;
-                case 3:
+                case ToolBarButtons.DELETE:
                     _Handler.DeleteRow();
                     break;
-                case 4:
+                case ToolBarButtons.SAVE:
                     _Handler.SaveData();
                     break;
-                case 6:
+                case ToolBarButtons.ORDER:
                     _Handler.SortData();
                     break;
-                case 7:
+                case ToolBarButtons.GROUP:
                     _Handler.GroupData();
                     break;
 
-                case 9:
+                case ToolBarButtons.EXCEL:
                     _Handler.PrintExcel();
                     break;
-                case 10:
+                case ToolBarButtons.PRINT:
                     _Handler.PrintData();
                     break;
 
-                case 12:
+                case ToolBarButtons.LOADDEFAULT:
                     _Handler.LoadDefaultConfiguration();
                     break;
             }
 
         }
 
-        // activate/deactivate tool button by - INTEGER VALUE:
-        public void EnableToolButton(ToolBarButtons bttn, bool enable)
+        // activate/deactivate tool button by its position:
+        public void EnableToolButton(ToolBarButtons button, bool enable)
         {
             // The enum value is the button's position in the toolbar with sort and group shown. A
             // value outside the current button count is ignored, so there is no effect and no error.
-            int toolbarButtonCount = (int)bttn;
+            int position = (int)button;
             // Without the sort and group buttons, ORDER and GROUP do not exist and the later
             // buttons sit three places earlier.
-            if (!_showSortGroupButton && toolbarButtonCount > 5) toolbarButtonCount = toolbarButtonCount < 9 ? -1 : toolbarButtonCount - 3;
-            if (toolbarButtonCount >= 0 && toolbarButtonCount < mainToolBar.Buttons.Count)
+            if (!_showSortGroupButton && position > 5) position = position < 9 ? -1 : position - 3;
+            if (position >= 0 && position < mainToolBar.Buttons.Count)
             {
-                mainToolBar.Buttons[toolbarButtonCount].Enabled = enable;
+                mainToolBar.Buttons[position].Enabled = enable;
             }
         }
 
