@@ -75,7 +75,7 @@ namespace SelleNo
     {
       // The stored array itself is returned, so changes made by the caller change this
       // description.
-      get { return (int[])_groupDisplayColumns; }
+      get { return _groupDisplayColumns; }
       set { _groupDisplayColumns = value; }
     }
 
@@ -252,16 +252,14 @@ namespace SelleNo
     public string WriteToXml()
     {
       // ReadFromXml turns this string back into a GridDescription.
-      string xml = XMLHelper.ToXML(this, typeof(GridDescription));
-      return xml;
+      return XMLHelper.ToXML(this, typeof(GridDescription));
     }
 
     public static GridDescription ReadFromXml(string xml)
     {
       // The result of FromXML is cast directly, so an object of another type ends in an
       // InvalidCastException.
-      GridDescription griddescr = (GridDescription)XMLHelper.FromXML(xml, typeof(GridDescription));
-      return griddescr;
+      return (GridDescription)XMLHelper.FromXML(xml, typeof(GridDescription));
     }
 
     /// <summary>
@@ -287,11 +285,11 @@ namespace SelleNo
       if (item == null)
         return;
 
-      for (int i = 0, loopTo = _DataColumnDescriptionList.Count - 1; i <= loopTo; i++)
+      for (int i = 0; i < _DataColumnDescriptionList.Count; i++)
       {
         if (_DataColumnDescriptionList[i].PitAttributeType == PitAttributeType.TIMESCALE)
         {
-          _DataColumnDescriptionList[i].AddAppointmentComtextMenuItem(item);
+          _DataColumnDescriptionList[i].AddAppointmentContextMenuItem(item);
         }
       }
     }
@@ -303,7 +301,7 @@ namespace SelleNo
       List<ColumnDescription> removeList = new List<ColumnDescription>();
       // Matches are collected first and removed afterwards, because removing while walking the
       // list by index would shift later entries past the loop.
-      for (int i = 0, loopTo = ObjectColumnDescriptionList.Count - 1; i <= loopTo; i++)
+      for (int i = 0; i < ObjectColumnDescriptionList.Count; i++)
       {
         if (ObjectColumnDescriptionList[i].PitAttributeType == PitAttributeType.TIMESCALE)
         {
@@ -318,7 +316,7 @@ namespace SelleNo
       removeList.Clear();
 
       // Entferne die Zeitskaleninformation für die DataColumnDescriptionList
-      for (int i = 0, loopTo1 = DataColumnDescriptionList.Count - 1; i <= loopTo1; i++)
+      for (int i = 0; i < DataColumnDescriptionList.Count; i++)
       {
         if (DataColumnDescriptionList[i].PitAttributeType == PitAttributeType.TIMESCALE)
         {
@@ -343,7 +341,7 @@ namespace SelleNo
       if (_TimeScale != null)
       {
         int idx = -1;
-        for (int i = 0, loopTo = _DataColumnDescriptionList.Count - 1; i <= loopTo; i++)
+        for (int i = 0; i < _DataColumnDescriptionList.Count; i++)
         {
           if (_DataColumnDescriptionList[i].PitAttributeType == PitAttributeType.TIMESCALE)
           {

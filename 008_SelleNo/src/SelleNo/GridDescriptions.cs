@@ -229,9 +229,9 @@ namespace SelleNo
                     // next. If the range starts mid-week, the first column is that partial week. A
                     // week that spans a month or year end takes the month and year of its first
                     // day inside the range.
-                    if (iWeek != CalendarWeek.GetCalendarWeek1(dtVar).Week)
+                    if (iWeek != CalendarWeek.GetCalendarWeek(dtVar).Week)
                     {
-                        iWeek = CalendarWeek.GetCalendarWeek1(dtVar).Week;
+                        iWeek = CalendarWeek.GetCalendarWeek(dtVar).Week;
                         iID++;
                         _lineC.Add(new TimeLineItem(iWeek.ToString(), iID));
                         if (_ShowMonthAsName)
@@ -674,7 +674,7 @@ namespace SelleNo
 
         /// <summary>
         /// Returns a copy of the list. Changing the returned array leaves the column unchanged;
-        /// items are added only through AddAppointmentComtextMenuItem.
+        /// items are added only through AddAppointmentContextMenuItem.
         /// </summary>
         [Category("Appointmentitem")]
         [Browsable(false)]
@@ -733,7 +733,7 @@ namespace SelleNo
             set { _AppointItemContextMenuDefaultDisplaynameShort = value; }
         }
 
-        public void AddAppointmentComtextMenuItem(AppointmentContextMenuItem item)
+        public void AddAppointmentContextMenuItem(AppointmentContextMenuItem item)
         {
             _AppointItemContextMenu.Add(item);
         }
