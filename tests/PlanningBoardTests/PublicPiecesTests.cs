@@ -26,10 +26,10 @@ namespace PlanningBoardTests
             Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
             try
             {
-                CalendarWeek w = CalendarWeek.GetCalendarWeek1(new DateTime(2021, 1, 3));
+                CalendarWeek w = CalendarWeek.GetCalendarWeek(new DateTime(2021, 1, 3));
                 Assert.Equal(53, w.Week);
                 Assert.Equal(2020, w.Year);
-                CalendarWeek w2 = CalendarWeek.GetCalendarWeek1(new DateTime(2019, 12, 30));
+                CalendarWeek w2 = CalendarWeek.GetCalendarWeek(new DateTime(2019, 12, 30));
                 Assert.Equal(1, w2.Week);
                 Assert.Equal(2020, w2.Year);
                 Assert.Equal(2, new FormLoader().GetCalendarWeek(new DateTime(2030, 1, 7)));

@@ -15,7 +15,7 @@ namespace SelleNo
             this.Week = week;
         }
 
-        public static CalendarWeek GetCalendarWeek1(DateTime date)
+        public static CalendarWeek GetCalendarWeek(DateTime date)
         {
             // The week rule and first weekday come from the current culture, so results differ
             // between cultures.
@@ -27,8 +27,8 @@ namespace SelleNo
             if (calWeek > 52)
             {
                 date = date.AddDays(7);
-                int nextmonth = cal.GetWeekOfYear(date, ci.DateTimeFormat.CalendarWeekRule, ci.DateTimeFormat.FirstDayOfWeek);
-                if (nextmonth == 2)
+                int nextWeek = cal.GetWeekOfYear(date, ci.DateTimeFormat.CalendarWeekRule, ci.DateTimeFormat.FirstDayOfWeek);
+                if (nextWeek == 2)
                     calWeek = 1;
             }
             int year = date.Year;
@@ -46,7 +46,7 @@ namespace SelleNo
         {
             // Week number of 28 December, which always lies in the year's last week, under the
             // same rules.
-            return GetCalendarWeek1(new DateTime(dt.Year, 12, 28)).Week;
+            return GetCalendarWeek(new DateTime(dt.Year, 12, 28)).Week;
         }
 
     }

@@ -644,7 +644,7 @@ namespace SelleNo
 
 		public int GetCalendarWeek(DateTime dt)
 		{
-			return CalendarWeek.GetCalendarWeek1(dt).Week;
+			return CalendarWeek.GetCalendarWeek(dt).Week;
 		}
 
 	}
