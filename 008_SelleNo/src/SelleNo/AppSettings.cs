@@ -15,13 +15,13 @@ namespace SelleNo
         [Category("Globale Einstellungen")]
         public string PitRessourceClass { get; set; }
 
-        List<AtteDesc> strList = new List<AtteDesc>();
+        List<AtteDesc> _columns = new List<AtteDesc>();
         [Category("ColumnHeader")]
         public List<AtteDesc> Columns
         {
-            get { return strList; }
+            get { return _columns; }
             // The list reference is replaced; a null assigned here is returned as is.
-            set { strList = value; }
+            set { _columns = value; }
         }
 
         AtteViewDescription view = new AtteViewDescription();

@@ -74,12 +74,12 @@ namespace SelleNo
         {
             // Only leaves fire here, since folder items keep a placeholder child even while
             // collapsed. Without a subscriber nothing happens.
-            if(treeView1.SelectedNode.FirstNode == null && dh != null) //wir klicken auf ein attribut nicht auf einen classNknoten 
+            if(treeView1.SelectedNode.FirstNode == null && _pathPicked != null) //wir klicken auf ein attribut nicht auf einen classNknoten 
             {
                 
                 // FullPath joins the labels with the "." PathSeparator, so a leaf under the fifth
                 // folder reports "Room.fünfter.erster".
-                dh.Invoke(treeView1.SelectedNode.FullPath, treeView1.SelectedNode.Text);
+                _pathPicked.Invoke(treeView1.SelectedNode.FullPath, treeView1.SelectedNode.Text);
             }
             
         }
@@ -110,13 +110,13 @@ namespace SelleNo
             }
         }
 
-        public event DelegateTreeNodePath EvtPathPicket
+        public event DelegateTreeNodePath EvtPathPicked
         {
-            add { dh += value; }
-            remove { dh -= value; }
+            add { _pathPicked += value; }
+            remove { _pathPicked -= value; }
         }
 
-        private DelegateTreeNodePath dh;
+        private DelegateTreeNodePath _pathPicked;
 
         private void AttributeBrowser_Load(object sender, EventArgs e)
         {

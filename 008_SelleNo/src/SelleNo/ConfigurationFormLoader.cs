@@ -99,21 +99,21 @@ namespace SelleNo
         public static void SaveConfigurationFile(string configFile, GridDescription gridDescription )
         {
             // Zeitskala-Spalten aus den Beschreibungen entfernen
-            List < ColumnDescription > _removeCols = new List <ColumnDescription>(  );
+            List < ColumnDescription > removeCols = new List <ColumnDescription>(  );
 
             // Matches are collected first and removed afterwards, because removing while indexing
             // forward would skip the element after each removal.
             for (int i = 0; i < gridDescription.ObjectColumnDescriptionList.Count; i++)
             {
-                if (gridDescription.ObjectColumnDescriptionList[i].PitAttributeType == PitAttributeType.TIMESCALE) _removeCols.Add(gridDescription.ObjectColumnDescriptionList[i]);
+                if (gridDescription.ObjectColumnDescriptionList[i].PitAttributeType == PitAttributeType.TIMESCALE) removeCols.Add(gridDescription.ObjectColumnDescriptionList[i]);
             }
 
             // Spalten-Definitionen wieder entfernen 
-            foreach (ColumnDescription cd in _removeCols)
+            foreach (ColumnDescription cd in removeCols)
             {
                 gridDescription.ObjectColumnDescriptionList.Remove(cd);
             }
-            _removeCols.Clear();
+            removeCols.Clear();
 
 
             // Only the first time-scale data column in list order survives.
@@ -131,17 +131,17 @@ namespace SelleNo
                     else
                     {
                         // die folgenden werden entfernt
-                        _removeCols.Add(gridDescription.DataColumnDescriptionList[i]);
+                        removeCols.Add(gridDescription.DataColumnDescriptionList[i]);
                     }
                 }
             }
 
             // Spalten-Definitionen wieder entfernen 
-            foreach (ColumnDescription cd in _removeCols)
+            foreach (ColumnDescription cd in removeCols)
             {
                 gridDescription.DataColumnDescriptionList.Remove(cd);
             }
-            _removeCols.Clear();
+            removeCols.Clear();
 
             File.WriteAllText(configFile, gridDescription.WriteToXml(), Encoding.Default);
 

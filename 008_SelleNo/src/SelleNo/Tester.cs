@@ -12,7 +12,7 @@ namespace SelleNo
   /// </summary>
   public class Tester 
   {
-    private string[] arr = new string[5];
+    private string[] _names = new string[5];
     /// <summary>
     /// Sorts five sample names with AlphanumComparatorFast and writes them to Trace in the
     /// resulting order.
@@ -20,19 +20,19 @@ namespace SelleNo
     public void Test()
     {
       // These names disordered.
-      arr[0] = "erster00";
+      _names[0] = "erster00";
       // This name starts with a digit chunk while the others start with letters, so its first
       // chunk is compared with theirs as text.
-      arr[1] = "000zwei44ter";
-      arr[2] = "ditter13";
-      arr[3] = "vierter";
-      arr[4] = "fünfter";
+      _names[1] = "000zwei44ter";
+      _names[2] = "ditter13";
+      _names[3] = "vierter";
+      _names[4] = "fünfter";
 
       // Sort Array in forward order.
-      Array.Sort(arr, new AlphanumComparatorFast());
+      Array.Sort(_names, new AlphanumComparatorFast());
 
       // Write values in sorted order.
-      foreach (string value in arr)
+      foreach (string value in _names)
       {
         Trace.WriteLine(value);
       }

@@ -94,7 +94,6 @@ namespace SelleNo.PitFrontend
             // The PHeader constructor adds the two header rows to RowList, so it must run before
             // any GetNewRow call.
             _Header = new PHeader(this);
-            PRowGroup g1 = new PRowGroup(this);
         }
         public PRow GetNewRow()
         {
