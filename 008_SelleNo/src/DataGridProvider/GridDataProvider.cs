@@ -31,29 +31,24 @@ namespace DataGridProvider
             _globalData = new GridGlobaldata();
             // SelectSingleNode returns null when the element is absent, and that null is passed on
             // as XmlData.
-            XmlNode gnode = doc.SelectSingleNode("//global");
-            _globalData.XmlData = gnode;
+            _globalData.XmlData = doc.SelectSingleNode("//global");
 
             _objectHeader = new GridObjectHeader();
-            XmlNode oh = doc.SelectSingleNode("//colobjektheader");
-            _objectHeader.XmlData = oh;
+            _objectHeader.XmlData = doc.SelectSingleNode("//colobjektheader");
 
             _dataHeader = new GridDataHeader();
-            XmlNode dh = doc.SelectSingleNode("//coldataheader");
-            _dataHeader.XmlData = dh;
+            _dataHeader.XmlData = doc.SelectSingleNode("//coldataheader");
 
             _groupHeader = new GridGroupHeader();
-            XmlNode gh = doc.SelectSingleNode("//groupheader");
-            _groupHeader.XmlData = gh;
+            _groupHeader.XmlData = doc.SelectSingleNode("//groupheader");
 
             // Every rowgroup in the document is added in document order. Calling this again
             // appends to the existing list.
             XmlNodeList rows = doc.SelectNodes("//rowgroup");
-            for (int rowcount = 0; rowcount < rows.Count; rowcount++)
+            for (int i = 0; i < rows.Count; i++)
             {
-                XmlNode rgNode = rows[rowcount];
                 GridRowGroup rowGroup = new GridRowGroup();
-                rowGroup.XmlData = rgNode;
+                rowGroup.XmlData = rows[i];
                 _groupList.Add(rowGroup);
                 Console.WriteLine(rowGroup.ToString());
                 

@@ -112,21 +112,18 @@ namespace DataGridProvider
             {
                 // Convert.ToBoolean accepts only "true" or "false", in any case, and throws on
                 // anything else.
-                bool b = Convert.ToBoolean(_xmlNode.ChildNodes[0].Attributes.GetNamedItem("SHOWPASSEDITEMS").Value);
-                this.ShowPassedItem = b;
+                this.ShowPassedItem = Convert.ToBoolean(_xmlNode.ChildNodes[0].Attributes.GetNamedItem("SHOWPASSEDITEMS").Value);
             }
             if (_xmlNode.ChildNodes[0].Attributes.GetNamedItem("PASSEDITEMCOLOR") != null)
             {
-                string s = _xmlNode.ChildNodes[0].Attributes.GetNamedItem("PASSEDITEMCOLOR").Value;
-                Color color = Color.FromName(s);
-                this.PassedItemsColor = color;
+                this.PassedItemsColor = Color.FromName(_xmlNode.ChildNodes[0].Attributes.GetNamedItem("PASSEDITEMCOLOR").Value);
             }
             // True selects the month view and false the week view; when the attribute is absent
             // the current option stays.
             if (_xmlNode.ChildNodes[0].Attributes.GetNamedItem("SHOWASMONTH") != null)
             {
-                bool b = Convert.ToBoolean(_xmlNode.ChildNodes[0].Attributes.GetNamedItem("SHOWASMONTH").Value);
-                if (b == true)
+                bool showAsMonth = Convert.ToBoolean(_xmlNode.ChildNodes[0].Attributes.GetNamedItem("SHOWASMONTH").Value);
+                if (showAsMonth)
                     ShowOptions = ShowOption.ShowAsmonth;
                 else
                     ShowOptions = ShowOption.ShowAsWeek;
@@ -135,8 +132,8 @@ namespace DataGridProvider
             // True shows items as checkboxes and false as text; absent keeps the current type.
             if (_xmlNode.ChildNodes[0].Attributes.GetNamedItem("CHECKBOXITEMS") != null)
             {
-                bool b = Convert.ToBoolean(_xmlNode.ChildNodes[0].Attributes.GetNamedItem("CHECKBOXITEMS").Value);
-                if (b == true)
+                bool checkboxItems = Convert.ToBoolean(_xmlNode.ChildNodes[0].Attributes.GetNamedItem("CHECKBOXITEMS").Value);
+                if (checkboxItems)
                     ItemAnzeige = ItemType.CheckboxItem;
                 else
                     ItemAnzeige = ItemType.TextItem;

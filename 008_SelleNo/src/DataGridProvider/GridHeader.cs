@@ -127,15 +127,11 @@ namespace DataGridProvider
                     // throw on an unknown name.
                     if (_xmlNode.Attributes.GetNamedItem("FORECOLOR") != null)
                     {
-                        string s = _xmlNode.Attributes.GetNamedItem("FORECOLOR").Value;
-                        Color color = Color.FromName(s);
-                        this.ForeColor = color;
+                        this.ForeColor = Color.FromName(_xmlNode.Attributes.GetNamedItem("FORECOLOR").Value);
                     }
                     if (_xmlNode.Attributes.GetNamedItem("BACKCOLOR") != null)
                     {
-                        string s = _xmlNode.Attributes.GetNamedItem("BACKCOLOR").Value;
-                        Color color = Color.FromName(s);
-                        this.BackColor = color;
+                        this.BackColor = Color.FromName(_xmlNode.Attributes.GetNamedItem("BACKCOLOR").Value);
                     }
                     // Headers are appended to the list as it stands, so only a null assignment
                     // empties it.

@@ -60,11 +60,9 @@ namespace DataGridProvider
                         this.ID = Convert.ToInt32(_xmlNode.Attributes.GetNamedItem("ID").Value);
                     if (_xmlNode.Attributes.GetNamedItem("BACKCOLOR") != null)
                     {
-                        string s = _xmlNode.Attributes.GetNamedItem("BACKCOLOR").Value;
                         // Color.FromName does not throw on an unknown name; it returns a colour
                         // whose IsKnownColor is false.
-                        Color color = Color.FromName(s);
-                        this.BackColor = color;
+                        this.BackColor = Color.FromName(_xmlNode.Attributes.GetNamedItem("BACKCOLOR").Value);
                     }
                 }
             }
