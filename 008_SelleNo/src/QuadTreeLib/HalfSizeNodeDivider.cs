@@ -6,9 +6,7 @@ namespace QuadTreeLib
 	{
         public QuadTreeNode CreateNewRoot(QuadTreeNode currentRoot)
         {
-            ProportioanteSizeNodeDivider x = new ProportioanteSizeNodeDivider();
-            return x.CreateNewRoot(currentRoot);
-                
+            return new ProportioanteSizeNodeDivider().CreateNewRoot(currentRoot);
         }
         public void CreateSubNodes(QuadTreeNode parentNode)
         {
