@@ -8,7 +8,7 @@ using Xunit;
 
 namespace PlanningBoardTests
 {
-    /// <summary>PB1: the board built from a layout and rows, and the error paths of loading.</summary>
+    /// <summary>The board built from a layout and rows, and the error paths of loading.</summary>
     public class BoardTests
     {
         [Fact]

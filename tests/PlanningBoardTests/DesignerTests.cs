@@ -7,7 +7,7 @@ using Xunit;
 
 namespace PlanningBoardTests
 {
-    /// <summary>PB8: the layout designer writes the edited layout back; pickers go through PropertyAction.</summary>
+    /// <summary>The layout designer writes the edited layout back; pickers go through PropertyAction.</summary>
     public class DesignerTests
     {
         [Fact]

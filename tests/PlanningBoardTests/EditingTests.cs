@@ -10,7 +10,7 @@ using Xunit;
 
 namespace PlanningBoardTests
 {
-    /// <summary>PB3: cell edits, folding, reference picker, appointments, as the grid reports them.</summary>
+    /// <summary>Cell edits, folding, reference picker, appointments, as the grid reports them.</summary>
     public class EditingTests
     {
         private readonly FormLoader _loader = BoardDriver.Open(BoardDriver.Layout, BoardDriver.NewTempDir());

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace PlanningBoardTests
 {
-    /// <summary>PB5 Excel export, PB6 print document and image export.</summary>
+    /// <summary>Excel export, print document and image export.</summary>
     public class ExportTests
     {
         [Fact]

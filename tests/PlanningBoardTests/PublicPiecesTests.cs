@@ -8,7 +8,7 @@ using Xunit;
 
 namespace PlanningBoardTests
 {
-    /// <summary>PB10: natural sort, calendar weeks, the PitData11 XML reader.</summary>
+    /// <summary>Natural sort, calendar weeks, the PitData11 XML reader.</summary>
     public class PublicPiecesTests
     {
         [Fact]

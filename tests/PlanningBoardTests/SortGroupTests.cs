@@ -7,7 +7,7 @@ using Xunit;
 
 namespace PlanningBoardTests
 {
-    /// <summary>PB4: the sort and group dialogs reorder the board.</summary>
+    /// <summary>The sort and group dialogs reorder the board.</summary>
     public class SortGroupTests
     {
         /// <summary>

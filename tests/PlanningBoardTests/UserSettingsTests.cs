@@ -9,7 +9,7 @@ using Xunit;
 
 namespace PlanningBoardTests
 {
-    /// <summary>PB7: view state saved on close and restored on open; load defaults.</summary>
+    /// <summary>View state saved on close and restored on open; load defaults.</summary>
     public class UserSettingsTests
     {
         [Fact]
