@@ -11,6 +11,15 @@ namespace PlanningBoardTests
     /// <summary>Natural sort, calendar weeks, the PitData11 XML reader.</summary>
     public class PublicPiecesTests
     {
+        private static DataGridProvider.GridRowGroup PitDataGroup()
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.Load(System.IO.Path.Combine(BoardDriver.DataDir, "PitData11.xml"));
+            DataGridProvider.GridRowGroup group = new DataGridProvider.GridRowGroup();
+            group.XmlData = doc.SelectSingleNode("//rowgroup");
+            return group;
+        }
+
         [Fact]
         public void AlphanumComparator_SortsNumbersInsideTextByValue()
         {
@@ -45,11 +54,7 @@ namespace PlanningBoardTests
         [Fact]
         public void GridRowGroup_ReadsColumnDescriptionsAndRowsFromPitDataXml()
         {
-            XmlDocument doc = new XmlDocument();
-            doc.Load(System.IO.Path.Combine(BoardDriver.DataDir, "PitData11.xml"));
-
-            DataGridProvider.GridRowGroup group = new DataGridProvider.GridRowGroup();
-            group.XmlData = doc.SelectSingleNode("//rowgroup");
+            DataGridProvider.GridRowGroup group = PitDataGroup();
 
             Assert.Equal(2, group.ColDescriptions.Count);
             Assert.Equal(2, group.GridRows.Count);
@@ -59,10 +64,7 @@ namespace PlanningBoardTests
         [Fact]
         public void GridItem_DeletedAndCreatedNodes_AreReadBackWithTheRow()
         {
-            XmlDocument doc = new XmlDocument();
-            doc.Load(System.IO.Path.Combine(BoardDriver.DataDir, "PitData11.xml"));
-            DataGridProvider.GridRowGroup group = new DataGridProvider.GridRowGroup();
-            group.XmlData = doc.SelectSingleNode("//rowgroup");
+            DataGridProvider.GridRowGroup group = PitDataGroup();
             DataGridProvider.GridRow row = group.GridRows[0];
 
             row.GridItems[0].DeleteXmlNode();
