@@ -94,6 +94,8 @@ namespace WebServiceTests
                 host.Stop();
             }
 
+            // A new port: a stopped host may still take connections on its old one under Mono.
+            nPort = FreePort();
             using (Host host = Program.Start(Settings(nPort, nPort, false, false, "", true)))
             {
                 WebClient client = new WebClient();
@@ -149,7 +151,8 @@ namespace WebServiceTests
 
             // Calls at the same time (over net.tcp each client is served on its own): every
             // request and reply is logged whole. Another file, as the stopped host above still
-            // holds this one.
+            // holds this one, and a new port, as the stopped host may still accept on its old one.
+            nPort = FreePort();
             sLogFile = Path.Combine(Path.GetTempPath(), "WebServiceTests_" + nPort + "_parallel.log");
             int nWsdlPort = FreePort();
             using (Host host = Program.Start(Settings(nPort, nWsdlPort, false, true, sLogFile)))
@@ -192,6 +195,7 @@ namespace WebServiceTests
 
             // A log that cannot be written (full disk) does not fail the call. The program runs in
             // its own folder and process, as the unwritable log stays open until the process ends.
+            nPort = FreePort();
             string sFolder = Path.Combine(Path.GetTempPath(), "WebServiceTests_" + nPort);
             Directory.CreateDirectory(sFolder);
             foreach (string sFile in new string[] { "SolroFenWebService.exe", "SolroFen.dll", "Kernel.dll", "ModelService.dll" })
