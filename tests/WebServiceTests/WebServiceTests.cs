@@ -152,6 +152,8 @@ namespace WebServiceTests
             // Calls at the same time (over net.tcp each client is served on its own): every
             // request and reply is logged whole. Another file, as the stopped host above still
             // holds this one, and a new port, as the stopped host may still accept on its old one.
+            // The sessions are opened one by one: Mono's listener may mix up connections that
+            // arrive at once and reset one of them.
             nPort = FreePort();
             sLogFile = Path.Combine(Path.GetTempPath(), "WebServiceTests_" + nPort + "_parallel.log");
             int nWsdlPort = FreePort();
@@ -161,9 +163,10 @@ namespace WebServiceTests
                 Thread[] threads = new Thread[16];
                 for (int i = 0; i < threads.Length; i++)
                 {
+                    IModel model = ChannelFactory<IModel>.CreateChannel(new NetTcpBinding(SecurityMode.None), new EndpointAddress(string.Format("net.tcp://127.0.0.1:{0}/Model", nPort)));
+                    ((ICommunicationObject)model).Open();
                     threads[i] = new Thread(() =>
                     {
-                        IModel model = ChannelFactory<IModel>.CreateChannel(new NetTcpBinding(SecurityMode.None), new EndpointAddress(string.Format("net.tcp://127.0.0.1:{0}/Model", nPort)));
                         try
                         {
                             for (int j = 0; j < 25; j++)
